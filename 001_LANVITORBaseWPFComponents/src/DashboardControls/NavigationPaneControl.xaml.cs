@@ -1,0 +1,80 @@
+using System.Windows.Controls;
+
+namespace LANVITOR.BaseWPFComponents.DashboardControls
+{
+    /// <summary>
+    /// Interaction logic for NavigationPaneControl.xaml
+    /// </summary>
+    public partial class NavigationPaneControl : UserControl
+    {
+        private DashboardThemeTypes _dashboardTheme;
+
+        public NavigationPaneControl()
+        {
+            InitializeComponent();
+            // Matches the theme the XAML merges by default. The field is set directly, so the
+            // dictionary is not reloaded here.
+            _dashboardTheme = DashboardThemeTypes.Office2007Blue;
+        }
+
+        void FoldersExpanderControl_PreviewMouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            // Only clicks that land on a TextBlock or Image hide the pane. Clicks on borders, the
+            // splitter or empty space leave it open. The preview (tunnelling) event fires before
+            // child elements can handle the click.
+            if (e.OriginalSource is System.Windows.Controls.TextBlock || e.OriginalSource is System.Windows.Controls.Image)
+            {
+                // Hidden keeps the pane's layout space reserved, unlike Collapsed.
+                Visibility = System.Windows.Visibility.Hidden;
+            }
+        }
+
+        public DashboardThemeTypes DashboardTheme
+        {
+            get { return _dashboardTheme; }
+            set 
+            {
+                _dashboardTheme = value;
+                string uriResourse = "";
+               
+                switch (_dashboardTheme)
+                {
+                    case DashboardThemeTypes.Office2007Blue:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
+                        break;
+                    case DashboardThemeTypes.Office2007Black:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
+                        break;
+                    case DashboardThemeTypes.Office2007Silver:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
+                        break;
+                    case DashboardThemeTypes.Office2007Aqua:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
+                        break;
+                    case DashboardThemeTypes.Office2003:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
+                        break;
+                    case DashboardThemeTypes.OfficeXP:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
+                        break;
+                    case DashboardThemeTypes.WindowsXP:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
+                        break;
+                    case DashboardThemeTypes.PELDAVIKDefault:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
+                        break;
+                    // Undefined enum values fall back to the same theme as the XAML default.
+                    default:
+                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
+                        break;
+                }
+                System.Windows.ResourceDictionary resourceDictionary = new System.Windows.ResourceDictionary();
+                resourceDictionary.Source = new System.Uri(uriResourse, System.UriKind.Relative);
+                // Replaces slot 0 instead of adding, so only one theme stays merged. This relies
+                // on the XAML declaring a merged dictionary at index 0. With none, the indexer
+                // throws.
+                this.Resources.MergedDictionaries[0] = resourceDictionary;
+            }
+        }
+    }
+}

@@ -1,0 +1,1176 @@
+namespace E3InteropBridge;
+
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Windows.Interop;
+using LANVITOR.BaseWPFComponents;
+
+internal unsafe partial class Module1
+{
+    internal static unsafe ATL.IAtlStringMgr* abs(ATL.CAtlStringMgr* p)
+    {
+        return (ATL.IAtlStringMgr*)p;
+    }
+
+    internal static unsafe void abw()
+    {
+        abn();
+        ic = true;
+    }
+
+    internal static unsafe void acc(ATL.m* p)
+    {
+        var thunk = (ATL.CWndProcThunk*)((byte*)p + 8);
+        var thunkData = (uint)(*(int*)((byte*)thunk + 12));
+        if (thunkData != 0u)
+        {
+            AtlThunk_FreeData(thunkData);
+        }
+    }
+
+    internal static unsafe int acg(E3BaseWPFContentHost* p)
+    {
+        return 1;
+    }
+
+    internal static IntPtr ach(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+    {
+        // WM_GETDLGCODE: ask for all keys
+        if (msg == 135)
+        {
+            handled = true;
+            return new IntPtr(4);
+        }
+
+        return new IntPtr(0);
+    }
+
+    internal static unsafe void acl(E3BaseWPFContentHost* p, int nThemeID)
+    {
+    }
+
+    internal static unsafe int acm(E3BaseWPFContentHost* p)
+    {
+        return 0;
+    }
+
+    internal static unsafe string acp(msclr.n* p)
+    {
+        return acv((u*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
+    }
+
+    internal static unsafe string acr(msclr.o* p)
+    {
+        return (object)acx((v*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
+    }
+
+    internal static unsafe void acu(ATL.r* p)
+    {
+        adb((ATL.s*)p);
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe ContextWrapper acv(u* p)
+    {
+        // The first int of the holder is a GCHandle value. A zero slot is not a valid handle and
+        // cannot be read through this path.
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        return (ContextWrapper)handle.Target;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void acw(u* p)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        handle.Free();
+        *(int*)p = 0;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe HwndSource acx(v* p)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        return (HwndSource)handle.Target;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void acy(v* p)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        handle.Free();
+        *(int*)p = 0;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe ContainerWindow acz(w* p)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        return (ContainerWindow)handle.Target;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void ada(w* p)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        handle.Free();
+        *(int*)p = 0;
+    }
+
+    /// <summary>
+    /// When a different object is assigned, the old target is disposed before the handle is
+    /// retargeted. Assigning the object that is already held does nothing, so the live object is
+    /// never disposed.
+    /// </summary>
+    internal static unsafe void ade(msclr.n* p, ContextWrapper newPtr)
+    {
+        if ((object)acv((u*)p) != (object)newPtr)
+        {
+            if (acv((u*)p) != null)
+            {
+                var disposable = (object)acv((u*)p) as IDisposable;
+                if (disposable != null)
+                {
+                    disposable.Dispose();
+                }
+            }
+
+            adh((u*)p, newPtr);
+        }
+    }
+
+    internal static unsafe void adf(msclr.o* p, HwndSource newPtr)
+    {
+        if ((object)acx((v*)p) != (object)newPtr)
+        {
+            if ((object)acx((v*)p) != null)
+            {
+                IDisposable disposable = acx((v*)p);
+                if (disposable != null)
+                {
+                    disposable.Dispose();
+                }
+            }
+
+            adi((v*)p, newPtr);
+        }
+    }
+
+    internal static unsafe void adg(msclr.q* p, ContainerWindow newPtr)
+    {
+        if ((object)acz((w*)p) != (object)newPtr)
+        {
+            if ((object)acz((w*)p) != null)
+            {
+                var disposable = (object)acz((w*)p) as IDisposable;
+                if (disposable != null)
+                {
+                    disposable.Dispose();
+                }
+            }
+
+            adj((w*)p, newPtr);
+        }
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe u* adh(u* p, ContextWrapper target)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        handle.Target = target;
+        return p;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe v* adi(v* p, HwndSource target)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        handle.Target = target;
+        return p;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe w* adj(w* p, ContainerWindow target)
+    {
+        var handle = (GCHandle)new IntPtr(*(int*)p);
+        handle.Target = target;
+        return p;
+    }
+
+    /// <summary>
+    /// Same contract as memmove_s. A zero source size always succeeds, even with null pointers. A
+    /// null pointer gives EINVAL (22), and a destination smaller than the source gives ERANGE (34).
+    /// </summary>
+    internal static unsafe int adl(void* destination, uint destinationSize, void* source, uint sourceSize)
+    {
+        if (sourceSize == 0u)
+        {
+            return 0;
+        }
+
+        if (destination == null)
+        {
+            *_errno() = 22;
+            _invalid_parameter_noinfo();
+            return 22;
+        }
+
+        if (source == null)
+        {
+            *_errno() = 22;
+            _invalid_parameter_noinfo();
+            return 22;
+        }
+
+        if (destinationSize < sourceSize)
+        {
+            *_errno() = 34;
+            _invalid_parameter_noinfo();
+            return 34;
+        }
+
+        memmove(destination, source, sourceSize);
+        return 0;
+    }
+
+    internal static void adn()
+    {
+        aer(-2147024882);
+    }
+
+    /// <summary>
+    /// Grows the string buffer to at least nLength chars, and never below the current length. A
+    /// buffer shared with a refcount above 1 is reallocated through adm so that other holders keep
+    /// their copy.
+    /// </summary>
+    internal static unsafe void adp(ATL.s* p, int nLength)
+    {
+        var data = (ATL.CStringData*)(*(int*)p - 16);
+        int dataLength = *(int*)((byte*)data + 4);
+        if (dataLength > nLength)
+        {
+            nLength = dataLength;
+        }
+
+        if (*(int*)((byte*)data + 12) > 1)
+        {
+            adm(p, nLength);
+        }
+        else
+        {
+            int allocLength = *(int*)((byte*)data + 8);
+            if (allocLength < nLength)
+            {
+                // Growth is 1.5x up to 1 GiB and a flat 1 MiB step beyond that. For example, an
+                // allocation of 100 grows to 150, or to nLength if that is larger.
+                int newLength = allocLength;
+                if (newLength > 1073741824)
+                {
+                    newLength = newLength + 1048576;
+                }
+                else
+                {
+                    newLength = newLength / 2 + newLength;
+                }
+
+                if (newLength < nLength)
+                {
+                    newLength = nLength;
+                }
+
+                ado(p, newLength);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A negative length raises E_INVALIDARG before any buffer work. The pointer returned is the
+    /// string's char buffer after any growth.
+    /// </summary>
+    internal static unsafe char* adq(ATL.s* p, int nLength)
+    {
+        if (nLength < 0)
+        {
+            aer(-2147024809);
+        }
+
+        var data = (ATL.CStringData*)(*(int*)p - 16);
+        // This branch is taken when the data is shared (refcount above 1) or the allocation is
+        // smaller than nLength. The OR of the two differences is negative if either one is.
+        if ((1 - *(int*)((byte*)data + 12) | *(int*)((byte*)data + 8) - nLength) < 0)
+        {
+            adp(p, nLength);
+        }
+
+        return (char*)*(int*)p;
+    }
+
+    internal static unsafe void adt(ATL.bf* p, HWND__* hWnd)
+    {
+    }
+
+    /// <summary>
+    /// The lock's owned flag at offset 4 is set only after EnterCriticalSection returns, so the
+    /// release in aea leaves only a section that was actually entered.
+    /// </summary>
+    internal static unsafe ATL.bg* adz(ATL.bg* p, ATL.CComCriticalSection* cs, [MarshalAs(UnmanagedType.U1)] bool bInitialLock)
+    {
+        *(int*)p = (int)cs;
+        *((sbyte*)p + 4) = 0;
+        if (bInitialLock)
+        {
+            EnterCriticalSection((_RTL_CRITICAL_SECTION*)cs);
+            *((sbyte*)p + 4) = 1;
+        }
+
+        return p;
+    }
+
+    internal static unsafe void aea(ATL.bg* p)
+    {
+        if (*((byte*)p + 4) != 0)
+        {
+            LeaveCriticalSection(*(int*)p);
+            *((sbyte*)p + 4) = 0;
+        }
+    }
+
+    internal static void aeb()
+    {
+    }
+
+    internal static unsafe void aec(void* memory, ushort* placement)
+    {
+    }
+
+    /// <summary>
+    /// Appends one 2-byte element. It returns 0 when growth fails, leaving the array unchanged.
+    /// </summary>
+    internal static unsafe int aed(ATL.bh* p, ushort* t)
+    {
+        int* size = (int*)((byte*)p + 4);
+        int* allocSize = (int*)((byte*)p + 8);
+        int count = *size;
+        int capacity = *allocSize;
+        if (count == capacity)
+        {
+            var data = (uint)*(int*)p;
+            // The element being added must not point inside the current buffer, because the
+            // recalloc could move that buffer and leave the pointer dangling. If it does, E_FAIL
+            // is raised.
+            if (!((uint)t < data) && !((uint)t >= (uint)(capacity * 2 + (int)data)))
+            {
+                aer(-2147467259);
+            }
+
+            int newCapacity;
+            if (capacity == 0)
+            {
+                newCapacity = 1;
+            }
+            else
+            {
+                // Capacity doubles, for example 4 becomes 8. A value that goes negative or above
+                // 0x3FFFFFFF is rejected, because the byte count for 2-byte elements would
+                // overflow.
+                newCapacity = count << 1;
+                if (newCapacity < 0 || (uint)newCapacity > 1073741823u)
+                {
+                    return 0;
+                }
+            }
+
+            var newData = (ushort*)_recalloc(data, (uint)newCapacity, 2u);
+            if (newData == null)
+            {
+                return 0;
+            }
+
+            *allocSize = newCapacity;
+            *(int*)p = (int)newData;
+        }
+
+        int index = *size;
+        var element = (ushort*)(index * 2 + *(int*)p);
+        if (element != null)
+        {
+            *element = *t;
+        }
+
+        *size = *size + 1;
+        return 1;
+    }
+
+    internal static unsafe void aeg(ATL.CWndProcThunk* p)
+    {
+        var thunkData = (uint)(*(int*)((byte*)p + 12));
+        if (thunkData != 0u)
+        {
+            AtlThunk_FreeData(thunkData);
+        }
+    }
+
+    internal static unsafe void aeh(ATL.bj* p)
+    {
+        var thunk = (ATL.CWndProcThunk*)((byte*)p + 8);
+        var thunkData = (uint)(*(int*)((byte*)thunk + 12));
+        if (thunkData != 0u)
+        {
+            AtlThunk_FreeData(thunkData);
+        }
+    }
+
+    internal static unsafe void* aej(ATL.CWin32Heap* p, uint nBytes)
+    {
+        return HeapAlloc(*(int*)((byte*)p + 4), 0u, nBytes);
+    }
+
+    internal static unsafe void aek(ATL.CWin32Heap* heap, void* p)
+    {
+        if (p != null)
+        {
+            HeapFree(*(int*)((byte*)heap + 4), 0u, p);
+        }
+    }
+
+    internal static unsafe uint aem(ATL.CWin32Heap* heap, void* p)
+    {
+        return HeapSize(*(int*)((byte*)heap + 4), 0u, p);
+    }
+
+    /// <summary>
+    /// The shared empty string starts with a refcount of 2, so it always counts as shared and is
+    /// never written in place.
+    /// </summary>
+    internal static unsafe ATL.CNilStringData* aep(ATL.CNilStringData* p)
+    {
+        *(int*)p = 0;
+        *(int*)((byte*)p + 12) = 2;
+        *(int*)((byte*)p + 4) = 0;
+        *(int*)((byte*)p + 8) = 0;
+        *(short*)((byte*)p + 16) = 0;
+        *(short*)((byte*)p + 18) = 0;
+        return p;
+    }
+
+    /// <summary>
+    /// Returns the char offset of the file-name part, taken as the position just after the last
+    /// '\\', '/' or ':'. For example, "C:\\a\\b.txt" gives 5.
+    /// </summary>
+    internal static unsafe uint aev(char* lpszPathName)
+    {
+        if (lpszPathName == null)
+        {
+            return 0u;
+        }
+
+        char* fileName = lpszPathName;
+        char* current = lpszPathName;
+        if (*current != '\0')
+        {
+            do
+            {
+                char* next = CharNextW(current);
+                char ch = *current;
+                if (ch == '\\' || ch == '/' || ch == ':')
+                {
+                    fileName = next;
+                }
+
+                current = next;
+            }
+            while (*current != '\0');
+        }
+
+        return (uint)(fileName - lpszPathName);
+    }
+
+    internal static unsafe int IsEqualGUID(_GUID* rguid1, _GUID* rguid2)
+    {
+        var left = (byte*)rguid1;
+        var right = (byte*)rguid2;
+        for (int i = 0; i < 16; i++)
+        {
+            if (left[i] != right[i])
+            {
+                return 0;
+            }
+        }
+
+        return 1;
+    }
+
+    /// <summary>
+    /// Compares the GUID as four 32-bit words. The result matches the byte-wise comparison in
+    /// IsEqualGUID.
+    /// </summary>
+    internal static unsafe int InlineIsEqualGUID(_GUID* rguid1, _GUID* rguid2)
+    {
+        if (*(int*)rguid1 == *(int*)rguid2
+            && *(int*)((byte*)rguid1 + 4) == *(int*)((byte*)rguid2 + 4)
+            && *(int*)((byte*)rguid1 + 8) == *(int*)((byte*)rguid2 + 8)
+            && *(int*)((byte*)rguid1 + 12) == *(int*)((byte*)rguid2 + 12))
+        {
+            return 1;
+        }
+
+        return 0;
+    }
+
+    internal static unsafe void afa(ATL.CComBSTR* p)
+    {
+        SysFreeString(*(int*)p);
+    }
+
+    /// <summary>
+    /// Returns a pointer to the last '.' that is not followed by a backslash. If there is none, it
+    /// returns a pointer to the terminating NUL rather than null.
+    /// </summary>
+    internal static unsafe char* afc(char* psz)
+    {
+        if (psz == null)
+        {
+            return null;
+        }
+
+        char* extension = null;
+        char ch = *psz;
+        if (ch != '\0')
+        {
+            do
+            {
+                if (ch == '.')
+                {
+                    extension = psz;
+                }
+                else if (ch == '\\')
+                {
+                    extension = null;
+                }
+
+                psz = CharNextW(psz);
+                ch = *psz;
+            }
+            while (ch != '\0');
+
+            if (extension != null)
+            {
+                return extension;
+            }
+        }
+
+        return psz;
+    }
+
+    internal static unsafe int afg(ATL.CRegObject* p, _GUID* riid, void** ppvObject)
+    {
+        return -2147467263;
+    }
+
+    internal static unsafe uint afh(ATL.CRegObject* p)
+    {
+        return 1u;
+    }
+
+    internal static unsafe uint afi(ATL.CRegObject* p)
+    {
+        return 0u;
+    }
+
+    internal static unsafe void afk(ATL.bz* p)
+    {
+        afm(p);
+    }
+
+    internal static unsafe void afm(ATL.bz* p)
+    {
+        var keys = (uint)*(int*)p;
+        if (keys != 0u)
+        {
+            free(keys);
+            *(int*)p = 0;
+        }
+
+        var values = (uint)*(int*)((byte*)p + 4);
+        if (values != 0u)
+        {
+            free(values);
+            *(int*)((byte*)p + 4) = 0;
+        }
+
+        *(int*)((byte*)p + 8) = 0;
+    }
+
+    internal static unsafe int afo(ATL.CRegObject* p)
+    {
+        return afn((ATL.CExpansionVector*)((byte*)p + 4));
+    }
+
+    /// <summary>
+    /// Copies while doubling each single quote. The doubled quote counts toward the limit and is
+    /// dropped if it would not fit. The output is always NUL-terminated when destSizeInChars is
+    /// nonzero.
+    /// </summary>
+    internal static unsafe void afq(char* lpDest, uint destSizeInChars, char* lp)
+    {
+        if (destSizeInChars != 0u)
+        {
+            uint count = 0u;
+            // This guard relies on destSizeInChars - 1 being at least 1. A size of 1 writes only
+            // the terminator.
+            if (0u < destSizeInChars - 1u)
+            {
+                do
+                {
+                    char ch = *lp;
+                    if (ch == '\0')
+                    {
+                        break;
+                    }
+
+                    *lpDest = ch;
+                    lpDest++;
+                    if (*lp == '\'')
+                    {
+                        count++;
+                        if (count < destSizeInChars - 1u)
+                        {
+                            *lpDest = '\'';
+                            lpDest++;
+                        }
+                    }
+
+                    lp++;
+                    count++;
+                }
+                while (count < destSizeInChars - 1u);
+            }
+
+            *lpDest = '\0';
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ocscpy_s(char* dest, uint maxSize, char* src)
+    {
+        int length;
+        if (src == null)
+        {
+            length = 0;
+        }
+        else
+        {
+            char* end = src;
+            while (*end != '\0')
+            {
+                end++;
+            }
+
+            length = (int)(end - src);
+        }
+
+        // Sizes are passed in bytes. The source count includes its terminator, so the destination
+        // needs length + 1 chars.
+        return 0 == agi(dest, maxSize << 1, src, (uint)(length * 2 + 2));
+    }
+
+    internal static unsafe void afr(ATL.cc* p)
+    {
+        bfs(*(int*)p);
+        *(int*)p = 0;
+    }
+
+    internal static unsafe void afs(void* memory, char** placement)
+    {
+    }
+
+    /// <summary>
+    /// Keys and values are grown one slot at a time, each by its own recalloc. If the second
+    /// recalloc fails, the keys array is already one slot larger but size is not incremented, so
+    /// the two arrays stay aligned in count.
+    /// </summary>
+    internal static unsafe int aft(ATL.bz* p, char** key, char** val)
+    {
+        int* size = (int*)((byte*)p + 8);
+        var keys = (char**)_recalloc(*(int*)p, (uint)(*size + 1), 4u);
+        if (keys == null)
+        {
+            return 0;
+        }
+
+        *(int*)p = (int)keys;
+        int* valuesField = (int*)((byte*)p + 4);
+        var values = (char**)_recalloc(*valuesField, (uint)(*size + 1), 4u);
+        if (values == null)
+        {
+            return 0;
+        }
+
+        *valuesField = (int)values;
+        int offset = *size * 4;
+        var keySlot = (char**)(offset + *(int*)p);
+        if (keySlot != null)
+        {
+            *keySlot = *key;
+        }
+
+        var valueSlot = (char**)(*valuesField + offset);
+        if (valueSlot != null)
+        {
+            *valueSlot = *val;
+        }
+
+        *size = *size + 1;
+        return 1;
+    }
+
+    internal static unsafe void afx(ATL.cd* p)
+    {
+        free(*(int*)p);
+    }
+
+    /// <summary>
+    /// The buffer is freed only when it is not the inline storage that directly follows the pointer
+    /// field.
+    /// </summary>
+    internal static unsafe void afy(ATL.cd* p)
+    {
+        if (*(int*)p != (int)((byte*)p + 4))
+        {
+            afx(p);
+        }
+    }
+
+    internal static unsafe void afz(ATL.cd* p, uint nBytes)
+    {
+        var alloced = (char*)malloc(nBytes);
+        if (alloced == null)
+        {
+            aer(-2147024882);
+        }
+
+        *(int*)p = (int)alloced;
+    }
+
+    internal static int aga()
+    {
+        uint error = GetLastError();
+        // Converts a Win32 error to an HRESULT in the same way as HRESULT_FROM_WIN32. Values of
+        // zero or below pass through unchanged. For example, 5 becomes 0x80070005.
+        uint result = (int)error <= 0 ? error : (error & 0xFFFF) | 0x80070000;
+        return (int)result;
+    }
+
+    internal static unsafe void* agb(uint nCount, uint nSize)
+    {
+        // The product is computed in 64 bits so that an overflow past 4 GiB returns null instead
+        // of a truncated, too-small allocation.
+        ulong total = (ulong)nCount * (ulong)nSize;
+        if (total > 0xFFFFFFFF)
+        {
+            return null;
+        }
+
+        return CoTaskMemAlloc((uint)total);
+    }
+
+    internal static unsafe ATL.CRegParser.CParseBuffer* agc(ATL.CRegParser.CParseBuffer* p, int nInitial)
+    {
+        // A requested size below 100 chars is replaced by 1000. The buffer is terminated at once,
+        // so it reads as an empty string when allocation succeeds.
+        if (nInitial < 100)
+        {
+            nInitial = 1000;
+        }
+
+        *(int*)p = 0;
+        *(int*)((byte*)p + 4) = nInitial;
+        void* buffer = agb((uint)nInitial, 2u);
+        *(int*)((byte*)p + 8) = (int)buffer;
+        if (buffer != null)
+        {
+            *(short*)buffer = 0;
+        }
+
+        return p;
+    }
+
+    internal static unsafe void agd(ATL.CRegParser.CParseBuffer* p)
+    {
+        CoTaskMemFree(*(int*)((byte*)p + 8));
+    }
+
+    internal static unsafe void* agh(void* pvMemory, uint nCount, uint nSize)
+    {
+        ulong total = (ulong)nCount * (ulong)nSize;
+        if (total > 0xFFFFFFFF)
+        {
+            return null;
+        }
+
+        return CoTaskMemRealloc(pvMemory, (uint)total);
+    }
+
+    internal static unsafe int ago(ATL.CRegKey* p, char* pszValueName, char* pszValue, uint dwType)
+    {
+        if (pszValue == null)
+        {
+            return 13;
+        }
+
+        char* end = pszValue;
+        while (*end != '\0')
+        {
+            end++;
+        }
+
+        // The byte count includes the terminator: (length + 1) * 2. A null value returns
+        // ERROR_INVALID_DATA (13) without a registry call.
+        return RegSetValueExW(*(int*)p, pszValueName, 0u, dwType, (byte*)pszValue, (uint)((end - pszValue) * 2 + 2));
+    }
+
+    internal static unsafe void agp(ATL.ci* p)
+    {
+        free(*(int*)p);
+    }
+
+    internal static unsafe void agq(ATL.ci* p)
+    {
+        if (*(int*)p != (int)((byte*)p + 4))
+        {
+            agp(p);
+        }
+    }
+
+    internal static unsafe void agr(ATL.ci* p, uint nBytes)
+    {
+        var alloced = (char*)malloc(nBytes);
+        if (alloced == null)
+        {
+            aer(-2147024882);
+        }
+
+        *(int*)p = (int)alloced;
+    }
+
+    internal static unsafe int ags(ATL.CRegKey* p, char* pszValueName, char* pszValue)
+    {
+        if (pszValue == null)
+        {
+            return 13;
+        }
+
+        uint totalBytes = 0u;
+        char* current = pszValue;
+        uint entryChars;
+        // Walks the NUL-separated entries up to and including the empty one that ends the list.
+        // The total covers every terminator, including the final double NUL.
+        do
+        {
+            char* end = current;
+            while (*end != '\0')
+            {
+                end++;
+            }
+
+            entryChars = (uint)(end - current) + 1u;
+            current += entryChars;
+            totalBytes += entryChars * 2u;
+        }
+        while (entryChars != 1u);
+
+        // REG_MULTI_SZ
+        return RegSetValueExW(*(int*)p, pszValueName, 0u, 7u, (byte*)pszValue, totalBytes);
+    }
+
+    internal static unsafe void agu(ATL.ck* p)
+    {
+        free(*(int*)p);
+    }
+
+    internal static unsafe void agv(ATL.ck* p)
+    {
+        if (*(int*)p != (int)((byte*)p + 4))
+        {
+            agu(p);
+        }
+    }
+
+    internal static unsafe void agw(ATL.ck* p, uint nBytes)
+    {
+        var alloced = (byte*)malloc(nBytes);
+        if (alloced == null)
+        {
+            aer(-2147024882);
+        }
+
+        *(int*)p = (int)alloced;
+    }
+
+    /// <summary>
+    /// Multiplies with overflow checking. A product above 32 bits raises an arithmetic-overflow
+    /// HRESULT, and 0 is returned if execution continues.
+    /// </summary>
+    internal static uint agx(uint tLeft, uint tRight)
+    {
+        ulong product = (ulong)tLeft * (ulong)tRight;
+        uint result = 0;
+        if (product <= 0xFFFFFFFF)
+        {
+            result = (uint)product;
+        }
+        else
+        {
+            aer(-2147024362);
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Converts one hex digit in either case. Any other character yields 0, so a bad digit cannot
+    /// be told apart from '0'.
+    /// </summary>
+    internal static byte agy([MarshalAs(UnmanagedType.U2)] char ch)
+    {
+        if (ch >= '0' && ch <= '9')
+        {
+            return (byte)(ch - '0');
+        }
+
+        if (ch >= 'A' && ch <= 'F')
+        {
+            return (byte)(ch - 'A' + 10);
+        }
+
+        if (ch >= 'a' && ch <= 'f')
+        {
+            return (byte)(ch - 'a' + 10);
+        }
+
+        return 0;
+    }
+
+    internal static unsafe void ahf(ATL.CRegKey* p)
+    {
+        var key = (uint)*(int*)p;
+        if (key != 0u)
+        {
+            RegCloseKey(key);
+            *(int*)p = 0;
+        }
+
+        *(int*)((byte*)p + 4) = 0;
+    }
+
+    internal static int ahi(uint nError)
+    {
+        uint result = (int)nError <= 0 ? nError : (nError & 0xFFFF) | 0x80070000;
+        return (int)result;
+    }
+
+    internal static unsafe IE3WPFControlContainer* ahp(E3InteropClassFactory* p)
+    {
+        // If the constructor throws, the raw 64-byte block is freed in the finally block. On
+        // success, ownership passes to the returned interface pointer.
+        E3BaseWPFContentHost* host;
+        var memory = (E3BaseWPFContentHost*)@new(64u);
+        bool constructed = false;
+        try
+        {
+            host = memory != null ? aca(memory) : null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                delete(memory, 64u);
+            }
+        }
+
+        // The interface pointer is the object address offset by 36, the location of that interface
+        // inside the host.
+        return host != null ? (IE3WPFControlContainer*)((byte*)host + 36) : null;
+    }
+
+    internal static unsafe IE3WPFCalendar* ahq(E3InteropClassFactory* p)
+    {
+        E3WPFCalendar* calendar;
+        var memory = (E3WPFCalendar*)@new(76u);
+        bool constructed = false;
+        try
+        {
+            calendar = memory != null ? aib(memory) : null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                delete(memory, 76u);
+            }
+        }
+
+        return calendar != null ? (IE3WPFCalendar*)((byte*)calendar + 64) : null;
+    }
+
+    internal static unsafe IE3WPFDashboard* ahr(E3InteropClassFactory* p)
+    {
+        E3WPFDashboard* dashboard;
+        var memory = (E3WPFDashboard*)@new(80u);
+        bool constructed = false;
+        try
+        {
+            dashboard = memory != null ? aqu(memory) : null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                delete(memory, 80u);
+            }
+        }
+
+        return dashboard != null ? (IE3WPFDashboard*)((byte*)dashboard + 64) : null;
+    }
+
+    internal static unsafe IGraphSeriesDefinition* ahs(E3InteropClassFactory* p)
+    {
+        return (IGraphSeriesDefinition*)atv();
+    }
+
+    internal static unsafe IGraphDefinition* aht(E3InteropClassFactory* p)
+    {
+        return (IGraphDefinition*)avm();
+    }
+
+    internal static unsafe IGraphHierarchyLevelDefinition* ahu(E3InteropClassFactory* p)
+    {
+        return (IGraphHierarchyLevelDefinition*)avo();
+    }
+
+    internal static unsafe IGraphHierarchyDefinition* ahv(E3InteropClassFactory* p)
+    {
+        return (IGraphHierarchyDefinition*)avs();
+    }
+
+    internal static unsafe void aia(E3WPFCalendar* p, IE3WPFCalendarCallback* pCallbackInterface)
+    {
+        *(int*)((byte*)p + 4) = (int)pCallbackInterface;
+    }
+
+    internal static unsafe int aie(E3WPFCalendar* p)
+    {
+        // The handler is stored in the holder at offset 72 before it is registered with the
+        // control, so the object keeps it alive for as long as the control can call it.
+        var handler = new WPFCalendarEventHandler((void*)p);
+        aiy((msclr.dm*)((byte*)p + 72), handler);
+        var control = (SchedulerUserControl)(object)acz((w*)((byte*)p + 52)).WPFControlInstance;
+        control.SetCallbackInterface((ISchedulerNotificationHandler)handler);
+        return 1;
+    }
+
+    internal static unsafe int ain(E3WPFCalendar* p)
+    {
+        return 1;
+    }
+
+    internal static unsafe void aip(E3WPFCalendar* p, int nThemeID)
+    {
+        var control = (SchedulerUserControl)(object)acz((w*)((byte*)p + 16)).WPFControlInstance;
+        // Theme numbers 0 to 7 are set as given. Any other number leaves the current theme
+        // unchanged.
+        switch (nThemeID)
+        {
+            case 0:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_BLUE;
+                break;
+            case 1:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_SILVER;
+                break;
+            case 2:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_MODERN_BLUE;
+                break;
+            case 3:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_FLAT_BLUE;
+                break;
+            case 4:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLUE;
+                break;
+            case 5:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_SILVER;
+                break;
+            case 6:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_FLAT_SILVER;
+                break;
+            case 7:
+                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLACK;
+                break;
+        }
+    }
+
+    internal static unsafe int aiq(E3WPFCalendar* p)
+    {
+        int themeID = 0;
+        switch (((SchedulerUserControl)(object)acz((w*)((byte*)p + 16)).WPFControlInstance).UITheme)
+        {
+            case SchedulerThemeTypes.SCHEDULER_THEME_3D_BLUE:
+                themeID = 0;
+                break;
+            case SchedulerThemeTypes.SCHEDULER_THEME_3D_SILVER:
+                themeID = 1;
+                break;
+            case SchedulerThemeTypes.SCHEDULER_THEME_3D_MODERN_BLUE:
+                themeID = 2;
+                break;
+            // Reading back does not mirror aip. Flat blue reports 2 and flat silver reports 5, so
+            // a set followed by a get can return a different number. Unlisted themes report 0.
+            case SchedulerThemeTypes.SCHEDULER_THEME_FLAT_BLUE:
+                themeID = 2;
+                break;
+            case SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLUE:
+                themeID = 4;
+                break;
+            case SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_SILVER:
+                themeID = 5;
+                break;
+            case SchedulerThemeTypes.SCHEDULER_THEME_FLAT_SILVER:
+                themeID = 5;
+                break;
+            case SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLACK:
+                themeID = 7;
+                break;
+        }
+
+        return themeID;
+    }
+
+    internal static unsafe int air(E3WPFCalendar* p, HWND__* hWndParent, char* szControlNamespace, char* szControlName, tagRECT rectWindowPosition)
+    {
+        return ace((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition) != 0 ? 1 : 0;
+    }
+
+    internal static unsafe int ais(E3WPFCalendar* p, HWND__* hWndControlToReplace, char* szControlNamespace, char* szControlName)
+    {
+        return acf((E3BaseWPFContentHost*)p, hWndControlToReplace, szControlNamespace, szControlName);
+    }
+
+    internal static unsafe void ait(E3WPFCalendar* p, tagRECT rectNewLocation)
+    {
+        acj((E3BaseWPFContentHost*)p, rectNewLocation);
+    }
+
+    internal static unsafe void aiu(E3WPFCalendar* p)
+    {
+        ack((E3BaseWPFContentHost*)p);
+    }
+}
