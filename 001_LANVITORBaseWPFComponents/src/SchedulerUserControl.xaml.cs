@@ -10,27 +10,6 @@ using C1.WPF.Schedule;
 
 namespace LANVITOR.BaseWPFComponents
 {
-	public enum SchedulerThemeTypes
-	{
-		SCHEDULERTHEME_OFFICE2007DEFAULT,
-		SCHEDULERTHEME_OFFICE2007BLUE,
-		SCHEDULERTHEME_OFFICE2007BLACK,
-		SCHEDULERTHEME_OFFICE2007SILVER,
-		SCHEDULERTHEME_OFFICE2007AQUA,
-		SCHEDULERTHEME_OFFICE2003,
-		SCHEDULERTHEME_OFFICEXP,
-		SCHEDULERTHEME_WINDOWSXP,
-		SCHEDULERTHEME_THEMECOUNT
-	};
-
-	public interface ISchedulerNotificationHandler
-	{
-		void OnSchedulerMouseRightClick(Point mousePosition);
-		void OnSchedulerMouseDoubleClick(DateTime selectedDate);
-		void OnSchedulerSelectedDateChanged(DateTime selectedDate);
-		bool OnSchedulerBeforeViewChanged(DateTime displayDate);
-	};
-
 	/// <summary>
 	/// Interaction logic for SchedulerUserControl.xaml
 	/// </summary>
@@ -59,6 +38,8 @@ namespace LANVITOR.BaseWPFComponents
 			this.Scheduler.Start = new DateTime(1900, 01, 01);
 			this.Scheduler.End = new DateTime(2200, 01, 01);
 			this.Scheduler.IsInPlaceEditingDisabled = true;
+			// Starts on the current month, so previous and next work before a host sets one.
+			this.DisplayMonth = DateTime.Today;
 		}
 
 

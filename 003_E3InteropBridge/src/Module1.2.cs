@@ -612,7 +612,7 @@ internal unsafe partial class Module1
         // The handler is stored in the event-handler root at offset 72 before the callback is
         // registered, so the control never receives a handler that is not yet kept alive.
         var handler = new WPFDashboardEventHandler((void*)p);
-        AssignEventHandlerRoot((msclr.EventHandlerRoot*)((IntPtr)p + 72), handler);
+        ResetEventHandler((msclr.ds*)((IntPtr)p + 72), handler);
         GetIDashboardControlInterface(p).SetCallbackInterface((IDashboardNativeAPI)handler);
         // Always reports success; nothing in the method returns 0.
         return 1;
@@ -624,22 +624,21 @@ internal unsafe partial class Module1
         // The control root at offset 76 is checked first. When it holds no handle, or yields null,
         // the hosted WPF instance from the content-host root at offset 52 is used instead.
         E3WPFDashboard* controlRoot = (E3WPFDashboard*)((IntPtr)p + 76);
-        if (GetControlRootHandle((msclr.ControlInterfaceRoot*)controlRoot) != null)
+        if (GetDashboardControlSafeBool((msclr.dr*)controlRoot) != null)
         {
-            instance = GetControlFromRoot((ControlInterfaceRootAccess*)controlRoot);
+            instance = GetDashboardControl((dt*)controlRoot);
         }
         if (null == (object)instance)
         {
-            instance = (IDashboardControlInterface)(object)GetHostRootTarget((ContentHostRoot*)((IntPtr)p + 52)).WPFControlInstance;
+            instance = (IDashboardControlInterface)(object)E3InteropBridge.Module1.acz((w*)((IntPtr)p + 52)).WPFControlInstance;
         }
         return instance;
     }
 
     internal static void SetIDashboardControlInterface(E3WPFDashboard* p, IDashboardControlInterface pInterface)
     {
-        // This assigns the root at offset 12, while GetIDashboardControlInterface reads the root
-        // at offset 76, so the value set here is not the one that lookup uses.
-        AssignControlRoot((msclr.ControlInterfaceRoot*)((IntPtr)p + 12), pInterface);
+        // The root at offset 76 is the one GetIDashboardControlInterface reads.
+        ResetDashboardControl((msclr.dr*)((IntPtr)p + 76), pInterface);
         return;
     }
 
@@ -654,42 +653,42 @@ internal unsafe partial class Module1
         {
             case 0:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.Default;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE;
                     break;
                 }
             case 1:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.Blue;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK;
                     break;
                 }
             case 2:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.Silver;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER;
                     break;
                 }
             case 3:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.SilverAlternate;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA;
                     break;
                 }
             case 4:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.Black;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003;
                     break;
                 }
             case 5:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.Office;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP;
                     break;
                 }
             case 6:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.OfficeAlternate;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP;
                     break;
                 }
             case 7:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.HighContrast;
+                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT;
                     break;
                 }
         }
@@ -699,41 +698,41 @@ internal unsafe partial class Module1
     internal static int GetDashboardTheme(E3WPFDashboard* p)
     {
         int num = 0;
-        // The mapping is not a round trip: SilverAlternate reads back as 2 (Silver) and
-        // OfficeAlternate as 5 (Office), so ids 3 and 6 are never returned. A theme outside the
+        // The mapping is not a round trip: OFFICE2007AQUA reads back as 2 (OFFICE2007SILVER) and
+        // WINDOWSXP as 5 (OFFICEXP), so ids 3 and 6 are never returned. A theme outside the
         // switch yields 0.
         DashboardThemeTypes dashboardTheme = GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32)).DashboardTheme;
         switch (dashboardTheme)
         {
-            case DashboardThemeTypes.Default:
+            case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
                 {
                     return 0;
                 }
-            case DashboardThemeTypes.Blue:
+            case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
                 {
                     return 1;
                 }
-            case DashboardThemeTypes.Silver:
+            case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
                 {
                     return 2;
                 }
-            case DashboardThemeTypes.SilverAlternate:
+            case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
                 {
                     return 2;
                 }
-            case DashboardThemeTypes.Black:
+            case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
                 {
                     return 4;
                 }
-            case DashboardThemeTypes.Office:
+            case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
                 {
                     return 5;
                 }
-            case DashboardThemeTypes.OfficeAlternate:
+            case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
                 {
                     return 5;
                 }
-            case DashboardThemeTypes.HighContrast:
+            case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
                 {
                     return 7;
                 }
@@ -745,7 +744,7 @@ internal unsafe partial class Module1
     {
         int num;
         // Any nonzero result from the content host is reduced to 1, so callers see only 1 or 0.
-        if ((ContentHostCreate((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition)) != 0)
+        if ((E3InteropBridge.Module1.ace((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition)) != 0)
         {
             num = 1;
         }
@@ -758,12 +757,12 @@ internal unsafe partial class Module1
 
     internal static int ReplaceWPFControl(E3WPFDashboard* p, HWND__* hWndControlToReplace, char* szControlNamespace, char* szControlName)
     {
-        return (ContentHostReplaceWPFControl((E3BaseWPFContentHost*)p, hWndControlToReplace, szControlNamespace, szControlName));
+        return (E3InteropBridge.Module1.acf((E3BaseWPFContentHost*)p, hWndControlToReplace, szControlNamespace, szControlName));
     }
 
     internal static void WindowPosChanged(E3WPFDashboard* p, tagRECT rectNewLocation)
     {
-        ContentHostWindowPosChanged((E3BaseWPFContentHost*)p, rectNewLocation);
+        E3InteropBridge.Module1.acj((E3BaseWPFContentHost*)p, rectNewLocation);
         return;
     }
 
@@ -772,7 +771,7 @@ internal unsafe partial class Module1
         // The dashboard is de-initialized before the content host is destroyed, while the control
         // instance can still be reached through the host.
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32)).DeInitDashboard();
-        ContentHostDestroy((E3BaseWPFContentHost*)p);
+        E3InteropBridge.Module1.ack((E3BaseWPFContentHost*)p);
         return;
     }
 
@@ -783,17 +782,17 @@ internal unsafe partial class Module1
         {
             case global::ChartTypes.Line:
                 {
-                    ec = DashboardChartTypes.Line;
+                    ec = DashboardChartTypes.LineSimple;
                     break;
                 }
             case global::ChartTypes.Bar:
                 {
-                    ec = DashboardChartTypes.Bar;
+                    ec = DashboardChartTypes.BarClustered;
                     break;
                 }
             case global::ChartTypes.Column:
                 {
-                    ec = DashboardChartTypes.Column;
+                    ec = DashboardChartTypes.ColumnClustered;
                     break;
                 }
             case global::ChartTypes.Area:
@@ -803,7 +802,7 @@ internal unsafe partial class Module1
                 }
             case global::ChartTypes.Pie:
                 {
-                    ec = DashboardChartTypes.Pie;
+                    ec = DashboardChartTypes.PieSimple;
                     break;
                 }
             case global::ChartTypes.Doughnut:
@@ -818,12 +817,12 @@ internal unsafe partial class Module1
                 }
             case global::ChartTypes.StackedBar:
                 {
-                    ec = DashboardChartTypes.StackedBar;
+                    ec = DashboardChartTypes.BarStacked;
                     break;
                 }
             case global::ChartTypes.StackedColumn:
                 {
-                    ec = DashboardChartTypes.StackedColumn;
+                    ec = DashboardChartTypes.ColumnStacked;
                     break;
                 }
             case global::ChartTypes.StackedArea:
@@ -860,7 +859,7 @@ internal unsafe partial class Module1
                 {
                     // Any chart type not listed above maps to Bar, so an unknown type is shown as
                     // a bar chart instead of failing.
-                    ec = DashboardChartTypes.Bar;
+                    ec = DashboardChartTypes.BarClustered;
                     break;
                 }
         }
@@ -870,40 +869,40 @@ internal unsafe partial class Module1
     internal static GraphDefinitionListFieldIDs ConvertFieldID(GraphDefinitionListFieldID fieldID)
     {
         // Default result for unmapped field ids, including ComponentID.
-        GraphDefinitionListFieldIDs num = GraphDefinitionListFieldIDs.GraphID;
+        GraphDefinitionListFieldIDs num = GraphDefinitionListFieldIDs.GraphIDFieldID;
         switch (fieldID)
         {
             case GraphDefinitionListFieldID.GraphID:
                 {
-                    return GraphDefinitionListFieldIDs.GraphID;
+                    return GraphDefinitionListFieldIDs.GraphIDFieldID;
                 }
             case GraphDefinitionListFieldID.Description:
                 {
-                    return GraphDefinitionListFieldIDs.Description;
+                    return GraphDefinitionListFieldIDs.DescriptionFieldID;
                 }
             case GraphDefinitionListFieldID.DescriptionLocal:
                 {
-                    return GraphDefinitionListFieldIDs.DescriptionLocal;
+                    return GraphDefinitionListFieldIDs.DescriptionLocalFieldID;
                 }
             case GraphDefinitionListFieldID.GraphType:
                 {
-                    return GraphDefinitionListFieldIDs.GraphType;
+                    return GraphDefinitionListFieldIDs.GraphTypeFieldID;
                 }
             case GraphDefinitionListFieldID.XAxis:
                 {
-                    return GraphDefinitionListFieldIDs.XAxis;
+                    return GraphDefinitionListFieldIDs.XAxisFieldID;
                 }
             case GraphDefinitionListFieldID.YAxis:
                 {
-                    return GraphDefinitionListFieldIDs.YAxis;
+                    return GraphDefinitionListFieldIDs.YAxisFieldID;
                 }
             case GraphDefinitionListFieldID.HierarchyLevelID:
                 {
-                    return GraphDefinitionListFieldIDs.HierarchyLevelID;
+                    return GraphDefinitionListFieldIDs.HierarchyLevelIDFieldID;
                 }
             case GraphDefinitionListFieldID.HierarchyOrder:
                 {
-                    return GraphDefinitionListFieldIDs.HierarchyOrder;
+                    return GraphDefinitionListFieldIDs.HierarchyOrderFieldID;
                 }
             case GraphDefinitionListFieldID.ComponentID:
                 {
@@ -913,67 +912,67 @@ internal unsafe partial class Module1
                 }
             case GraphDefinitionListFieldID.Periodicity:
                 {
-                    return GraphDefinitionListFieldIDs.Periodicity;
+                    return GraphDefinitionListFieldIDs.PeriodicityFieldID;
                 }
             case GraphDefinitionListFieldID.CompanyID:
                 {
-                    return GraphDefinitionListFieldIDs.CompanyID;
+                    return GraphDefinitionListFieldIDs.CompanyIDFieldID;
                 }
             case GraphDefinitionListFieldID.Owner:
                 {
-                    return GraphDefinitionListFieldIDs.Owner;
+                    return GraphDefinitionListFieldIDs.OwnerFieldID;
                 }
             case GraphDefinitionListFieldID.CreatedDate:
                 {
-                    return GraphDefinitionListFieldIDs.CreatedDate;
+                    return GraphDefinitionListFieldIDs.CreationDateFieldID;
                 }
             case GraphDefinitionListFieldID.LastUpdateDate:
                 {
-                    return GraphDefinitionListFieldIDs.LastUpdateDate;
+                    return GraphDefinitionListFieldIDs.LastUpdateDateFieldID;
                 }
             case GraphDefinitionListFieldID.LastUpdateUser:
                 {
-                    return GraphDefinitionListFieldIDs.LastUpdateUser;
+                    return GraphDefinitionListFieldIDs.LastUpdateUserFieldID;
                 }
             case GraphDefinitionListFieldID.IsReadOnly:
                 {
-                    return GraphDefinitionListFieldIDs.IsReadOnly;
+                    return GraphDefinitionListFieldIDs.IsReadOnlyFieldID;
                 }
             case GraphDefinitionListFieldID.IsPublic:
                 {
-                    return GraphDefinitionListFieldIDs.IsPublic;
+                    return GraphDefinitionListFieldIDs.SharedFlagFieldID;
                 }
             case GraphDefinitionListFieldID.SeriesCount:
                 {
-                    return GraphDefinitionListFieldIDs.SeriesCount;
+                    return GraphDefinitionListFieldIDs.SeriesCountFieldID;
                 }
             case GraphDefinitionListFieldID.FilterCount:
                 {
-                    return GraphDefinitionListFieldIDs.FilterCount;
+                    return GraphDefinitionListFieldIDs.FilterCountFieldID;
                 }
             case GraphDefinitionListFieldID.ArchiveID:
                 {
-                    return GraphDefinitionListFieldIDs.ArchiveID;
+                    return GraphDefinitionListFieldIDs.ArchiveIDFieldID;
                 }
             case GraphDefinitionListFieldID.ProjectionID:
                 {
-                    return GraphDefinitionListFieldIDs.ProjectionID;
+                    return GraphDefinitionListFieldIDs.ProjectionIDFieldID;
                 }
             case GraphDefinitionListFieldID.ReferenceID:
                 {
-                    return GraphDefinitionListFieldIDs.ReferenceID;
+                    return GraphDefinitionListFieldIDs.ReferenceIDFieldID;
                 }
             case GraphDefinitionListFieldID.ArchiveCode:
                 {
-                    return GraphDefinitionListFieldIDs.ArchiveCode;
+                    return GraphDefinitionListFieldIDs.ArchiveCodeFieldID;
                 }
             case GraphDefinitionListFieldID.LastRunTime:
                 {
-                    return GraphDefinitionListFieldIDs.LastRunTime;
+                    return GraphDefinitionListFieldIDs.LastRunTimeFieldID;
                 }
             case GraphDefinitionListFieldID.LastRunJobNum:
                 {
-                    return GraphDefinitionListFieldIDs.LastRunJobNum;
+                    return GraphDefinitionListFieldIDs.LastRunJobNumFieldID;
                 }
         }
         return num;
@@ -1039,32 +1038,32 @@ internal unsafe partial class Module1
 
     internal static IGraphSeriesDefinition* CreateGraphSeriesDefinition(E3WPFDashboard* p)
     {
-        return (IGraphSeriesDefinition*)NewGraphSeriesDefinition();
+        return (IGraphSeriesDefinition*)CreateGraphSeriesDefinition();
     }
 
     internal static IGraphDefinition* CreateGraphDefinition(E3WPFDashboard* p)
     {
-        return (IGraphDefinition*)NewGraphDefinition();
+        return (IGraphDefinition*)CreateGraphDefinition();
     }
 
     internal static IGraphHierarchyLevelDefinition* CreateHierarchyLevelDef(E3WPFDashboard* p)
     {
-        return (IGraphHierarchyLevelDefinition*)NewGraphHierarchyLevelDefinition();
+        return (IGraphHierarchyLevelDefinition*)CreateGraphHierarchyLevelDefinition();
     }
 
     internal static IGraphHierarchyDefinition* CreateHierarchyDefinition(E3WPFDashboard* p)
     {
-        return (IGraphHierarchyDefinition*)NewGraphHierarchyDefinition();
+        return (IGraphHierarchyDefinition*)CreateGraphHierarchyDefinition();
     }
 
     internal static IProjectionArchiveDefinition* CreateProjectionArchDef(E3WPFDashboard* p)
     {
-        return (IProjectionArchiveDefinition*)NewProjectionArchiveDefinition();
+        return (IProjectionArchiveDefinition*)CreateProjectionArchiveDefinition();
     }
 
     internal static IGraphArchiveDefinition* CreateGraphArchDef(E3WPFDashboard* p)
     {
-        return (IGraphArchiveDefinition*)NewGraphArchiveDefinition();
+        return (IGraphArchiveDefinition*)CreateGraphArchiveDefinition();
     }
 
     internal static IGraphArchivesCollection* GetCompatibleGraphArchives(E3WPFDashboard* p)

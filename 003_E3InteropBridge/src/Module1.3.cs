@@ -100,7 +100,7 @@ internal partial class Module1
 			length = (int)(ptr - wszFilterValue);
 		}
 		FilterCondition* ptr2 = (FilterCondition*)((int)p + 24);
-		adk((ATL.s*)ptr2, wszFilterValue, length);
+		SetString((ATL.CSimpleStringW*)ptr2, wszFilterValue, length);
 	}
 
 	internal unsafe static char* GetFilterValue(FilterCondition* p)
@@ -130,7 +130,7 @@ internal partial class Module1
 			length = (int)(ptr - wszFilterDescription);
 		}
 		FilterCondition* ptr2 = (FilterCondition*)((int)p + 28);
-		adk((ATL.s*)ptr2, wszFilterDescription, length);
+		SetString((ATL.CSimpleStringW*)ptr2, wszFilterDescription, length);
 	}
 
 	internal unsafe static char* GetFilterDescription(FilterCondition* p)
@@ -192,7 +192,7 @@ internal partial class Module1
 			keyLength = (int)(ptr - wszKey);
 		}
 		ATL.r* pStr = (ATL.r*)((int)p + 4);
-		adk((ATL.s*)pStr, wszKey, keyLength);
+		SetString((ATL.CSimpleStringW*)pStr, wszKey, keyLength);
 		char* ptr2;
 		int num;
 		if (wszValue == null)
@@ -213,7 +213,7 @@ internal partial class Module1
 			num = (int)(ptr2 - wszValue);
 		}
 		ATL.r* pStr2 = (ATL.r*)((int)p + 8);
-		adk((ATL.s*)pStr2, wszValue, num);
+		SetString((ATL.CSimpleStringW*)pStr2, wszValue, num);
 	}
 
 	internal unsafe static int GetKeyValueCount(KeyValueStringCollection* p)
@@ -484,7 +484,7 @@ internal partial class Module1
 			length = (int)(ptr - szColumnHeader);
 		}
 		ATL.r* header = (ATL.r*)((byte*)p + 4);
-		adk((ATL.s*)header, szColumnHeader, length);
+		SetString((ATL.CSimpleStringW*)header, szColumnHeader, length);
 	}
 
 	/// <summary>
@@ -907,7 +907,7 @@ internal partial class Module1
 	internal unsafe static uint AddKeyValueStringPair(ATL.dw* p, IKeyValueStringPair** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !azt(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -923,7 +923,7 @@ internal partial class Module1
 	internal unsafe static uint AddGraphHierarchyDefinition(ATL.dx* p, IGraphHierarchyDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !azv(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -939,7 +939,7 @@ internal partial class Module1
 	internal unsafe static uint AddProjectionArchiveDefinition(ATL.dy* p, IProjectionArchiveDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !azx(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -955,7 +955,7 @@ internal partial class Module1
 	internal unsafe static uint AddColumnDefinition(ATL.dz* p, IColumnDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !azz(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -971,7 +971,7 @@ internal partial class Module1
 	internal unsafe static uint AddGraphDefinition(ATL.cr* p, IGraphDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !bab(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -987,7 +987,7 @@ internal partial class Module1
 	internal unsafe static uint AddFilterCondition(ATL.ea* p, IFilterCondition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !bad(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -1003,7 +1003,7 @@ internal partial class Module1
 	internal unsafe static uint AddSeriesDataItem(ATL.ct* p, ISeriesDataItem** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !baf(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -1028,7 +1028,7 @@ internal partial class Module1
 	internal unsafe static uint AddGraphSeriesDefinition(ATL.cu* p, GraphSeriesDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !bah(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -1053,7 +1053,7 @@ internal partial class Module1
 	internal unsafe static uint AddGraphArchiveDefinition(ATL.cv* p, GraphArchiveDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !bai(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -1083,7 +1083,7 @@ internal partial class Module1
 	{
 		int* sizeField = (int*)((byte*)p + 4);
 		uint size = (uint)*sizeField;
-		if (size >= *(uint*)((byte*)p + 8) && !bak(p, size + 1u))
+		if (size >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, size + 1u))
 		{
 			aer(-2147024882);
 		}
@@ -1119,7 +1119,7 @@ internal partial class Module1
 		void* buffer;
 		if ((buffer = *(void**)p) != null)
 		{
-			bal((ATL.r*)buffer, *(uint*)((byte*)p + 4));
+			CallDestructors((ATL.r*)buffer, *(uint*)((byte*)p + 4));
 			free(*(void**)p);
 		}
 	}
@@ -1127,7 +1127,7 @@ internal partial class Module1
 	internal unsafe static uint AddGraphSeriesDefinitionInterface(ATL.eb* p, IGraphSeriesDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !ban(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
 			aer(-2147024882);
 		}

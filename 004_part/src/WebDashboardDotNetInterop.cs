@@ -39,9 +39,11 @@ public partial class WebDashboardDotNetInterop : IDashboardControlInterface, IDi
 		}
 	
 	[return: MarshalAs(UnmanagedType.U1)]
-	public bool
+	public unsafe bool
 	UpdateLoginInfo(String userId, String oldPassword, String newPassword)
 		{
+		NewContext();
+		CheckResult(m_pConnection->ChangePassword(userId, oldPassword, newPassword));
 		return true;
 		}
 
@@ -61,6 +63,7 @@ public partial class WebDashboardDotNetInterop : IDashboardControlInterface, IDi
 	DashboardTheme
 		{
 		get { return m_eDashboardTheme; }
+		set { m_eDashboardTheme = value; }
 		}
 
 	/// <summary>
@@ -94,9 +97,9 @@ public partial class WebDashboardDotNetInterop : IDashboardControlInterface, IDi
 	BindGraph(GraphDefinition graphDefinition, [MarshalAs(UnmanagedType.U1)] bool bMoreDataAvailable)
 		{
 		m_pContextResult.SingleGraphDefinition	= graphDefinition;
-		// The pagination flag from this call lands in bResult only. m_bHasMoreGraphs is not
-		// changed here, so GetHasMoreGraphs does not reflect it.
+		// The pagination flag lands in bResult and in m_bHasMoreGraphs, which GetHasMoreGraphs reads.
 		m_pContextResult.bResult				= bMoreDataAvailable;
+		m_bHasMoreGraphs						= bMoreDataAvailable;
 		}
 
 	/// <summary>

@@ -42,7 +42,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         DependencyPropertyChangedEventHandler visibilityEventHandler = null;
 
         private IDashboardNativeAPI _notificationHandler;
-        DashboardThemeTypes _dashboardTheme = DashboardThemeTypes.Office2007Blue;
+        DashboardThemeTypes _dashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE;
 
         protected DashboardRightPaneControl _favoritesView;
         protected GraphDefinitionListControl _myGraphsView;
@@ -84,7 +84,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
             // The indexer throws KeyNotFoundException if the list has no VIEW_MENU_DASHBOARD
             // entry, unlike GetLocalizedString.
-            labelSidebarDashboard.Text = labelDashboard.Text = _localizedStrings[LocalizedStringIds.VIEW_MENU_DASHBOARD];
+            labelSidebarDashboard.Text = labelDashboard.Text = _localizedStrings[LocalizedStringIds.LabelLeftNavigationPane];
         }
 
         /// <summary>
@@ -127,28 +127,28 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 string resourceDictionaryLocation;
                 switch (_dashboardTheme)
                 {
-                    case DashboardThemeTypes.PELDAVIKDefault:
+                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
                         break;
-                    case DashboardThemeTypes.Office2003:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Aqua:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Black:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Silver:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
                         break;
-                    case DashboardThemeTypes.OfficeXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
                         break;
-                    case DashboardThemeTypes.WindowsXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Blue:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
                     default:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
                         break;
@@ -178,6 +178,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
             theNavigationFrame.Navigated += new System.Windows.Navigation.NavigatedEventHandler(theNavigationFrame_Navigated);
             folderNavigationControl.GraphAddedToFavorites += new OnGraphAddedToFavorites(folderNavigationControl_GraphAddedToFavorites);
+            mbEventHandler = new MouseButtonEventHandler(LayoutRoot_PreviewMouseLeftButtonUp);
+            LayoutRoot.PreviewMouseLeftButtonUp += mbEventHandler;
 
             // Set a callback upon load, to set initialization that does not work in the constructor.
             this.Loaded += (s, e) =>

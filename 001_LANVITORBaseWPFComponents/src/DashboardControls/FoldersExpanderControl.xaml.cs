@@ -7,7 +7,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 {
     public partial class FoldersExpanderControl : UserControl
     {
-        DashboardThemeTypes _dashboardTheme = DashboardThemeTypes.Office2007Blue;
+        DashboardThemeTypes _dashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE;
 
         public FoldersExpanderControl()
         {
@@ -40,9 +40,9 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         /// </summary>
         void LoadLocalizedStrings()
         {
-            txtFavorites.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.VIEW_MENU_FAVORITES);
-            txtMyGraphs.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.VIEW_MENU_MY_GRAPHS);
-            txtSharedGraphs.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.VIEW_MENU_SHARED_GRAPHS);
+            txtFavorites.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.LabelNavigationFavorites);
+            txtMyGraphs.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.LabelNavigationMyGraphs);
+            txtSharedGraphs.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.LabelNavigationSharedGraphs);
         }
 
         /// <summary>
@@ -61,28 +61,28 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 string resourceDictionaryLocation;
                 switch (_dashboardTheme)
                 {
-                    case DashboardThemeTypes.PELDAVIKDefault:
+                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
                         break;
-                    case DashboardThemeTypes.Office2003:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Aqua:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Black:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Silver:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
                         break;
-                    case DashboardThemeTypes.OfficeXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
                         break;
-                    case DashboardThemeTypes.WindowsXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Blue:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
                     default:
                         resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
                         break;
@@ -133,8 +133,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             }
 
             IDataObject obj = e.Data;
-            // Only C1DataGrid row drags offer Copy. Everything else shows no drop effect.
-            if (obj != null && obj.GetDataPresent("C1.WPF.C1DataGrid.GridItem"))
+            // Only grid row drags (a DataRowView) offer Copy. Everything else shows no drop effect.
+            if (obj != null && obj.GetDataPresent("System.Data.DataRowView"))
             {
                 e.Effects = DragDropEffects.Copy;
             }

@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using C1.WPF.Schedule;
 using System.Windows.Documents;
 
-using BaseDataObjectDTO;
 using DashboardDataDTO;
 using LANVITOR.BaseWPFComponents.Utilities;
 
@@ -24,11 +23,7 @@ using System.Printing;
 using System.Xml.Xsl;
 using System.Windows.Controls.Primitives;
 
-using LANVITOR.BaseWPFComponents.Navigation;
-using LANVITOR.BaseWPFComponents.UnitsControls;
 using LANVITOR.BaseWPFComponents.DashboardControls;
-using LANVITOR.BaseWPFComponents.DataLayer;
-using LANVITOR.BaseWPFComponents.Exceptions;
 
 
 namespace LANVITOR.BaseWPFComponents.DashboardControls
@@ -65,6 +60,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
             this.Loaded += (s, e) =>
                 {
+                    LoadLocalizedStrings();
                     // Binds only when the grid is empty, so a page that is loaded again keeps its
                     // current rows and position.
                     if (this.theDataGrid.DataGrid.Items.Count == 0)
@@ -77,7 +73,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
         private void LoadLocalizedStrings()
         {
-            this.txtItemsPerPage.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.DashboardPagingItemsPerPage); 
+            this.txtItemsPerPage.Text = DashboardUserControl.GetLocalizedString(LocalizedStringIds.LabelItemsPerPage); 
         }
 
         private void theDataGrid_FavoritesDirtyStateChanged(object sender, EventArgs e)
@@ -277,7 +273,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 // Setting the page number also updates the location text, so it must be set only
                 // after the components are initialized.
                 _currentPage = value;
-                this.txtCurrentPage.Text = string.Format(DashboardUserControl.GetLocalizedString(LocalizedStringIds.DashboardPagingLocationInfo),
+                this.txtCurrentPage.Text = string.Format(DashboardUserControl.GetLocalizedString(LocalizedStringIds.LabelCurrentPage),
                                                          value);
             }
         }
@@ -297,63 +293,63 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
             switch (fieldID)
             {
-                case GraphDefinitionListFieldIDs.GraphTypeDescription:
+                case GraphDefinitionListFieldIDs.GraphTypeFieldID:
                     // Whether a column is hidden depends on ViewType, so the view type must be set
                     // before binding.
                     bIgnoreColumn = (this.ViewType == DashboardViewTypes.MyGraphs ? true : false);
                     break;
-                case GraphDefinitionListFieldIDs.GraphCreated:
-            case GraphDefinitionListFieldIDs.GraphDescription:
+                case GraphDefinitionListFieldIDs.CreationDateFieldID:
+            case GraphDefinitionListFieldIDs.GraphNameFieldID:
                 //No need to ignore this
                 break;
 
-                case GraphDefinitionListFieldIDs.GraphLastAccessed:
+                case GraphDefinitionListFieldIDs.LastAccessDateFieldID:
                 bIgnoreColumn = true;
                 break;
 
-                case GraphDefinitionListFieldIDs.GraphLastGenerated:
+                case GraphDefinitionListFieldIDs.LastGeneratedDateFieldID:
                 bIgnoreColumn = true;
                 break;
 
-                case GraphDefinitionListFieldIDs.GraphOwnerUserID:
+                case GraphDefinitionListFieldIDs.OwnerFieldID:
                 bIgnoreColumn = (this.ViewType == DashboardViewTypes.MyGraphs ? true : false);
                 break;
 
-                case GraphDefinitionListFieldIDs.IsShared:
+                case GraphDefinitionListFieldIDs.SharedFlagFieldID:
                 bIgnoreColumn = (this.ViewType == DashboardViewTypes.Shared ? true : false);
                 break;
-                case GraphDefinitionListFieldIDs.ChartSubtypeDescription:
+                case GraphDefinitionListFieldIDs.ChartSubtypeFieldID:
                     break;
 
-                case GraphDefinitionListFieldIDs.ChartTypeDescription:
+                case GraphDefinitionListFieldIDs.ChartTypeFieldID:
                     break;
 
-                case GraphDefinitionListFieldIDs.CompanyID:
+                case GraphDefinitionListFieldIDs.CompanyIDFieldID:
                     bIgnoreColumn = true;
                     break;
 
-                case GraphDefinitionListFieldIDs.DataSelectionDescription:
+                case GraphDefinitionListFieldIDs.DataSelectionFieldID:
                     bIgnoreColumn = true;
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphDefinitionID:
+                case GraphDefinitionListFieldIDs.GraphIDFieldID:
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphHierarchyID:
+                case GraphDefinitionListFieldIDs.HierarchyIDFieldID:
                     break;
 
-                case GraphDefinitionListFieldIDs.LevelOneFilter:
+                case GraphDefinitionListFieldIDs.LevelOneFilterFieldID:
                     bIgnoreColumn = true;
                     break;
 
-                case GraphDefinitionListFieldIDs.PresentationTypeDescription:
+                case GraphDefinitionListFieldIDs.PresentationTypeFieldID:
                     break;
 
-                case GraphDefinitionListFieldIDs.SortByDescription:
+                case GraphDefinitionListFieldIDs.SortByFieldID:
                     bIgnoreColumn = true;
                     break;
 
-                case GraphDefinitionListFieldIDs.SortBySeries:
+                case GraphDefinitionListFieldIDs.SortBySeriesFieldID:
                     bIgnoreColumn = true;
                     break;
 
@@ -361,11 +357,11 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                     bIgnoreColumn = true;
                     break;
 
-                case GraphDefinitionListFieldIDs.StartingLevel:
+                case GraphDefinitionListFieldIDs.StartingLevelFieldID:
                     bIgnoreColumn = true;
                     break;
 
-                case GraphDefinitionListFieldIDs.StartingView:
+                case GraphDefinitionListFieldIDs.StartingViewFieldID:
                     break;
 
                 case GraphDefinitionListFieldIDs.StartingViewDescription:
@@ -380,7 +376,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                     bIgnoreColumn = true;
                     break;
 
-                case GraphDefinitionListFieldIDs.ValueTypeDescription:
+                case GraphDefinitionListFieldIDs.ValueTypeFieldID:
                     break;
 
             }
@@ -394,70 +390,70 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
             switch (fieldID)
             {
-                case GraphDefinitionListFieldIDs.GraphTypeDescription:
+                case GraphDefinitionListFieldIDs.GraphTypeFieldID:
                     propertyName = "GraphTypeDescription";
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphCreated:
+                case GraphDefinitionListFieldIDs.CreationDateFieldID:
                     propertyName = "GraphCreated";
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphDescription:
+                case GraphDefinitionListFieldIDs.GraphNameFieldID:
                     propertyName = "GraphDescription";
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphLastAccessed:
+                case GraphDefinitionListFieldIDs.LastAccessDateFieldID:
                     propertyName = "GraphLastAccessed";
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphLastGenerated:
+                case GraphDefinitionListFieldIDs.LastGeneratedDateFieldID:
                     propertyName = "GraphLastGenerated";
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphOwnerUserID:
+                case GraphDefinitionListFieldIDs.OwnerFieldID:
                     propertyName = "GraphOwnerUserID";
                     break;
 
-                case GraphDefinitionListFieldIDs.IsShared:
+                case GraphDefinitionListFieldIDs.SharedFlagFieldID:
                     propertyName = "IsShared";
                     break;
-                case GraphDefinitionListFieldIDs.ChartSubtypeDescription:
+                case GraphDefinitionListFieldIDs.ChartSubtypeFieldID:
                     propertyName = "ChartSubtypeDescription";
                     break;
 
-                case GraphDefinitionListFieldIDs.ChartTypeDescription:
+                case GraphDefinitionListFieldIDs.ChartTypeFieldID:
                     propertyName = "ChartTypeDescription";
                     break;
 
-                case GraphDefinitionListFieldIDs.CompanyID:
+                case GraphDefinitionListFieldIDs.CompanyIDFieldID:
                     propertyName = "CompanyID";
                     break;
 
-                case GraphDefinitionListFieldIDs.DataSelectionDescription:
+                case GraphDefinitionListFieldIDs.DataSelectionFieldID:
                     propertyName = "DataSelectionDescription";
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphDefinitionID:
+                case GraphDefinitionListFieldIDs.GraphIDFieldID:
                     propertyName = "GraphDefinitionID";
                     break;
 
-                case GraphDefinitionListFieldIDs.GraphHierarchyID:
+                case GraphDefinitionListFieldIDs.HierarchyIDFieldID:
                     propertyName = "GraphHierarchyID";
                     break;
 
-                case GraphDefinitionListFieldIDs.LevelOneFilter:
+                case GraphDefinitionListFieldIDs.LevelOneFilterFieldID:
                     propertyName = "LevelOneFilter";
                     break;
 
-                case GraphDefinitionListFieldIDs.PresentationTypeDescription:
+                case GraphDefinitionListFieldIDs.PresentationTypeFieldID:
                     propertyName = "PresentationTypeDescription";
                     break;
 
-                case GraphDefinitionListFieldIDs.SortByDescription:
+                case GraphDefinitionListFieldIDs.SortByFieldID:
                     propertyName = "SortByDescription";
                     break;
 
-                case GraphDefinitionListFieldIDs.SortBySeries:
+                case GraphDefinitionListFieldIDs.SortBySeriesFieldID:
                     propertyName = "SortBySeries";
                     break;
 
@@ -465,11 +461,11 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                     propertyName = "";
                     break;
 
-                case GraphDefinitionListFieldIDs.StartingLevel:
+                case GraphDefinitionListFieldIDs.StartingLevelFieldID:
                     propertyName = "StartingLevel";
                     break;
 
-                case GraphDefinitionListFieldIDs.StartingView:
+                case GraphDefinitionListFieldIDs.StartingViewFieldID:
                     // StartingView reads the StartingViewDescription property.
                     propertyName = "StartingViewDescription";
                     break;
@@ -486,7 +482,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                     propertyName = "";
                     break;
 
-                case GraphDefinitionListFieldIDs.ValueTypeDescription:
+                case GraphDefinitionListFieldIDs.ValueTypeFieldID:
                     propertyName = "ValueTypeDescription";
                     break;
             }
@@ -520,7 +516,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                     // they are skipped here too.
                     if (propName == null) continue;
 
-                    if (columnDefinition.ColumnUnitType == ListUnitTypes.Date)
+                    if (columnDefinition.ColumnUnitType == ListUnitTypes.DateTime)
                     {
                         // Same date formatting as at bind time, so the edited row looks like the
                         // freshly bound rows.
@@ -591,7 +587,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                         }
                     }
 
-                    if (columnDefinition.ColumnUnitType == ListUnitTypes.Date)
+                    if (columnDefinition.ColumnUnitType == ListUnitTypes.DateTime)
                     {
                         // Date values are stored as short date strings, not DateTime. The cast
                         // throws if the property is not a DateTime.

@@ -67,10 +67,10 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
         private void LoadLocalizedStrings()
         {
-            menuAddToFavorites.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.AddToFavorites);
-            menuCopy.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.Copy);
-            menuDelete.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.Delete);
-            menuProperties.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.Properties);
+            menuAddToFavorites.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.MenuAddToFavorites);
+            menuCopy.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.MenuCopyGraph);
+            menuDelete.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.MenuDeleteGraph);
+            menuProperties.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.MenuGraphProperties);
 
             // In read-only mode delete and copy stay disabled here, but the right-click handler
             // re-enables every item on each cell click.
@@ -109,32 +109,31 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 _dashboardTheme = value;
 
                 string themeResourceDictionary;
-                C1.WPF.Theming.BureauBlack.C1ThemeBureauBlack themeBureauBlack = new C1.WPF.Theming.BureauBlack.C1ThemeBureauBlack();
 
                 switch (_dashboardTheme)
                 {
-                    case DashboardThemeTypes.Office2007Blue:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Black:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Silver:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Aqua:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
                         break;
-                    case DashboardThemeTypes.Office2003:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
                         break;
-                    case DashboardThemeTypes.OfficeXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
                         break;
-                    case DashboardThemeTypes.WindowsXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
                         break;
-                    case DashboardThemeTypes.PELDAVIKDefault:
+                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
                         themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
                         break;
                     // Unknown theme values fall back to Office2007Blue.
@@ -249,15 +248,15 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             if (gdlcd != null)
             {
                 // The shared-graph flag column has its own template whatever its unit type.
-                if(gdlcd.GraphDefinitionListFieldID == GraphDefinitionListFieldIDs.SharedGraph)
+                if(gdlcd.GraphDefinitionListFieldID == GraphDefinitionListFieldIDs.SharedFlagFieldID)
                     return "SharedGraphCellTemplate";                
             }
             switch (columnDefinition.ColumnUnitType)
             {
-                case ListUnitTypes.Currency:
+                case ListUnitTypes.Dollars:
                     templateName = "CurrencyCellTemplate";
                     break;
-                case ListUnitTypes.PercentageStopLight:
+                case ListUnitTypes.Percentage:
                     templateName = "PercentageCellTemplate";
                     break;
                 case ListUnitTypes.Units:
@@ -297,7 +296,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
                 GraphDefinitionListColumnDefinition gdlcd = columnDefinition as GraphDefinitionListColumnDefinition;
                 // The shared flag is a read-only check box bound to the column value.
-                if (gdlcd.GraphDefinitionListFieldID == GraphDefinitionListFieldIDs.SharedGraph)
+                if (gdlcd.GraphDefinitionListFieldID == GraphDefinitionListFieldIDs.SharedFlagFieldID)
                 {
                     FrameworkElementFactory composite1 = new FrameworkElementFactory(typeof(CheckBox));
                     DataTemplate compositeTmp1 = new DataTemplate();
@@ -313,7 +312,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
                     switch (columnDefinition.ColumnUnitType)
                     {
-                        case ListUnitTypes.Currency:
+                        case ListUnitTypes.Dollars:
                             FrameworkElementFactory composite1c = new FrameworkElementFactory(typeof(TextBlock));
                             DataTemplate compositeTmp1c = new DataTemplate();
                             compositeTmp1c.VisualTree = composite1c;
@@ -333,7 +332,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
                             break;
 
-                        case ListUnitTypes.PercentageStopLight:
+                        case ListUnitTypes.Percentage:
                             FrameworkElementFactory composite1pt = new FrameworkElementFactory(typeof(TextBlock));
                             DataTemplate compositeTmp1pt = new DataTemplate();
                             compositeTmp1pt.VisualTree = composite1pt;
@@ -393,6 +392,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                             composite1d.SetValue(TextBlock.FontSizeProperty, (double)12);
                             break;
 
+                        case ListUnitTypes.String:
                         case ListUnitTypes.Integer:
                             FrameworkElementFactory composite1i = new FrameworkElementFactory(typeof(TextBlock));
                             DataTemplate compositeTmp1i = new DataTemplate();
@@ -481,7 +481,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 {
                     // DoDragDrop blocks until the drop completes, passing the row view as the drag
                     // data.
-                    DragDrop.DoDragDrop(ReportGrid, (DataRowView)dataRowView, DragDropEffects.Move);
+                    DragDrop.DoDragDrop(ReportGrid, (DataRowView)dataRowView, DragDropEffects.Copy);
                 }
             }
         }
@@ -625,13 +625,13 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             int iGraphID = Convert.ToInt32(gridItem["GraphID"]);
             // Description columns are looked up by the name mapped from their field ID, not by a
             // fixed string.
-            string strGraphDescription = gridItem[GraphDefinitionListControl.GetPropertyNameForFieldID(GraphDefinitionListFieldIDs.GraphDescription)] as string;
+            string strGraphDescription = gridItem[GraphDefinitionListControl.GetPropertyNameForFieldID(GraphDefinitionListFieldIDs.GraphNameFieldID)] as string;
             string strGraphType = gridItem["GraphType"] as string;
-            string strGraphLongDesc = gridItem[GraphDefinitionListControl.GetPropertyNameForFieldID(GraphDefinitionListFieldIDs.GraphLongDescription)] as string;
+            string strGraphOwnerUserID = gridItem[GraphDefinitionListControl.GetPropertyNameForFieldID(GraphDefinitionListFieldIDs.OwnerFieldID)] as string;
 
             if (_notificationHandler != null)
             {
-                if (_notificationHandler.OnDeleteGraph(iGraphID, strGraphDescription, strCompanyID, strGraphType, strGraphLongDesc))
+                if (_notificationHandler.OnDeleteGraph(iGraphID, strGraphDescription, strCompanyID, strGraphType, strGraphOwnerUserID))
                 {
                     // The row is removed from the backing table only after the handler confirms
                     // the delete; the grid's DefaultView then drops it on its own.
@@ -718,7 +718,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             saveFileDlg.CheckPathExists = true;
             saveFileDlg.OverwritePrompt = true;
             saveFileDlg.AddExtension = true;
-            saveFileDlg.Filter = DashboardUserControl.GetLocalizedString(LocalizedStringIds.ExcelFile);
+            saveFileDlg.Filter = DashboardUserControl.GetLocalizedString(LocalizedStringIds.FileSaveDialogFilterExcel);
             saveFileDlg.FilterIndex = 0;
             // ShowDialog returns null only when no result is set; for this dialog it returns true
             // or false, so Value is read directly.

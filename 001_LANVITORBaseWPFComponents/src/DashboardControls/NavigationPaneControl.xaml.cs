@@ -12,9 +12,10 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         public NavigationPaneControl()
         {
             InitializeComponent();
+            this.PreviewMouseLeftButtonUp += FoldersExpanderControl_PreviewMouseLeftButtonUp;
             // Matches the theme the XAML merges by default. The field is set directly, so the
             // dictionary is not reloaded here.
-            _dashboardTheme = DashboardThemeTypes.Office2007Blue;
+            _dashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE;
         }
 
         void FoldersExpanderControl_PreviewMouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -39,28 +40,28 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                
                 switch (_dashboardTheme)
                 {
-                    case DashboardThemeTypes.Office2007Blue:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Black:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Silver:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
                         break;
-                    case DashboardThemeTypes.Office2007Aqua:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
                         break;
-                    case DashboardThemeTypes.Office2003:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
                         break;
-                    case DashboardThemeTypes.OfficeXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
                         break;
-                    case DashboardThemeTypes.WindowsXP:
+                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
                         break;
-                    case DashboardThemeTypes.PELDAVIKDefault:
+                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
                         uriResourse = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
                         break;
                     // Undefined enum values fall back to the same theme as the XAML default.

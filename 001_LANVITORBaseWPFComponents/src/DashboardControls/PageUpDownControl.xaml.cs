@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using BaseWPFComponents;
 
 namespace LANVITOR.BaseWPFComponents.DashboardControls
 {
@@ -31,8 +30,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
         private void LoadLocalizedStrings()
         {
-            btnNextEnabled.ToolTip = DashboardUserControl.GetLocalizedString(LocalizedStringIds.NextPageToolTip);
-            btnPreviousEnabled.ToolTip = DashboardUserControl.GetLocalizedString(LocalizedStringIds.PreviousPageToolTip);
+            btnNextEnabled.ToolTip = DashboardUserControl.GetLocalizedString(LocalizedStringIds.TooltipNextPage);
+            btnPreviousEnabled.ToolTip = DashboardUserControl.GetLocalizedString(LocalizedStringIds.TooltipPreviousPage);
         }
         
         /// <summary>

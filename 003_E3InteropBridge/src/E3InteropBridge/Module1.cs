@@ -678,7 +678,7 @@ internal unsafe partial class Module1
 
         // Sizes are passed in bytes. The source count includes its terminator, so the destination
         // needs length + 1 chars.
-        return 0 == agi(dest, maxSize << 1, src, (uint)(length * 2 + 2));
+        return 0 == adl(dest, maxSize << 1, src, (uint)(length * 2 + 2));
     }
 
     internal static unsafe void afr(ATL.cc* p)
@@ -1045,22 +1045,22 @@ internal unsafe partial class Module1
 
     internal static unsafe IGraphSeriesDefinition* ahs(E3InteropClassFactory* p)
     {
-        return (IGraphSeriesDefinition*)atv();
+        return (IGraphSeriesDefinition*)global::Module1.CreateGraphSeriesDefinition();
     }
 
     internal static unsafe IGraphDefinition* aht(E3InteropClassFactory* p)
     {
-        return (IGraphDefinition*)avm();
+        return (IGraphDefinition*)global::Module1.CreateGraphDefinition();
     }
 
     internal static unsafe IGraphHierarchyLevelDefinition* ahu(E3InteropClassFactory* p)
     {
-        return (IGraphHierarchyLevelDefinition*)avo();
+        return (IGraphHierarchyLevelDefinition*)global::Module1.CreateGraphHierarchyLevelDefinition();
     }
 
     internal static unsafe IGraphHierarchyDefinition* ahv(E3InteropClassFactory* p)
     {
-        return (IGraphHierarchyDefinition*)avs();
+        return (IGraphHierarchyDefinition*)global::Module1.CreateGraphHierarchyDefinition();
     }
 
     internal static unsafe void aia(E3WPFCalendar* p, IE3WPFCalendarCallback* pCallbackInterface)
@@ -1073,7 +1073,7 @@ internal unsafe partial class Module1
         // The handler is stored in the holder at offset 72 before it is registered with the
         // control, so the object keeps it alive for as long as the control can call it.
         var handler = new WPFCalendarEventHandler((void*)p);
-        aiy((msclr.dm*)((byte*)p + 72), handler);
+        global::Module1.ResetHandlerRoot((msclr.AutoCalendarEventHandlerRoot*)((byte*)p + 72), handler);
         var control = (SchedulerUserControl)(object)acz((w*)((byte*)p + 52)).WPFControlInstance;
         control.SetCallbackInterface((ISchedulerNotificationHandler)handler);
         return 1;
@@ -1092,28 +1092,28 @@ internal unsafe partial class Module1
         switch (nThemeID)
         {
             case 0:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_BLUE;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007BLUE;
                 break;
             case 1:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_SILVER;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007BLACK;
                 break;
             case 2:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_MODERN_BLUE;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007SILVER;
                 break;
             case 3:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_FLAT_BLUE;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007AQUA;
                 break;
             case 4:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLUE;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2003;
                 break;
             case 5:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_SILVER;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_OFFICEXP;
                 break;
             case 6:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_FLAT_SILVER;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_WINDOWSXP;
                 break;
             case 7:
-                control.UITheme = SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLACK;
+                control.UITheme = SchedulerThemeTypes.SCHEDULERTHEME_JDADEFAULT;
                 break;
         }
     }
@@ -1123,30 +1123,30 @@ internal unsafe partial class Module1
         int themeID = 0;
         switch (((SchedulerUserControl)(object)acz((w*)((byte*)p + 16)).WPFControlInstance).UITheme)
         {
-            case SchedulerThemeTypes.SCHEDULER_THEME_3D_BLUE:
+            case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007BLUE:
                 themeID = 0;
                 break;
-            case SchedulerThemeTypes.SCHEDULER_THEME_3D_SILVER:
+            case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007BLACK:
                 themeID = 1;
                 break;
-            case SchedulerThemeTypes.SCHEDULER_THEME_3D_MODERN_BLUE:
+            case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007SILVER:
                 themeID = 2;
                 break;
-            // Reading back does not mirror aip. Flat blue reports 2 and flat silver reports 5, so
+            // Reading back does not mirror aip. Aqua reports 2 and Windows XP reports 5, so
             // a set followed by a get can return a different number. Unlisted themes report 0.
-            case SchedulerThemeTypes.SCHEDULER_THEME_FLAT_BLUE:
+            case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007AQUA:
                 themeID = 2;
                 break;
-            case SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLUE:
+            case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2003:
                 themeID = 4;
                 break;
-            case SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_SILVER:
+            case SchedulerThemeTypes.SCHEDULERTHEME_OFFICEXP:
                 themeID = 5;
                 break;
-            case SchedulerThemeTypes.SCHEDULER_THEME_FLAT_SILVER:
+            case SchedulerThemeTypes.SCHEDULERTHEME_WINDOWSXP:
                 themeID = 5;
                 break;
-            case SchedulerThemeTypes.SCHEDULER_THEME_3D_OFFICE2007_BLACK:
+            case SchedulerThemeTypes.SCHEDULERTHEME_JDADEFAULT:
                 themeID = 7;
                 break;
         }

@@ -167,6 +167,43 @@ namespace WebDashboardUI.Web.DataAccess
         }
 
         /// <summary>
+        /// Starts a fresh native runtime, changes the password and shuts the runtime down again. On
+        /// failure errorInfo is set and false is returned.
+        /// </summary>
+        public bool UpdateLoginInfo(string userId, string oldPassword, string newPassword, out ErrorInfo errorInfo)
+        {
+            errorInfo = null;
+            WebDashboardDotNetInterop iWebDashboardInterface = null;
+            try
+            {
+                iWebDashboardInterface = this.InitializeNativeRuntime();
+            }
+            catch (Exception ex)
+            {
+                errorInfo = new ErrorInfo { ErrorMessage = ex.Message };
+                return false;
+            }
+
+            try
+            {
+                return iWebDashboardInterface.UpdateLoginInfo(userId, oldPassword, newPassword);
+            }
+            catch (DashboardException dashEx)
+            {
+                errorInfo = dashEx.ErrorDetails;
+            }
+            catch (Exception ex)
+            {
+                errorInfo = new ErrorInfo { ErrorMessage = ex.Message };
+            }
+            finally
+            {
+                iWebDashboardInterface.DeInitDashboard();
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Verifies the user account still has an active session.
         /// </summary>
         /// <param name="authenticationToken">the user's authentication token</param>
@@ -184,16 +221,17 @@ namespace WebDashboardUI.Web.DataAccess
             {
                 // Only ErrorCode is filled here, not ErrorMessage, so the client has to map the
                 // code to its own text.
-                errorInfo = new ErrorInfo { ErrorCode = DashboardErrors.INVALID_AUTHENTICATION_TOKEN };
+                errorInfo = new ErrorInfo { ErrorCode = DashboardErrors.NotLoggedIn };
                 return null;
             }
             //expire the users session after 30 min of inactivity
             if (authInfo.LastRequestReceived < DateTime.Now.AddMinutes(-30))
             {
-                errorInfo = new ErrorInfo { ErrorCode = DashboardErrors.LOGIN_SESSION_EXPIRED };
+                errorInfo = new ErrorInfo { ErrorCode = DashboardErrors.LoginExpired };
                 _authenticationManager.RemoveAuthenticatedUser(authenticationToken);
                 return null;
             }
+            authInfo.UpdateTimestamp();
             return authInfo;
         }
 

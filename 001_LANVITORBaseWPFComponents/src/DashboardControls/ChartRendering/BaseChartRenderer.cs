@@ -168,9 +168,9 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
 
             switch (chartType)
             {
-                case ChartTypes.StandardColumn:
-                case ChartTypes.StackedColumn:
-                case ChartTypes.OverlaidColumn:
+                case ChartTypes.ColumnClustered:
+                case ChartTypes.ColumnStacked:
+                case ChartTypes.Column100PercentStacked:
                     isColumnType = true;
                     break;
             }
@@ -180,7 +180,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
 
         public static bool IsPieType(ChartTypes chartType)
         {
-            return chartType == ChartTypes.SingleDonutChart || chartType == ChartTypes.MultipleDonutChart;
+            return chartType == ChartTypes.PieExploded || chartType == ChartTypes.PieSimple;
         }
 
         public static bool IsLineType(ChartTypes chartType)
@@ -188,12 +188,12 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             bool isLineType = false;
             switch (chartType)
             {
-                case ChartTypes.StandardLine:
-                case ChartTypes.StackedLine:
-                case ChartTypes.SteppedLine:
-                case ChartTypes.SmoothSteppedLine:
-                case ChartTypes.SmoothedLine:
-                case ChartTypes.Spline:
+                case ChartTypes.LineSimple:
+                case ChartTypes.LineStacked:
+                case ChartTypes.LineSimpleWithMarkers:
+                case ChartTypes.LineStackedWithMarkers:
+                case ChartTypes.Line100PercentStackedWithMarkers:
+                case ChartTypes.Line100PercentStacked:
                     isLineType = true;
                     break;
 
@@ -207,9 +207,9 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             bool isBarType = false;
             switch (chartType)
             {
-                case ChartTypes.StandardBar:
-                case ChartTypes.StackedBar:
-                case ChartTypes.OverlaidBar:
+                case ChartTypes.BarClustered:
+                case ChartTypes.BarStacked:
+                case ChartTypes.Bar100PercentStacked:
                     isBarType = true;
                     break;
             }
@@ -302,7 +302,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                         dataSeries = new DataSeries();
                         dataSeries.Label = seriesDefinition.SeriesDescription;
                         dataSeries.SymbolFill = GetColor(seriesIndex);
-                        if (RenderGraphDefinition.GraphViewType == GraphViewTypes.Graph)
+                        if (RenderGraphDefinition.GraphViewType == GraphViewTypes.TwoD)
                         {
                             dataSeries.SymbolStyle = chartContainer.FindResource("ChartElementStyle") as Style;
                         }
@@ -312,7 +312,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                         }
 
                         bool isColumnChart = false;
-                        if (seriesDefinition.SeriesChartType != ChartTypes.NoChart)
+                        if (seriesDefinition.SeriesChartType != ChartTypes.Default)
                         {
                             dataSeries.ChartType = ConvertPELDAVIKChartTypeIntoC1ChartType(seriesDefinition.SeriesChartType, RenderGraphDefinition.GraphViewType);
                             // isColumnChart is computed but not read in this method.
@@ -464,7 +464,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
 
             // The caption showing both axis texts is only used for 3D donuts, which draw no axes
             // of their own.
-            if (RenderGraphDefinition.GraphViewType == GraphViewTypes.Graph3D && (IsPieType(RenderGraphDefinition.ChartType)))
+            if (RenderGraphDefinition.GraphViewType == GraphViewTypes.ThreeD && (IsPieType(RenderGraphDefinition.ChartType)))
             {
                 chartContainer.ComponentInfo.Text = verticalAxisText + " - " + horizontalAxisText;
                 chartContainer.ComponentInfo.Visibility = Visibility.Visible;
@@ -474,7 +474,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 chartContainer.ComponentInfo.Visibility = Visibility.Collapsed;
             }
 
-            if (RenderGraphDefinition.GraphViewType == GraphViewTypes.Graph3D)
+            if (RenderGraphDefinition.GraphViewType == GraphViewTypes.ThreeD)
             {
                 chartContainer.ThreeDSettingsPanel.Visibility = Visibility.Visible;
                 // The 3D ratio and axis size are read from the container's settings panel each
@@ -537,8 +537,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             // These two types map to 100%-stacked chart types in
             // ConvertPELDAVIKChartTypeIntoC1ChartType. The value axis therefore shows percentages
             // whatever unit the graph uses, and this overrides the template chosen above.
-            if (RenderGraphDefinition.ChartType == ChartTypes.OverlaidColumn ||
-                (RenderGraphDefinition.ChartType == ChartTypes.Spline))
+            if (RenderGraphDefinition.ChartType == ChartTypes.Column100PercentStacked ||
+                (RenderGraphDefinition.ChartType == ChartTypes.Line100PercentStacked))
                 chartContainer.VerticalAxis.AnnoTemplate = chartContainer.FindResource("PercentageAxisTemplate");
 
             if (IsBarType(RenderGraphDefinition.ChartType))
@@ -620,7 +620,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 dataSeries.Label = seriesDefinition.SeriesDescription;
                 dataSeries.Tag = seriesDefinition;
                 pointHolder.Add(string.Empty);
-                if (RenderGraphDefinition.GraphViewType == GraphViewTypes.Graph)
+                if (RenderGraphDefinition.GraphViewType == GraphViewTypes.TwoD)
                 {
                     dataSeries.SymbolStyle = chartContainer.FindResource("ChartElementStyle") as Style;
                 }
@@ -628,7 +628,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 {
                     dataSeries.SymbolStyle = chartContainer.FindResource("ChartElementStyle3D") as Style;
                 }
-                if (seriesDefinition.SeriesChartType != ChartTypes.NoChart)
+                if (seriesDefinition.SeriesChartType != ChartTypes.Default)
                 {
                     // Donuts keep the chart-level pie type. Giving a series its own type would
                     // override the pie rendering.
@@ -639,7 +639,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 }
 
                 dataSeries.SymbolFill = GetColor(seriesIndex);
-                if (RenderGraphDefinition.GraphViewType == GraphViewTypes.Graph)
+                if (RenderGraphDefinition.GraphViewType == GraphViewTypes.TwoD)
                 {
                     // 2D and 3D views use different tooltip template names, and the 3D names
                     // depend on the chart type (see Get3DTooltipType).
@@ -699,7 +699,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             }
 
 
-            if (RenderGraphDefinition.GraphViewType == GraphViewTypes.Graph3D)
+            if (RenderGraphDefinition.GraphViewType == GraphViewTypes.ThreeD)
             {
                 // Only a 3D renderer has a point symbol to set. For 2D renderers, or when no
                 // renderer was found, this is skipped.
@@ -751,7 +751,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
         public virtual string GetSeriesDisplayName(DataPoint dataPoint)
         {
             // Only donuts label points by item name. Every other type returns empty.
-            if (RenderGraphDefinition.ChartType != ChartTypes.SingleDonutChart && RenderGraphDefinition.ChartType != ChartTypes.MultipleDonutChart)
+            if (RenderGraphDefinition.ChartType != ChartTypes.PieExploded && RenderGraphDefinition.ChartType != ChartTypes.PieSimple)
             {
                 return string.Empty;
             }
@@ -799,8 +799,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             table.Columns.Add(ConvertSeriesDescriptionToColumnName(horizontalAxisColumnName, seriesIndex++), typeof(string));
 
             //Period Column
-            columnNames.Add(DashboardUserControl.GetLocalizedString(LocalizedStringIds.Year));
-            columnNames.Add(DashboardUserControl.GetLocalizedString(LocalizedStringIds.Period));
+            columnNames.Add(DashboardUserControl.GetLocalizedString(LocalizedStringIds.ColumnHeaderYear));
+            columnNames.Add(DashboardUserControl.GetLocalizedString(LocalizedStringIds.ColumnHeaderPeriod));
             // Year and period use fixed, unlocalised column names. The localised texts only go
             // into columnNames, which keeps the column positions aligned.
             table.Columns.Add("year", typeof(int));
@@ -868,7 +868,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
         {
             string sTip = "UnitsTooltip";
             // Series-level "Series" units defer to the graph-wide value type.
-            if (unitType == SeriesUnitTypes.Series)
+            if (unitType == SeriesUnitTypes.Default)
             {
                 unitType = RenderGraphDefinition.GraphValueType;
             }
@@ -900,14 +900,14 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
         protected virtual string Get3DTooltipType(SeriesUnitTypes unitType, int iDispPrec)
         {
             string sTip = "UnitsTooltip3D";
-            if (unitType == SeriesUnitTypes.Series)
+            if (unitType == SeriesUnitTypes.Default)
             {
                 unitType = RenderGraphDefinition.GraphValueType;
             }
 
             // 3D donuts reuse the 2D tooltip names, including the precision choice. Other 3D types
             // have a single 3D template per unit with no precision variant.
-            if (RenderGraphDefinition.ChartType == ChartTypes.MultipleDonutChart || RenderGraphDefinition.ChartType == ChartTypes.SingleDonutChart)
+            if (RenderGraphDefinition.ChartType == ChartTypes.PieSimple || RenderGraphDefinition.ChartType == ChartTypes.PieExploded)
             {
                 switch (unitType)
                 {
@@ -954,49 +954,49 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             // Types not listed in the switch fall back to Bar.
             ChartType peldavikChartType = ChartType.Bar;
 
-            if (graphViewType == GraphViewTypes.Graph)
+            if (graphViewType == GraphViewTypes.TwoD)
             {
                 switch (chartType)
                 {
-                    case ChartTypes.OverlaidBar:
+                    case ChartTypes.Bar100PercentStacked:
                         peldavikChartType = ChartType.BarStacked100pc;
                         break;
-                    case ChartTypes.StandardBar:
+                    case ChartTypes.BarClustered:
                         peldavikChartType = ChartType.Bar;
                         break;
-                    case ChartTypes.StackedBar:
+                    case ChartTypes.BarStacked:
                         peldavikChartType = ChartType.BarStacked;
                         break;
-                    case ChartTypes.OverlaidColumn:
+                    case ChartTypes.Column100PercentStacked:
                         peldavikChartType = ChartType.ColumnStacked100pc;
                         break;
-                    case ChartTypes.StandardColumn:
+                    case ChartTypes.ColumnClustered:
                         peldavikChartType = ChartType.Column;
                         break;
-                    case ChartTypes.StackedColumn:
+                    case ChartTypes.ColumnStacked:
                         peldavikChartType = ChartType.ColumnStacked;
                         break;
-                    case ChartTypes.SmoothedLine:
+                    case ChartTypes.Line100PercentStackedWithMarkers:
                         peldavikChartType = ChartType.LineSymbolsSmoothed;
                         break;
-                    case ChartTypes.Spline:
+                    case ChartTypes.Line100PercentStacked:
                         // Spline maps to a 100%-stacked line, which is why BindToChart forces the
                         // percentage axis for it.
                         peldavikChartType = ChartType.LineStacked100pc;
                         break;
-                    case ChartTypes.StandardLine:
+                    case ChartTypes.LineSimple:
                         peldavikChartType = ChartType.Line;
                         break;
-                    case ChartTypes.StackedLine:
+                    case ChartTypes.LineStacked:
                         peldavikChartType = ChartType.LineStacked;
                         break;
-                    case ChartTypes.SteppedLine:
+                    case ChartTypes.LineSimpleWithMarkers:
                         peldavikChartType = ChartType.LineSymbols;
                         break;
-                    case ChartTypes.SmoothSteppedLine:
+                    case ChartTypes.LineStackedWithMarkers:
                         peldavikChartType = ChartType.LineSymbolsStacked;
                         break;
-                    case ChartTypes.SingleDonutChart:
+                    case ChartTypes.PieExploded:
                         // Donuts have no meaningful history view as a pie, so history is drawn as
                         // stacked columns. SetGraphType leaves the renderer unset in that case.
                         if (RenderGraphDefinition.IsViewingHistory)
@@ -1008,7 +1008,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                             peldavikChartType = ChartType.PieExploded;
                         }
                         break;
-                    case ChartTypes.MultipleDonutChart:
+                    case ChartTypes.PieSimple:
                         if (RenderGraphDefinition.IsViewingHistory)
                         {
                             peldavikChartType = ChartType.ColumnStacked;
@@ -1024,47 +1024,47 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             {
                 switch (chartType)
                 {
-                    case ChartTypes.OverlaidBar:
+                    case ChartTypes.Bar100PercentStacked:
                         peldavikChartType = ChartType.BarStacked100pc3D;
                         break;
-                    case ChartTypes.StandardBar:
+                    case ChartTypes.BarClustered:
                         peldavikChartType = ChartType.Bar3D;
                         break;
-                    case ChartTypes.StackedBar:
+                    case ChartTypes.BarStacked:
                         peldavikChartType = ChartType.BarStacked3D;
                         break;
-                    case ChartTypes.OverlaidColumn:
+                    case ChartTypes.Column100PercentStacked:
                         peldavikChartType = ChartType.ColumnStacked100pc3D;
                         break;
-                    case ChartTypes.StandardColumn:
+                    case ChartTypes.ColumnClustered:
                         peldavikChartType = ChartType.Column3D;
                         break;
-                    case ChartTypes.StackedColumn:
+                    case ChartTypes.ColumnStacked:
                         peldavikChartType = ChartType.ColumnStacked3D;
                         break;
                     // Line types have no 3D variants here and stay 2D in the 3D view.
-                    case ChartTypes.SmoothedLine:
+                    case ChartTypes.Line100PercentStackedWithMarkers:
                         peldavikChartType = ChartType.LineSymbolsSmoothed;
                         break;
-                    case ChartTypes.Spline:
+                    case ChartTypes.Line100PercentStacked:
                         peldavikChartType = ChartType.LineStacked100pc;
                         break;
-                    case ChartTypes.StandardLine:
+                    case ChartTypes.LineSimple:
                         peldavikChartType = ChartType.Line;
                         break;
-                    case ChartTypes.StackedLine:
+                    case ChartTypes.LineStacked:
                         peldavikChartType = ChartType.LineStacked;
                         break;
-                    case ChartTypes.SteppedLine:
+                    case ChartTypes.LineSimpleWithMarkers:
                         peldavikChartType = ChartType.LineSymbols;
                         break;
-                    case ChartTypes.SmoothSteppedLine:
+                    case ChartTypes.LineStackedWithMarkers:
                         peldavikChartType = ChartType.LineSymbolsStacked;
                         break;
-                    case ChartTypes.SingleDonutChart:
+                    case ChartTypes.PieExploded:
                         peldavikChartType = ChartType.PieExploded3D;
                         break;
-                    case ChartTypes.MultipleDonutChart:
+                    case ChartTypes.PieSimple:
                         peldavikChartType = ChartType.Pie3D;
                         break;
                 }
@@ -1083,37 +1083,37 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             // chart uses its default for the chosen chart type.
             switch (graphType)
             {
-                case ChartTypes.OverlaidBar:
-                case ChartTypes.OverlaidColumn:
-                case ChartTypes.StandardLine:
-                case ChartTypes.StackedLine:
-                case ChartTypes.SteppedLine:
-                case ChartTypes.SmoothSteppedLine:
-                case ChartTypes.SmoothedLine:
-                case ChartTypes.Spline:
+                case ChartTypes.Bar100PercentStacked:
+                case ChartTypes.Column100PercentStacked:
+                case ChartTypes.LineSimple:
+                case ChartTypes.LineStacked:
+                case ChartTypes.LineSimpleWithMarkers:
+                case ChartTypes.LineStackedWithMarkers:
+                case ChartTypes.Line100PercentStackedWithMarkers:
+                case ChartTypes.Line100PercentStacked:
                     break;
-                case ChartTypes.StandardColumn:
-                    rendererKeyName = graphViewType == GraphViewTypes.Graph ? "StandardColumnRenderer" : "Standard3DColumnRenderer";
+                case ChartTypes.ColumnClustered:
+                    rendererKeyName = graphViewType == GraphViewTypes.TwoD ? "StandardColumnRenderer" : "Standard3DColumnRenderer";
                     break;
-                case ChartTypes.StackedColumn:
-                    rendererKeyName = graphViewType == GraphViewTypes.Graph ? "StackedColumnRenderer" : "Stacked3DColumnRenderer";
+                case ChartTypes.ColumnStacked:
+                    rendererKeyName = graphViewType == GraphViewTypes.TwoD ? "StackedColumnRenderer" : "Stacked3DColumnRenderer";
                     break;
-                case ChartTypes.StandardBar:
-                    rendererKeyName = graphViewType == GraphViewTypes.Graph ? "StandardBarRenderer" : "Standard3DBarRenderer";
+                case ChartTypes.BarClustered:
+                    rendererKeyName = graphViewType == GraphViewTypes.TwoD ? "StandardBarRenderer" : "Standard3DBarRenderer";
                     break;
-                case ChartTypes.StackedBar:
-                    rendererKeyName = graphViewType == GraphViewTypes.Graph ? "StackedBarRenderer" : "Stacked3DBarRenderer";
+                case ChartTypes.BarStacked:
+                    rendererKeyName = graphViewType == GraphViewTypes.TwoD ? "StackedBarRenderer" : "Stacked3DBarRenderer";
                     break;
-                case ChartTypes.SingleDonutChart:
+                case ChartTypes.PieExploded:
                     if (!RenderGraphDefinition.IsViewingHistory)
                     {
-                        rendererKeyName = graphViewType == GraphViewTypes.Graph ? "ExplodedPie2DRenderer" : "ExplodedPie3DRenderer";
+                        rendererKeyName = graphViewType == GraphViewTypes.TwoD ? "ExplodedPie2DRenderer" : "ExplodedPie3DRenderer";
                     }
                     break;
-                case ChartTypes.MultipleDonutChart:
+                case ChartTypes.PieSimple:
                     if (!RenderGraphDefinition.IsViewingHistory)
                     {
-                        rendererKeyName = graphViewType == GraphViewTypes.Graph ? "Pie2DRenderer" : "Pie3DRenderer";
+                        rendererKeyName = graphViewType == GraphViewTypes.TwoD ? "Pie2DRenderer" : "Pie3DRenderer";
                     }
                     break;
             }

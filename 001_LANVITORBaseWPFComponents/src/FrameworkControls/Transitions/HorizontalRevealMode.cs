@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 
 using LANVITOR.BaseWPFComponents.FrameworkControls;
-using LANVITOR.BaseWPFComponents.UtilityClasses;
 
 namespace LANVITOR.BaseWPFComponents.FrameworkControls.Transitions
 {

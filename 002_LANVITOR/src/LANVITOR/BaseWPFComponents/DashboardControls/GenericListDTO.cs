@@ -827,6 +827,15 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         Line100PercentStacked,
         Line100PercentStackedWithMarkers,
         PieSimple,
-        PieExploded
+        PieExploded,
+        Area,
+        Doughnut,
+        Scatter,
+        StackedArea,
+        Spline,
+        Bubble,
+        Radar,
+        StepLine,
+        Funnel
     }
 }

@@ -30,6 +30,27 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 		ChartTypeFieldID,
 		ChartSubtypeFieldID,
 		PresentationTypeFieldID,
-		ValueTypeFieldID
+		ValueTypeFieldID,
+		DescriptionLocalFieldID,
+		XAxisFieldID,
+		YAxisFieldID,
+		HierarchyLevelIDFieldID,
+		HierarchyOrderFieldID,
+		PeriodicityFieldID,
+		LastUpdateDateFieldID,
+		LastUpdateUserFieldID,
+		IsReadOnlyFieldID,
+		SeriesCountFieldID,
+		FilterCountFieldID,
+		ArchiveIDFieldID,
+		ProjectionIDFieldID,
+		ReferenceIDFieldID,
+		ArchiveCodeFieldID,
+		LastRunTimeFieldID,
+		LastRunJobNumFieldID,
+		StartingViewDescription,
+		StartingHierarchyLinkedOrder,
+		UnitTypeDescription,
+		UnitTypeDescriptionMultiple
 	}
 }

@@ -10,6 +10,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         Percentage,
         String,
         DateTime,
-        Integer
+        Integer,
+        PercentageNoStopLight
     }
 }
