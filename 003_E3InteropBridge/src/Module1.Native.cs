@@ -202,54 +202,18 @@ internal unsafe partial class Module1 : NativeRuntime
 		return (GraphDefinitionListColumnDefinition*)p;
 	}
 
+	// The two arrays without a GrowBuffer of their own hold 4-byte slots like the key/value pair
+	// array, so they grow by its GrowBuffer.
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool bap(ATL.ec* p, uint nNewSize)
 	{
-		return GrowSlots(p, nNewSize);
+		return GrowBuffer((ATL.dw*)p, nNewSize);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool bar(ATL.cx* p, uint nNewSize)
 	{
-		return GrowSlots(p, nNewSize);
-	}
-
-	// The GrowBuffer rule for an array of 4-byte slots (+0 buffer, +4 count, +8 capacity,
-	// +12 grow-by).
-	private static bool GrowSlots(void* p, uint nNewSize)
-	{
-		uint allocated = (uint)(*(int*)((byte*)p + 8));
-		if (nNewSize <= allocated)
-		{
-			return true;
-		}
-		uint growBy = (uint)(*(int*)((byte*)p + 12));
-		uint newAllocated;
-		if (*(int*)p == 0)
-		{
-			newAllocated = growBy > nNewSize ? growBy : nNewSize;
-		}
-		else
-		{
-			if (growBy == 0)
-			{
-				growBy = System.Math.Max(allocated >> 1, nNewSize - allocated);
-			}
-			newAllocated = System.Math.Max(nNewSize, growBy + allocated);
-		}
-		void* buffer = calloc(newAllocated, 4u);
-		if (buffer == null)
-		{
-			return false;
-		}
-		if (*(int*)p != 0)
-		{
-			memmove(buffer, (void*)*(int*)p, (uint)(*(int*)((byte*)p + 4)) * 4u);
-			free((void*)*(int*)p);
-		}
-		*(int*)p = (int)buffer;
-		*(int*)((byte*)p + 8) = (int)newAllocated;
-		return true;
+		return GrowBuffer((ATL.dw*)p, nNewSize);
 	}
 
 	/// <summary>

@@ -275,7 +275,7 @@ internal class RuntimeInstance
 		lock (r.Data)
 			{
 			if (r.User == null || token != r.Token)
-				return r.Refuse(1 /* DashboardErrors.NotLoggedIn */, "The session is not logged in.");
+				return r.Refuse((int)DashboardDataDTO.DashboardErrors.NotLoggedIn, "The session is not logged in.");
 			return call(r);
 			}
 		}

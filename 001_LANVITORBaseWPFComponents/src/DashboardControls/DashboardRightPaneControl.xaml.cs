@@ -52,8 +52,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         public bool IsDirty { get; set; }
 
         /// <summary>
-        /// Same path mapping and slot 0 replacement as DashboardUserControl.DashboardTheme; the
-        /// chart tiles take their resources from the page.
+        /// The dashboard's theme dictionary in slot 0, as DashboardUserControl.DashboardTheme does;
+        /// the chart tiles take their resources from the page.
         /// </summary>
         public DashboardThemeTypes DashboardTheme
         {
@@ -62,37 +62,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             {
                 _dashboardTheme = value;
 
-                string resourceDictionaryLocation;
-                switch (_dashboardTheme)
-                {
-                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
-                        break;
-                    default:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
-                        break;
-                }
-
                 ResourceDictionary dic = new ResourceDictionary();
-                dic.Source = new Uri(resourceDictionaryLocation, UriKind.Relative);
+                dic.Source = new Uri(DashboardUserControl.ThemeDictionaryLocation(_dashboardTheme), UriKind.Relative);
                 this.Resources.MergedDictionaries[0] = dic;
             }
         }

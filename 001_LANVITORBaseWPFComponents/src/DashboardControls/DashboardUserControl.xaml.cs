@@ -124,38 +124,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             {
                 _dashboardTheme = value;
 
-                string resourceDictionaryLocation;
-                switch (_dashboardTheme)
-                {
-                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
-                    default:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
-                        break;
-                }
-
                 System.Windows.ResourceDictionary dic = new System.Windows.ResourceDictionary();
-                dic.Source = new Uri(resourceDictionaryLocation, UriKind.Relative);
+                dic.Source = new Uri(ThemeDictionaryLocation(_dashboardTheme), UriKind.Relative);
                 // Slot 0 is the theme dictionary declared in XAML. Replacing it, instead of
                 // adding, keeps earlier themes from stacking.
                 this.Resources.MergedDictionaries[0] = dic;
@@ -170,6 +140,45 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 myNavigationPaneControl.DashboardTheme = value;
                 folderNavigationControl.DashboardTheme = value;
             }
+        }
+
+        /// <summary>
+        /// The pack URI of the theme's resource dictionary; any unlisted value gives Office2007Blue.
+        /// The favourites page maps its theme through it as well.
+        /// </summary>
+        internal static string ThemeDictionaryLocation(DashboardThemeTypes dashboardTheme)
+        {
+            string resourceDictionaryLocation;
+            switch (dashboardTheme)
+            {
+                case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
+                    break;
+                case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
+                    break;
+                case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
+                    break;
+                case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
+                    break;
+                case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
+                    break;
+                case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
+                    break;
+                case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
+                    break;
+                case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
+                default:
+                    resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
+                    break;
+            }
+
+            return resourceDictionaryLocation;
         }
 
         public DashboardUserControl()
