@@ -5,8 +5,9 @@ using LANVITOR.BaseWPFComponents.DashboardControls;
 
 // The host's native callback interfaces. Their header is not in the repository, so the
 // function-pointer layout is fixed here: one stdcall slot per member of the managed interface
-// that the handler implements, in that interface's order, with the callback itself as first
-// argument; strings go as wchar_t*, bools as one byte.
+// that the handler implements and forwards, in that interface's order, with the callback itself
+// as first argument; strings go as wchar_t*, bools as one byte. The dashboard table leaves out
+// SetDashboardInterface, which the handler answers itself, so it ends with Release.
 internal unsafe struct IE3WPFDashboardCallback
 {
 	internal IE3WPFDashboardCallbackVtbl* lpVtbl;

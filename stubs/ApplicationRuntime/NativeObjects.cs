@@ -465,8 +465,10 @@ public unsafe struct SIMDashboardDoc
 		{
 		return RuntimeInstance.Run(m_nHandle, token, r => {
 			r.Control.SetProjectionArchiveList(r.Data.Archives.Where(a => a.CompanyID == r.CompanyID && RuntimeData.Matches(id =>
-				id == (int)GraphDefinitionListFieldIDs.CompanyIDFieldID ? a.CompanyID : id == (int)GraphDefinitionListFieldIDs.GraphNameFieldID ? a.ProjectionName
-				: id == (int)GraphDefinitionListFieldIDs.DescriptionFieldID ? a.ArchiveCode : id == (int)GraphDefinitionListFieldIDs.OwnerFieldID ? a.Owner : null, filter)).ToList());
+				id == (int)GraphDefinitionListFieldIDs.CompanyIDFieldID ? a.CompanyID : id == (int)GraphDefinitionListFieldIDs.ArchiveIDFieldID ? a.ArchiveID.ToString()
+				: id == (int)GraphDefinitionListFieldIDs.ProjectionIDFieldID ? a.ProjectionID.ToString() : id == (int)GraphDefinitionListFieldIDs.ReferenceIDFieldID ? a.ReferenceID
+				: id == (int)GraphDefinitionListFieldIDs.ArchiveCodeFieldID ? a.ArchiveCode : id == (int)GraphDefinitionListFieldIDs.LastRunTimeFieldID ? a.LastRunTime.ToString()
+				: id == (int)GraphDefinitionListFieldIDs.LastRunJobNumFieldID ? a.LastRunJobNum.ToString() : id == (int)GraphDefinitionListFieldIDs.OwnerFieldID ? a.Owner : null, filter)).ToList());
 			return 0; });
 		}
 

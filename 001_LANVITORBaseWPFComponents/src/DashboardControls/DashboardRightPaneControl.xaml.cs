@@ -53,7 +53,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
         /// <summary>
         /// The dashboard's theme dictionary in slot 0, as DashboardUserControl.DashboardTheme does;
-        /// the chart tiles take their resources from the page.
+        /// the chart tiles take their chart resources from ChartContainer.xaml.
         /// </summary>
         public DashboardThemeTypes DashboardTheme
         {
@@ -154,7 +154,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         {
             GraphDefinition graphDefinition = ((ChartContainer)sender).GraphDefinition;
 
-            if (_notificationHandler.RemoveGraphFromFavorites(graphDefinition.GraphDefinitionID, graphDefinition.GraphDescription, graphDefinition.CompanyID))
+            if (_notificationHandler.RemoveGraphFromFavorites(graphDefinition.GraphDefinitionID, graphDefinition.GraphName, graphDefinition.CompanyID))
             {
                 if (FavoritesModified != null)
                 {

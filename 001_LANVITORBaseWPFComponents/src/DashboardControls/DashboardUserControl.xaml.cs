@@ -82,7 +82,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 _localizedStrings.Add(s.StringId, s.StringText);
             }
 
-            // The indexer throws KeyNotFoundException if the list has no VIEW_MENU_DASHBOARD
+            // The indexer throws KeyNotFoundException if the list has no LabelLeftNavigationPane
             // entry, unlike GetLocalizedString.
             labelSidebarDashboard.Text = labelDashboard.Text = _localizedStrings[LocalizedStringIds.LabelLeftNavigationPane];
         }
@@ -412,8 +412,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         }
 
         /// <summary>
-        /// The -= calls are no-ops while mbEventHandler and visibilityEventHandler are null, which
-        /// removing a null delegate allows.
+        /// Removes the click handler that the constructor put on LayoutRoot; visibilityEventHandler
+        /// is never set, so its -= removes nothing (removing a null delegate is allowed).
         /// </summary>
         private void hideNavigationPane()
         {
