@@ -144,7 +144,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
         /// <summary>
         /// The pack URI of the theme's resource dictionary; any unlisted value gives Office2007Blue.
-        /// The favourites page maps its theme through it as well.
+        /// The other dashboard controls and the favourites page map their themes through it as well.
         /// </summary>
         internal static string ThemeDictionaryLocation(DashboardThemeTypes dashboardTheme)
         {

@@ -58,35 +58,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             { 
                 _dashboardTheme = value;
 
-                string resourceDictionaryLocation;
-                switch (_dashboardTheme)
-                {
-                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
-                    default:
-                        resourceDictionaryLocation = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
-                        break;
-                }
+                string resourceDictionaryLocation = DashboardUserControl.ThemeDictionaryLocation(_dashboardTheme);
 
                 ResourceDictionary dic = new ResourceDictionary();
                 dic.Source = new Uri(resourceDictionaryLocation, UriKind.Relative);

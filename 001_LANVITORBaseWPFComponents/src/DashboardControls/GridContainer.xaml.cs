@@ -108,39 +108,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             {
                 _dashboardTheme = value;
 
-                string themeResourceDictionary;
-
-                switch (_dashboardTheme)
-                {
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
-                        break;
-                    // Unknown theme values fall back to Office2007Blue.
-                    default:                       
-                        themeResourceDictionary = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
-                        break;
-                }
+                string themeResourceDictionary = DashboardUserControl.ThemeDictionaryLocation(_dashboardTheme);
 
                 // The old theme is cleared first so the merged dictionaries never hold two themes;
                 // the shared grid style is added after the theme so its resources take precedence

@@ -36,39 +36,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             set 
             {
                 _dashboardTheme = value;
-                string uriResourse = "";
-               
-                switch (_dashboardTheme)
-                {
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Black.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Silver.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Aqua.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2003.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/OfficeXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/WindowsXP.xaml";
-                        break;
-                    case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/PELDAVIKDefault.xaml";
-                        break;
-                    // Undefined enum values fall back to the same theme as the XAML default.
-                    default:
-                        uriResourse = "/BaseWPFComponents;component/themes/Dashboard/Office2007Blue.xaml";
-                        break;
-                }
+                string uriResourse = DashboardUserControl.ThemeDictionaryLocation(_dashboardTheme);
                 System.Windows.ResourceDictionary resourceDictionary = new System.Windows.ResourceDictionary();
                 resourceDictionary.Source = new System.Uri(uriResourse, System.UriKind.Relative);
                 // Replaces slot 0 instead of adding, so only one theme stays merged. This relies
