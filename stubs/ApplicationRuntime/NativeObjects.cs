@@ -442,7 +442,7 @@ public unsafe struct SIMDashboardDoc
 		{
 		return RuntimeInstance.Run(m_nHandle, token, r => {
 			r.Control.SetHierarchyList(r.Data.Hierarchies.Where(h => h.CompanyID == r.CompanyID && RuntimeData.Matches(id =>
-				id == (int)GraphDefinitionListFieldIDs.CompanyIDFieldID ? h.CompanyID : id == (int)GraphDefinitionListFieldIDs.HierarchyIDFieldID ? h.GraphHierarchyDefinitionID.ToString()
+				id == (int)GraphDefinitionListFieldIDs.CompanyIDFieldID ? h.CompanyID : id == (int)GraphDefinitionListFieldIDs.HierarchyIDFieldID ? h.GraphHierarchyDefinitionID.ToString(CultureInfo.InvariantCulture)
 				: id == (int)GraphDefinitionListFieldIDs.GraphNameFieldID ? h.HierarchyName : id == (int)GraphDefinitionListFieldIDs.GraphTypeFieldID ? h.HierarchyType
 				: id == (int)GraphDefinitionListFieldIDs.OwnerFieldID ? h.CreationUser : null, filter)).ToList());
 			return 0; });
@@ -459,16 +459,16 @@ public unsafe struct SIMDashboardDoc
 		}
 
 	/// <summary>
-	/// The session company's projection archives that pass the filter (company, name as graph name, code as description, owner).
+	/// The session company's projection archives that pass the filter (company, owner, and each archive field under its own id).
 	/// </summary>
 	public int GetProjectionArchives(Guid token, List<FilterCondition> filter)
 		{
 		return RuntimeInstance.Run(m_nHandle, token, r => {
 			r.Control.SetProjectionArchiveList(r.Data.Archives.Where(a => a.CompanyID == r.CompanyID && RuntimeData.Matches(id =>
-				id == (int)GraphDefinitionListFieldIDs.CompanyIDFieldID ? a.CompanyID : id == (int)GraphDefinitionListFieldIDs.ArchiveIDFieldID ? a.ArchiveID.ToString()
-				: id == (int)GraphDefinitionListFieldIDs.ProjectionIDFieldID ? a.ProjectionID.ToString() : id == (int)GraphDefinitionListFieldIDs.ReferenceIDFieldID ? a.ReferenceID
-				: id == (int)GraphDefinitionListFieldIDs.ArchiveCodeFieldID ? a.ArchiveCode : id == (int)GraphDefinitionListFieldIDs.LastRunTimeFieldID ? a.LastRunTime.ToString()
-				: id == (int)GraphDefinitionListFieldIDs.LastRunJobNumFieldID ? a.LastRunJobNum.ToString() : id == (int)GraphDefinitionListFieldIDs.OwnerFieldID ? a.Owner : null, filter)).ToList());
+				id == (int)GraphDefinitionListFieldIDs.CompanyIDFieldID ? a.CompanyID : id == (int)GraphDefinitionListFieldIDs.ArchiveIDFieldID ? a.ArchiveID.ToString(CultureInfo.InvariantCulture)
+				: id == (int)GraphDefinitionListFieldIDs.ProjectionIDFieldID ? a.ProjectionID.ToString(CultureInfo.InvariantCulture) : id == (int)GraphDefinitionListFieldIDs.ReferenceIDFieldID ? a.ReferenceID
+				: id == (int)GraphDefinitionListFieldIDs.ArchiveCodeFieldID ? a.ArchiveCode : id == (int)GraphDefinitionListFieldIDs.LastRunTimeFieldID ? a.LastRunTime.ToString(CultureInfo.InvariantCulture)
+				: id == (int)GraphDefinitionListFieldIDs.LastRunJobNumFieldID ? a.LastRunJobNum.ToString(CultureInfo.InvariantCulture) : id == (int)GraphDefinitionListFieldIDs.OwnerFieldID ? a.Owner : null, filter)).ToList());
 			return 0; });
 		}
 
