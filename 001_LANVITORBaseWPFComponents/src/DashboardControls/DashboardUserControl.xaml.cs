@@ -505,9 +505,12 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
             double dashboardHeight = this.ActualHeight;
             double dashboardWidth = this.ActualWidth;
+            // Top and Left are screen coordinates, so the centre is offset by the dashboard's own
+            // place on the screen.
+            Point dashboardOrigin = TransformToScreen(new Point(0, 0), this);
 
-            _waitIndicator.Top = (dashboardHeight - _waitIndicator.ActualHeight) / 2;
-            _waitIndicator.Left = (dashboardWidth - _waitIndicator.ActualWidth) / 2;
+            _waitIndicator.Top = dashboardOrigin.Y + (dashboardHeight - _waitIndicator.ActualHeight) / 2;
+            _waitIndicator.Left = dashboardOrigin.X + (dashboardWidth - _waitIndicator.ActualWidth) / 2;
 
             _waitIndicator.Show();
         }

@@ -82,8 +82,12 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             }
 
             // Expects a DataRowView with GraphDescription, CompanyID and GraphID columns. Any
-            // other payload makes rowView null and this throws.
+            // other payload is ignored.
             System.Data.DataRowView rowView = obj.GetData("System.Data.DataRowView") as System.Data.DataRowView;
+            if (rowView == null)
+            {
+                return;
+            }
             string graphName = rowView["GraphDescription"].ToString();
 
             if (GraphAddedToFavorites != null)

@@ -72,8 +72,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             menuDelete.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.MenuDeleteGraph);
             menuProperties.Header = DashboardUserControl.GetLocalizedString(LocalizedStringIds.MenuGraphProperties);
 
-            // In read-only mode delete and copy stay disabled here, but the right-click handler
-            // re-enables every item on each cell click.
+            // In read-only mode delete and copy stay disabled; the right-click handler keeps them
+            // so on each cell click.
             if (DashboardUserControl.DashboardObject.IsReadOnly)
             {
                 menuDelete.IsEnabled = false;
@@ -522,8 +522,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 else
                 {
                     menuAddToFavorites.IsEnabled = true;
-                    menuCopy.IsEnabled = true;
-                    menuDelete.IsEnabled = true;
+                    menuCopy.IsEnabled = !DashboardUserControl.DashboardObject.IsReadOnly;
+                    menuDelete.IsEnabled = !DashboardUserControl.DashboardObject.IsReadOnly;
                     menuProperties.IsEnabled = true;
                 }
             }

@@ -56,8 +56,9 @@ namespace LANVITOR.BaseWPFComponents.Utilities
             {
                 childList = new List<object>();
             }
-			// Matching is by exact type, so derived types are not collected.
-			if (parentElement.GetType() == childElementType)
+			// Matching is by exact type, so derived types are not collected. An element reached
+			// again (through Border, Content or Panel and then as a visual child) is listed once.
+			if (parentElement.GetType() == childElementType && !childList.Contains(parentElement))
 			{
 				childList.Add(parentElement);
 			}
@@ -76,9 +77,8 @@ namespace LANVITOR.BaseWPFComponents.Utilities
 			{
 				foreach (UIElement uiElement in (parentElement as Panel).Children)
 				{
-                    // Panel children are added here and again on recursion when they match, so
-                    // matching panel children appear twice in the list.
-                    if (uiElement.GetType() == childElementType)
+                    // A matching child already listed is not added again here or on recursion.
+                    if (uiElement.GetType() == childElementType && !childList.Contains(uiElement))
                     {
                         childList.Add(uiElement);
                     }
@@ -90,7 +90,7 @@ namespace LANVITOR.BaseWPFComponents.Utilities
 				FrameworkElement parentElementFramework = parentElement as FrameworkElement;
 				// VisualChildrenCount and GetVisualChild are protected, so they are reached
 				// through reflection; this also revisits children already walked through Border,
-				// Content or Panel, producing further duplicates.
+				// Content or Panel, which the check above lists only once.
 				int visualChildrenCount = (int)ReflectionHelper.GetProperty(parentElementFramework, "VisualChildrenCount");
 				object[] visualChildParam = new object[1];
 				for (int visualChildIndex = 0; visualChildIndex < visualChildrenCount; ++visualChildIndex)

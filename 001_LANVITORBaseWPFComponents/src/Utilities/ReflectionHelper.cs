@@ -10,8 +10,8 @@ namespace LANVITOR.BaseWPFComponents.Utilities
 		private object _obj;
 		private Type _objectType;
 		/// <summary>
-		/// The cache is static and keyed by type, then property name; it is shared by all instances
-		/// and all flag sets.
+		/// The cache is static and keyed by type, then property name and flags; it is shared by all
+		/// instances.
 		/// </summary>
 		private static Hashtable _objectCache = new Hashtable();
 		private static BindingFlags _staticDefaultFlags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
@@ -100,15 +100,15 @@ namespace LANVITOR.BaseWPFComponents.Utilities
 				_objectCache[objType] = objCache;
 			}
 			// Only successful lookups are cached, so a missing property is searched again on every
-			// call; a property cached under other flags is returned regardless of the flags
-			// passed.
-			PropertyInfo cachedPropertyInfo = objCache[property] as PropertyInfo;
+			// call; each set of flags has its own entry.
+			string cacheKey = property + "|" + flags;
+			PropertyInfo cachedPropertyInfo = objCache[cacheKey] as PropertyInfo;
 			if (cachedPropertyInfo == null)
 			{
 				cachedPropertyInfo = objType.GetProperty(property, flags);
 				if (cachedPropertyInfo != null)
 				{
-					objCache[property] = cachedPropertyInfo;
+					objCache[cacheKey] = cachedPropertyInfo;
 				}
 			}
 			if (cachedPropertyInfo == null)

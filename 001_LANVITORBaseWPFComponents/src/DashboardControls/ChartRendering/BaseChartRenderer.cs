@@ -22,8 +22,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
         {
             RenderGraphDefinition = graphDefinition;
             // The colour lists are static and shared by every renderer, so only the first instance
-            // fills them. Both lists hold exactly ten entries, which is why BindToChart stops
-            // after ten series.
+            // fills them. Both lists hold exactly ten entries, which is why BindToChart and
+            // BindGraphSeriesData stop after ten series.
             if (_seriesColors.Count == 0)
             {
                 InitColors();
@@ -149,6 +149,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                     }
                     catch (Exception)
                     {
+                        historyPath = string.Empty;
                     }
                     hierarchyPath += historyPath;
                 }
@@ -296,6 +297,12 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             {
                 foreach (GraphSeriesDefinition seriesDefinition in seriesCollection)
                 {
+                    // As in BindToChart, only ten series are drawn, one per colour.
+                    if (seriesIndex > 9)
+                    {
+                        break;
+                    }
+
                     DataSeries dataSeries = null;
                     if (isNew)
                     {
@@ -543,12 +550,12 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
 
             if (IsBarType(RenderGraphDefinition.ChartType))
             {
-                // This reads the second series, so a bar graph needs at least two series
-                // definitions.
-                if (RenderGraphDefinition.SeriesDefinitions[1].SeriesDataValues.Count > 5)
+                // Like the checks above, this reads the first series, whose components every
+                // series shares.
+                if (RenderGraphDefinition.SeriesDefinitions[0].SeriesDataValues.Count > 5)
                 {
                     int maxComponentLength = 0;
-                    foreach (var seriesValue in (RenderGraphDefinition.SeriesDefinitions[1].SeriesDataValues))
+                    foreach (var seriesValue in (RenderGraphDefinition.SeriesDefinitions[0].SeriesDataValues))
                     {
                         if (seriesValue.ComponentValue.Length > maxComponentLength)
                             maxComponentLength = seriesValue.ComponentValue.Length;
@@ -842,13 +849,14 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 DataRow row = table.NewRow();
                 for (int seriesIndex2 = 0; seriesIndex2 < columnCount; seriesIndex2++)
                 {
-                    // Component, year and period are rewritten for each series. The last series'
-                    // values are the ones kept, so all series are expected to agree on them.
-                    row[0] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].ComponentValue;
-                    row[1] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].Year;
-                    row[2] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].Period;
+                    // Component, year and period are rewritten for each series that has values.
+                    // The last such series' values are the ones kept, so all series are expected
+                    // to agree on them.
                     if (graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues != null)
                     {
+                        row[0] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].ComponentValue;
+                        row[1] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].Year;
+                        row[2] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].Period;
                         // The series' own column name is looked up by position: entry seriesIndex2
                         // + 3 in columnNames.
                         row[columnNames[seriesIndex2 + 3]] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].DataValue;
