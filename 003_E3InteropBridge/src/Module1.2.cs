@@ -698,9 +698,7 @@ internal unsafe partial class Module1
     internal static int GetDashboardTheme(E3WPFDashboard* p)
     {
         int num = 0;
-        // The mapping is not a round trip: OFFICE2007AQUA reads back as 2 (OFFICE2007SILVER) and
-        // WINDOWSXP as 5 (OFFICEXP), so ids 3 and 6 are never returned. A theme outside the
-        // switch yields 0.
+        // The mapping is the reverse of SetDashboardTheme's. A theme outside the switch yields 0.
         DashboardThemeTypes dashboardTheme = GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32)).DashboardTheme;
         switch (dashboardTheme)
         {
@@ -718,7 +716,7 @@ internal unsafe partial class Module1
                 }
             case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA:
                 {
-                    return 2;
+                    return 3;
                 }
             case DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003:
                 {
@@ -730,7 +728,7 @@ internal unsafe partial class Module1
                 }
             case DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP:
                 {
-                    return 5;
+                    return 6;
                 }
             case DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT:
                 {

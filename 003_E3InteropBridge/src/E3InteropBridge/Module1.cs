@@ -1132,10 +1132,9 @@ internal unsafe partial class Module1
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007SILVER:
                 themeID = 2;
                 break;
-            // Reading back does not mirror aip. Aqua reports 2 and Windows XP reports 5, so
-            // a set followed by a get can return a different number. Unlisted themes report 0.
+            // Reading back mirrors aip. Unlisted themes report 0.
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007AQUA:
-                themeID = 2;
+                themeID = 3;
                 break;
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2003:
                 themeID = 4;
@@ -1144,7 +1143,7 @@ internal unsafe partial class Module1
                 themeID = 5;
                 break;
             case SchedulerThemeTypes.SCHEDULERTHEME_WINDOWSXP:
-                themeID = 5;
+                themeID = 6;
                 break;
             case SchedulerThemeTypes.SCHEDULERTHEME_JDADEFAULT:
                 themeID = 7;
