@@ -817,8 +817,8 @@ namespace WebDashboardUI.Web.DataAccess
                     result = authInfo.DashboardInterface.SetCurrentLanguage(authenticationToken, strCurrentLanguageCode);
                 }
                 // The company is changed only when the language step succeeded or was skipped. The
-                // return value of SetCurrentCompany is ignored, so result reflects only the
-                // language step.
+                // return value of SetCurrentCompany is ignored; a refusal throws and is caught
+                // below.
                 if (result && !String.IsNullOrEmpty(strNewCompanyID))
                 {
                     authInfo.DashboardInterface.SetCurrentCompany(authenticationToken, strNewCompanyID);
@@ -827,14 +827,14 @@ namespace WebDashboardUI.Web.DataAccess
             catch (DashboardException dashEx)
             {
                 errorInfo = dashEx.ErrorDetails;
+                result = false;
             }
             catch (Exception ex)
             {
                 errorInfo = new ErrorInfo { ErrorMessage = ex.Message };
+                result = false;
             }
-            // If the native layer throws, result keeps whatever value it held before the throw,
-            // and errorInfo is set as well. Callers should check errorInfo as well as the return
-            // value.
+            // If the native layer throws, the result is false and errorInfo holds the cause.
             return result;
         }
 
