@@ -28,9 +28,9 @@ namespace LANVITOR.Tests
             Assert.Equal(0, clone.GraphDefinitionID);
             Assert.Equal("Sales", clone.GraphName);
             Assert.Null(clone.DashboardObject);
-            Assert.Null(clone.DataSelectionDescription);
+            Assert.Equal("selection", clone.DataSelectionDescription);
             Assert.Same(source.GraphHierarchy, clone.GraphHierarchy);
-            Assert.Same(source.SeriesAxisElementNames, clone.SeriesAxisElementNames);
+            Assert.NotSame(source.SeriesAxisElementNames, clone.SeriesAxisElementNames);
             GraphSeriesDefinition seriesClone = Assert.Single(clone.SeriesDefinitions);
             Assert.NotSame(series, seriesClone);
             Assert.Equal("REV", seriesClone.MetricCode);

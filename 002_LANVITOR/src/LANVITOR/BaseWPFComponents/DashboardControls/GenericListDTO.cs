@@ -177,11 +177,11 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
             graphClone.PreviousComponentCount = this.PreviousComponentCount;
             graphClone.PreviousComponentLength = this.PreviousComponentLength;
             graphClone.PreviousComponentTotalLength = this.PreviousComponentTotalLength;
-            // DataSelectionDescription is not copied, so the clone leaves it null.
+            graphClone.DataSelectionDescription = this.DataSelectionDescription;
             graphClone.PreviousLevelComponentValues = this.PreviousLevelComponentValues;
-            // The same list instance is shared with the source, so adding names to one changes
-            // both.
-            graphClone.SeriesAxisElementNames = this.SeriesAxisElementNames;
+            // The clone gets its own copy of the names, so editing one graph's list leaves the
+            // other's alone.
+            graphClone.SeriesAxisElementNames = this.SeriesAxisElementNames == null ? null : new List<string>(this.SeriesAxisElementNames);
             graphClone.SortAscending = this.SortAscending;
             graphClone.SortBy = this.SortBy;
             graphClone.SortByDescription = this.SortByDescription;
