@@ -77,11 +77,7 @@ namespace LANVITOR.BaseWPFComponents.Utilities
 			{
 				foreach (UIElement uiElement in (parentElement as Panel).Children)
 				{
-                    // A matching child already listed is not added again here or on recursion.
-                    if (uiElement.GetType() == childElementType && !childList.Contains(uiElement))
-                    {
-                        childList.Add(uiElement);
-                    }
+                    // A matching child is added by the recursive call.
                     GetChildrenOfType(uiElement, childElementType, ref childList);
 				}
 			}
