@@ -61,8 +61,7 @@ namespace LANVITOR.BaseWPFComponents
             {
                 // Only the first date of the new view is reported, and the handler's return value
                 // becomes Handled, so returning true stops the view change.
-                bool result = _notificationHandler.OnSchedulerBeforeViewChanged(e.Dates[0]);
-                e.Handled = result;
+                e.Handled = _notificationHandler.OnSchedulerBeforeViewChanged(e.Dates[0]);
             }
         }
 
@@ -159,8 +158,7 @@ namespace LANVITOR.BaseWPFComponents
 		{
 			// A matching note on the same day is skipped, but a different text adds a second
 			// appointment rather than replacing the first.
-			string currentText = GetAppointmentText(appointmentDate);
-			if (currentText == appointmentText)
+			if (GetAppointmentText(appointmentDate) == appointmentText)
 			{
 				return;
 			}

@@ -658,8 +658,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
             ClientToScreen(hwndSource.Handle, trans);
 
-            Point powerPoint = new Point(trans.x, trans.y);
-            return powerPoint;
+            return new Point(trans.x, trans.y);
         }
 
         #endregion

@@ -118,8 +118,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 var rdThemes = new ResourceDictionary() { Source = new Uri(themeResourceDictionary, UriKind.Relative) };
                 this.Resources.MergedDictionaries.Add(rdThemes);
 
-                var rdDataGring = new ResourceDictionary() { Source = new Uri("/BaseWPFComponents;component/themes/Dashboard/DataGridStyle.xaml", UriKind.Relative) };
-                this.Resources.MergedDictionaries.Add(rdDataGring);
+                var rdDataGrid = new ResourceDictionary() { Source = new Uri("/BaseWPFComponents;component/themes/Dashboard/DataGridStyle.xaml", UriKind.Relative) };
+                this.Resources.MergedDictionaries.Add(rdDataGrid);
   
             }
         }
@@ -449,7 +449,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 {
                     // DoDragDrop blocks until the drop completes, passing the row view as the drag
                     // data.
-                    DragDrop.DoDragDrop(ReportGrid, (DataRowView)dataRowView, DragDropEffects.Copy);
+                    DragDrop.DoDragDrop(ReportGrid, dataRowView, DragDropEffects.Copy);
                 }
             }
         }
@@ -767,10 +767,10 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
 
                 //Columns names
                 xmlWriter.WriteRaw("<Row>");
-                foreach (DataColumn Columns in SourceTable.Columns)
+                foreach (DataColumn column in SourceTable.Columns)
                 {
                     xmlWriter.WriteRaw("<Cell ss:StyleID='sText'><Data ss:Type='String'>");
-                    string columnName = Columns.ColumnName;
+                    string columnName = column.ColumnName;
                     // Header row uses the display header captured in BindData where a column was
                     // bound; table columns not shown in the grid keep their raw name.
                     string exportedColumnName = _mapPropertyNameToColumnNames.ContainsKey(columnName) ? _mapPropertyNameToColumnNames[columnName] : columnName;
@@ -782,34 +782,34 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                 xmlWriter.WriteRaw("</Row>");
 
                 //data
-                bool cellIndex = false;
-                foreach (DataRow Rows in SourceTable.Rows)
+                bool needsCellIndex = false;
+                foreach (DataRow row in SourceTable.Rows)
                 {
 
                     xmlWriter.WriteRaw("<Row>");
                     for (int iCol = 0; iCol < SourceTable.Columns.Count; iCol++)
                     {
-                        if (!Rows.IsNull(iCol))
+                        if (!row.IsNull(iCol))
                         {
                             // A null cell emits no Cell element, so the next non-null cell must
                             // carry ss:Index (1-based) to stay in its column; e.g. with column 2
                             // null, column 3 is written as ss:Index='3'. The flag is reset once
                             // used, so only the first cell after a gap carries the index.
-                            if (cellIndex)
+                            if (needsCellIndex)
                             {
                                 int cellAuxIndex = (iCol + 1);
                                 // A value whose text is exactly "NaN" is typed as String so the
                                 // spreadsheet does not reject it as a number; the default branch
                                 // below then writes it as empty text.
-                                if (string.Compare(Rows[iCol].ToString(), "NaN") == 0)
+                                if (string.Compare(row[iCol].ToString(), "NaN") == 0)
                                     xmlWriter.WriteRaw("<Cell ss:Index='" + cellAuxIndex.ToString() + "'><Data ss:Type='String'>");
                                 else
                                     xmlWriter.WriteRaw("<Cell ss:Index='" + cellAuxIndex.ToString() + "'><Data ss:Type='" + ColsType[iCol] + "'>");
-                                cellIndex = false;
+                                needsCellIndex = false;
                             }
                             else
                             {
-                                if (string.Compare(Rows[iCol].ToString(), "NaN") == 0)
+                                if (string.Compare(row[iCol].ToString(), "NaN") == 0)
                                     xmlWriter.WriteRaw("<Cell><Data ss:Type='String'>");
                                 else
                                     xmlWriter.WriteRaw("<Cell><Data ss:Type='" + ColsType[iCol] + "'>");
@@ -820,18 +820,18 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                                     // The "s" sortable format (yyyy-MM-ddTHH:mm:ss) is the form
                                     // the spreadsheet XML expects for DateTime data; the sDate
                                     // column style controls how it is shown.
-                                    xmlWriter.WriteRaw(((DateTime)Rows[iCol]).ToString("s"));
+                                    xmlWriter.WriteRaw(((DateTime)row[iCol]).ToString("s"));
                                     break;
                                 case "Boolean":
                                     // Boolean cells in this format take 1 or 0 rather than
                                     // True/False.
-                                    xmlWriter.WriteRaw(((Boolean)Rows[iCol]) == true ? "1" : "0");
+                                    xmlWriter.WriteRaw(((Boolean)row[iCol]) == true ? "1" : "0");
                                     break;
                                 case "String":
-                                    xmlWriter.WriteString(Rows[iCol].ToString());
+                                    xmlWriter.WriteString(row[iCol].ToString());
                                     break;
                                 default:
-                                    string text = Rows[iCol].ToString();
+                                    string text = row[iCol].ToString();
                                     // Numbers are written with the current culture's ToString, so
                                     // a comma decimal separator is turned into a dot for the
                                     // spreadsheet format, e.g. "12,5" becomes "12.5". Thousands
@@ -846,7 +846,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
                         }
                         else
                         {
-                            cellIndex = true;
+                            needsCellIndex = true;
                         }
                     }
                     xmlWriter.WriteRaw("</Row>");

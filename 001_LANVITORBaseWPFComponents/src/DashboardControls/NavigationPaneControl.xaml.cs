@@ -12,13 +12,13 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls
         public NavigationPaneControl()
         {
             InitializeComponent();
-            this.PreviewMouseLeftButtonUp += FoldersExpanderControl_PreviewMouseLeftButtonUp;
+            this.PreviewMouseLeftButtonUp += NavigationPaneControl_PreviewMouseLeftButtonUp;
             // Matches the theme the XAML merges by default. The field is set directly, so the
             // dictionary is not reloaded here.
             _dashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE;
         }
 
-        void FoldersExpanderControl_PreviewMouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        void NavigationPaneControl_PreviewMouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // Only clicks that land on a TextBlock or Image hide the pane. Clicks on borders, the
             // splitter or empty space leave it open. The preview (tunnelling) event fires before

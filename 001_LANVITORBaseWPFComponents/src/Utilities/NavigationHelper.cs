@@ -91,7 +91,7 @@ namespace LANVITOR.BaseWPFComponents.Utilities
 				object[] visualChildParam = new object[1];
 				for (int visualChildIndex = 0; visualChildIndex < visualChildrenCount; ++visualChildIndex)
 				{
-					visualChildParam[0] = (object)visualChildIndex;
+					visualChildParam[0] = visualChildIndex;
 					object visualChild = ReflectionHelper.CallMethod(parentElementFramework, "GetVisualChild", visualChildParam);
 					if (visualChild != null)
 					{
@@ -179,7 +179,7 @@ namespace LANVITOR.BaseWPFComponents.Utilities
 				object[] visualChildParam = new object[1];
 				for (int visualChildIndex = 0; visualChildIndex < visualChildrenCount; ++visualChildIndex)
 				{
-					visualChildParam[0] = (object)visualChildIndex;
+					visualChildParam[0] = visualChildIndex;
 					object visualChild = ReflectionHelper.CallMethod(parentElementFramework, "GetVisualChild", visualChildParam);
 					if (visualChild != null)
 					{
@@ -203,19 +203,19 @@ namespace LANVITOR.BaseWPFComponents.Utilities
         {
             if (ownerControl != null)
             {
-                object resource1 = ownerControl.Resources[resourceName];
-                if (resource1 != null)
-                    return resource1;
+                object resource = ownerControl.Resources[resourceName];
+                if (resource != null)
+                    return resource;
                 // Lookup climbs to the nearest enclosing UserControl and falls back to application
                 // resources only when no parent holds the key.
-                UserControl control2 = NavigationHelper.GetParentOfType((FrameworkElement)ownerControl, typeof(UserControl)) as UserControl;
-                if (control2 != null)
-                    return NavigationHelper.FindResource(resourceName, control2);
+                UserControl parentControl = NavigationHelper.GetParentOfType(ownerControl, typeof(UserControl)) as UserControl;
+                if (parentControl != null)
+                    return NavigationHelper.FindResource(resourceName, parentControl);
             }
             // Application.Current must exist here.
-            if (!Application.Current.Resources.Contains((object)resourceName))
-                return (object)null;
-            return Application.Current.Resources[(object)resourceName];
+            if (!Application.Current.Resources.Contains(resourceName))
+                return null;
+            return Application.Current.Resources[resourceName];
         }
     }
 }

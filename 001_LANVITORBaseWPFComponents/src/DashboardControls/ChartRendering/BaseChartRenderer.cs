@@ -100,8 +100,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             // non-numeric width string throws here, which the public overload catches.
             while (componentLengths.Length != 0)
             {
-                string strSegment = componentLengths.Substring(0, 2);
-                int iSegment = int.Parse(strSegment);
+                int iSegment = int.Parse(componentLengths.Substring(0, 2));
                 componentLengths = componentLengths.Substring(2);
                 // Each width consumes one hierarchy level, starting at startingLevel. There must
                 // be at least as many levels as widths, or the indexer throws.
@@ -338,7 +337,6 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                     }
 
                     DoubleCollection values = new DoubleCollection();
-                    int count = seriesDefinition.SeriesDataValues.Count;
                     foreach (var item in seriesDefinition.SeriesDataValues)
                     {
                         values.Add(item.DataValue);
@@ -436,8 +434,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             {
                 if (itemString.StartsWith("="))
                 {
-                    string itemName = itemString.Substring(1);
-                    chartContainer.lstItemNames.Add(itemName);  // [1:] to get rid of the '='
+                    chartContainer.lstItemNames.Add(itemString.Substring(1));  // [1:] to get rid of the '='
                 }
             }
 
@@ -486,8 +483,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 chartContainer.ThreeDSettingsPanel.Visibility = Visibility.Visible;
                 // The 3D ratio and axis size are read from the container's settings panel each
                 // time the chart is bound.
-                chartControl.View.Ratio = new Size3D((double)chartContainer.x.Value, (double)chartContainer.y.Value, (double)chartContainer.z.Value);
-                chartControl.View.AxisSize = new Size3D((double)chartContainer.ax.Value, (double)chartContainer.ay.Value, (double)chartContainer.az.Value);
+                chartControl.View.Ratio = new Size3D(chartContainer.x.Value, chartContainer.y.Value, chartContainer.z.Value);
+                chartControl.View.AxisSize = new Size3D(chartContainer.ax.Value, chartContainer.ay.Value, chartContainer.az.Value);
             }
             else
             {
@@ -516,8 +513,6 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             chartContainer.HorizontalAxis.MinorTickOverlap = 1;
 
             chartContainer.VerticalAxisLabel.Text = verticalAxisText;
-
-            int valueType = RenderGraphDefinition.ActualValueType;
 
             switch (RenderGraphDefinition.GraphValueType)
             {
@@ -658,7 +653,6 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 }
 
                 DoubleCollection values = new DoubleCollection();
-                int count = seriesDefinition.SeriesDataValues.Count;
 
                 foreach (var item in seriesDefinition.SeriesDataValues)
                 {
@@ -724,8 +718,7 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
             {
                 if (itemString.StartsWith("="))
                 {
-                    string itemName = itemString.Substring(1);
-                    chartContainer.lstItemNames.Add(itemName);  // [1:] to get rid of the '='
+                    chartContainer.lstItemNames.Add(itemString.Substring(1));  // [1:] to get rid of the '='
                 }
             }
             
@@ -841,9 +834,8 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 rowCount = graphDefinition.SeriesDefinitions[0].SeriesDataValues.Count;
             }
 
-            // Despite its name, columnIndex is the row (point) index. Every series must have at
-            // least this many values, or the indexer throws.
-            for (int columnIndex = 0; columnIndex < rowCount; columnIndex++)
+            // Every series must have at least rowCount values, or the indexer throws.
+            for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)
             {
                 //Create Table rows
                 DataRow row = table.NewRow();
@@ -854,12 +846,12 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                     // to agree on them.
                     if (graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues != null)
                     {
-                        row[0] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].ComponentValue;
-                        row[1] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].Year;
-                        row[2] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].Period;
+                        row[0] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[rowIndex].ComponentValue;
+                        row[1] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[rowIndex].Year;
+                        row[2] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[rowIndex].Period;
                         // The series' own column name is looked up by position: entry seriesIndex2
                         // + 3 in columnNames.
-                        row[columnNames[seriesIndex2 + 3]] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[columnIndex].DataValue;
+                        row[columnNames[seriesIndex2 + 3]] = graphDefinition.SeriesDefinitions[seriesIndex2].SeriesDataValues[rowIndex].DataValue;
                     }
                 }
                 table.Rows.Add(row);
@@ -960,70 +952,70 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
         protected ChartType ConvertPELDAVIKChartTypeIntoC1ChartType(ChartTypes chartType, GraphViewTypes graphViewType)
         {
             // Types not listed in the switch fall back to Bar.
-            ChartType peldavikChartType = ChartType.Bar;
+            ChartType c1ChartType = ChartType.Bar;
 
             if (graphViewType == GraphViewTypes.TwoD)
             {
                 switch (chartType)
                 {
                     case ChartTypes.Bar100PercentStacked:
-                        peldavikChartType = ChartType.BarStacked100pc;
+                        c1ChartType = ChartType.BarStacked100pc;
                         break;
                     case ChartTypes.BarClustered:
-                        peldavikChartType = ChartType.Bar;
+                        c1ChartType = ChartType.Bar;
                         break;
                     case ChartTypes.BarStacked:
-                        peldavikChartType = ChartType.BarStacked;
+                        c1ChartType = ChartType.BarStacked;
                         break;
                     case ChartTypes.Column100PercentStacked:
-                        peldavikChartType = ChartType.ColumnStacked100pc;
+                        c1ChartType = ChartType.ColumnStacked100pc;
                         break;
                     case ChartTypes.ColumnClustered:
-                        peldavikChartType = ChartType.Column;
+                        c1ChartType = ChartType.Column;
                         break;
                     case ChartTypes.ColumnStacked:
-                        peldavikChartType = ChartType.ColumnStacked;
+                        c1ChartType = ChartType.ColumnStacked;
                         break;
                     case ChartTypes.Line100PercentStackedWithMarkers:
-                        peldavikChartType = ChartType.LineSymbolsSmoothed;
+                        c1ChartType = ChartType.LineSymbolsSmoothed;
                         break;
                     case ChartTypes.Line100PercentStacked:
                         // Spline maps to a 100%-stacked line, which is why BindToChart forces the
                         // percentage axis for it.
-                        peldavikChartType = ChartType.LineStacked100pc;
+                        c1ChartType = ChartType.LineStacked100pc;
                         break;
                     case ChartTypes.LineSimple:
-                        peldavikChartType = ChartType.Line;
+                        c1ChartType = ChartType.Line;
                         break;
                     case ChartTypes.LineStacked:
-                        peldavikChartType = ChartType.LineStacked;
+                        c1ChartType = ChartType.LineStacked;
                         break;
                     case ChartTypes.LineSimpleWithMarkers:
-                        peldavikChartType = ChartType.LineSymbols;
+                        c1ChartType = ChartType.LineSymbols;
                         break;
                     case ChartTypes.LineStackedWithMarkers:
-                        peldavikChartType = ChartType.LineSymbolsStacked;
+                        c1ChartType = ChartType.LineSymbolsStacked;
                         break;
                     case ChartTypes.PieExploded:
                         // Donuts have no meaningful history view as a pie, so history is drawn as
                         // stacked columns. SetGraphType leaves the renderer unset in that case.
                         if (RenderGraphDefinition.IsViewingHistory)
                         {
-                            peldavikChartType = ChartType.ColumnStacked;
+                            c1ChartType = ChartType.ColumnStacked;
                         }
                         else
                         {
-                            peldavikChartType = ChartType.PieExploded;
+                            c1ChartType = ChartType.PieExploded;
                         }
                         break;
                     case ChartTypes.PieSimple:
                         if (RenderGraphDefinition.IsViewingHistory)
                         {
-                            peldavikChartType = ChartType.ColumnStacked;
+                            c1ChartType = ChartType.ColumnStacked;
                         }
                         else
                         {
-                            peldavikChartType = ChartType.Pie;
+                            c1ChartType = ChartType.Pie;
                         }
                         break;
                 }
@@ -1033,51 +1025,51 @@ namespace LANVITOR.BaseWPFComponents.DashboardControls.ChartRendering
                 switch (chartType)
                 {
                     case ChartTypes.Bar100PercentStacked:
-                        peldavikChartType = ChartType.BarStacked100pc3D;
+                        c1ChartType = ChartType.BarStacked100pc3D;
                         break;
                     case ChartTypes.BarClustered:
-                        peldavikChartType = ChartType.Bar3D;
+                        c1ChartType = ChartType.Bar3D;
                         break;
                     case ChartTypes.BarStacked:
-                        peldavikChartType = ChartType.BarStacked3D;
+                        c1ChartType = ChartType.BarStacked3D;
                         break;
                     case ChartTypes.Column100PercentStacked:
-                        peldavikChartType = ChartType.ColumnStacked100pc3D;
+                        c1ChartType = ChartType.ColumnStacked100pc3D;
                         break;
                     case ChartTypes.ColumnClustered:
-                        peldavikChartType = ChartType.Column3D;
+                        c1ChartType = ChartType.Column3D;
                         break;
                     case ChartTypes.ColumnStacked:
-                        peldavikChartType = ChartType.ColumnStacked3D;
+                        c1ChartType = ChartType.ColumnStacked3D;
                         break;
                     // Line types have no 3D variants here and stay 2D in the 3D view.
                     case ChartTypes.Line100PercentStackedWithMarkers:
-                        peldavikChartType = ChartType.LineSymbolsSmoothed;
+                        c1ChartType = ChartType.LineSymbolsSmoothed;
                         break;
                     case ChartTypes.Line100PercentStacked:
-                        peldavikChartType = ChartType.LineStacked100pc;
+                        c1ChartType = ChartType.LineStacked100pc;
                         break;
                     case ChartTypes.LineSimple:
-                        peldavikChartType = ChartType.Line;
+                        c1ChartType = ChartType.Line;
                         break;
                     case ChartTypes.LineStacked:
-                        peldavikChartType = ChartType.LineStacked;
+                        c1ChartType = ChartType.LineStacked;
                         break;
                     case ChartTypes.LineSimpleWithMarkers:
-                        peldavikChartType = ChartType.LineSymbols;
+                        c1ChartType = ChartType.LineSymbols;
                         break;
                     case ChartTypes.LineStackedWithMarkers:
-                        peldavikChartType = ChartType.LineSymbolsStacked;
+                        c1ChartType = ChartType.LineSymbolsStacked;
                         break;
                     case ChartTypes.PieExploded:
-                        peldavikChartType = ChartType.PieExploded3D;
+                        c1ChartType = ChartType.PieExploded3D;
                         break;
                     case ChartTypes.PieSimple:
-                        peldavikChartType = ChartType.Pie3D;
+                        c1ChartType = ChartType.Pie3D;
                         break;
                 }
             }
-            return peldavikChartType;
+            return c1ChartType;
         }
 
         protected virtual void SetGraphType(C1Chart chartControl, ChartTypes graphType, GraphViewTypes graphViewType)
