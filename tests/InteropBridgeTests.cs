@@ -42,14 +42,14 @@ namespace LANVITOR.Tests
             try
             {
                 *(int*)(dashboard + 76) = GCHandle.ToIntPtr(root).ToInt32();
-                Assert.Null(Bridge.GetDashboardControlSafeBool((E3Bridge::msclr.dr*)(dashboard + 76)));
+                Assert.Null(Bridge.GetDashboardControlSafeBool((E3Bridge::msclr.AutoDashboardControlRoot*)(dashboard + 76)));
 
                 // The control hands its interface to the bridge's handler, which stores it at +76,
                 // the root GetIDashboardControlInterface reads before the hosted control.
                 var control = new RecordingDashboardControl();
                 new E3Bridge::WPFDashboardEventHandler(dashboard).SetDashboardInterface(control);
-                Assert.NotNull(Bridge.GetDashboardControlSafeBool((E3Bridge::msclr.dr*)(dashboard + 76)));
-                Assert.Same(control, Bridge.GetDashboardControl((E3Bridge::dt*)(dashboard + 76)));
+                Assert.NotNull(Bridge.GetDashboardControlSafeBool((E3Bridge::msclr.AutoDashboardControlRoot*)(dashboard + 76)));
+                Assert.Same(control, Bridge.GetDashboardControl((E3Bridge::DashboardControlRoot*)(dashboard + 76)));
             }
             finally
             {

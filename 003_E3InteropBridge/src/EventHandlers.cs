@@ -67,7 +67,7 @@ internal unsafe class WPFDashboardEventHandler : IDashboardNativeAPI
 		get { return (IE3WPFDashboardCallback*)(*(int*)((byte*)m_pDashboard + 4)); }
 	}
 
-	private static byte B(bool value)
+	private static byte ToByte(bool value)
 	{
 		return value ? (byte)1 : (byte)0;
 	}
@@ -81,13 +81,13 @@ internal unsafe class WPFDashboardEventHandler : IDashboardNativeAPI
 	public bool OnGetMyGraphDefinitions(string strFilterCriteria, int currentVirtualOffset, bool bMoveForward, int lPageSize)
 	{
 		fixed (char* f = strFilterCriteria)
-			return Callback->lpVtbl->OnGetMyGraphDefinitions(Callback, f, currentVirtualOffset, B(bMoveForward), lPageSize) != 0;
+			return Callback->lpVtbl->OnGetMyGraphDefinitions(Callback, f, currentVirtualOffset, ToByte(bMoveForward), lPageSize) != 0;
 	}
 
 	public bool OnGetFavoriteGraphDefinitions(string sComp, int currentVirtualOffset, bool bMoveForward, int lPageSize)
 	{
 		fixed (char* c = sComp)
-			return Callback->lpVtbl->OnGetFavoriteGraphDefinitions(Callback, c, currentVirtualOffset, B(bMoveForward), lPageSize) != 0;
+			return Callback->lpVtbl->OnGetFavoriteGraphDefinitions(Callback, c, currentVirtualOffset, ToByte(bMoveForward), lPageSize) != 0;
 	}
 
 	public bool OnGetFavoriteGraphDefinitionList(int currentVirtualOffset, int lPageSize)
@@ -98,7 +98,7 @@ internal unsafe class WPFDashboardEventHandler : IDashboardNativeAPI
 	public bool OnGetSharedGraphDefinitions(string sComp, int currentVirtualOffset, bool bMoveForward, int lPageSize)
 	{
 		fixed (char* c = sComp)
-			return Callback->lpVtbl->OnGetSharedGraphDefinitions(Callback, c, currentVirtualOffset, B(bMoveForward), lPageSize) != 0;
+			return Callback->lpVtbl->OnGetSharedGraphDefinitions(Callback, c, currentVirtualOffset, ToByte(bMoveForward), lPageSize) != 0;
 	}
 
 	public bool OnGetGraphDefinition(string strCompanyID, int nGraphID)
@@ -110,7 +110,7 @@ internal unsafe class WPFDashboardEventHandler : IDashboardNativeAPI
 	public bool OnGetGraphData(int drilldownGraphID, string strCompanyID, int drilldownLevel, bool bGetHistoryData, string strPreviousComponentValues, string strCurrentComponentValue, int currentDataVirtualOffset, bool bMoveForwardData, int dataPageSize, int nHistoryYear, int nHistoryPeriod)
 	{
 		fixed (char* c = strCompanyID, prev = strPreviousComponentValues, cur = strCurrentComponentValue)
-			return Callback->lpVtbl->OnGetGraphData(Callback, drilldownGraphID, c, drilldownLevel, B(bGetHistoryData), prev, cur, currentDataVirtualOffset, B(bMoveForwardData), dataPageSize, nHistoryYear, nHistoryPeriod) != 0;
+			return Callback->lpVtbl->OnGetGraphData(Callback, drilldownGraphID, c, drilldownLevel, ToByte(bGetHistoryData), prev, cur, currentDataVirtualOffset, ToByte(bMoveForwardData), dataPageSize, nHistoryYear, nHistoryPeriod) != 0;
 	}
 
 	public void OnSwitchViews(int viewIndex)
@@ -145,7 +145,7 @@ internal unsafe class WPFDashboardEventHandler : IDashboardNativeAPI
 	public bool OnRepositionGraphBatch(int graphCount, bool isChangingPage, string strCompanyID, int graphID1, int position1, int graphID2, int position2, int graphID3, int position3, int graphID4, int position4, int graphID5, int position5, int graphID6, int position6, int graphID7, int position7, int graphID8, int position8)
 	{
 		fixed (char* c = strCompanyID)
-			return Callback->lpVtbl->OnRepositionGraphBatch(Callback, graphCount, B(isChangingPage), c, graphID1, position1, graphID2, position2, graphID3, position3, graphID4, position4, graphID5, position5, graphID6, position6, graphID7, position7, graphID8, position8) != 0;
+			return Callback->lpVtbl->OnRepositionGraphBatch(Callback, graphCount, ToByte(isChangingPage), c, graphID1, position1, graphID2, position2, graphID3, position3, graphID4, position4, graphID5, position5, graphID6, position6, graphID7, position7, graphID8, position8) != 0;
 	}
 
 	public bool OnDeleteGraph(int graphID, string strGraphName, string strCompanyID, string strGraphType, string strGraphOwnerUserID)

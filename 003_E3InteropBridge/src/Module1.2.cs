@@ -8,29 +8,29 @@ internal unsafe partial class Module1
     /// <summary>
     /// Offsets 60 and 64 follow the native GraphDefinition layout and must stay in step with it.
     /// </summary>
-    internal static void Setlhierarchylevelid(GraphDefinition* p, int lHierarchyLevelID)
+    internal static void GraphDefinition_HierarchyLevelIDSet(GraphDefinition* p, int lHierarchyLevelID)
     {
         *(int*)((IntPtr)p + 60) = lHierarchyLevelID;
         return;
     }
 
-    internal static int Getlhierarchylevelid(GraphDefinition* p)
+    internal static int GraphDefinition_HierarchyLevelIDGet(GraphDefinition* p)
     {
         return (* (int*)((IntPtr)p + 60));
     }
 
-    internal static void Setlhierarchyorder(GraphDefinition* p, int nHierarchyOrder)
+    internal static void GraphDefinition_HierarchyOrderSet(GraphDefinition* p, int nHierarchyOrder)
     {
         *(int*)((IntPtr)p + 64) = nHierarchyOrder;
         return;
     }
 
-    internal static int Getlhierarchyorder(GraphDefinition* p)
+    internal static int GraphDefinition_HierarchyOrderGet(GraphDefinition* p)
     {
         return (* (int*)((IntPtr)p + 64));
     }
 
-    internal static void SetszAxis(GraphDefinition* p, char* szAxis)
+    internal static void GraphDefinition_XAxisSet(GraphDefinition* p, char* szAxis)
     {
         char* num;
         int num1;
@@ -53,7 +53,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszAxis_(GraphDefinition* p, char* szAxis)
+    internal static void GraphDefinition_YAxisSet(GraphDefinition* p, char* szAxis)
     {
         char* num;
         int num1;
@@ -73,7 +73,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszDescription_(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_Description2Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -93,7 +93,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetwszDescriptionLocal_0(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_DescriptionLocal0Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -113,7 +113,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszDescriptionLocal_1(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_DescriptionLocal1Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -133,7 +133,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszDescriptionLocal_2(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_DescriptionLocal2Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -153,7 +153,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszDescriptionLocal_3(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_DescriptionLocal3Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -173,7 +173,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszDescriptionLocal_4(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_DescriptionLocal4Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -193,7 +193,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszDescriptionLocal_5(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_DescriptionLocal5Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -213,7 +213,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszDescriptionLocal_6(GraphDefinition* p, char* wszDescription)
+    internal static void GraphDefinition_DescriptionLocal6Set(GraphDefinition* p, char* wszDescription)
     {
         char* num;
         int num1;
@@ -233,18 +233,18 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static int Getlhierarchylevelid_0(GraphHierarchyLevelDefinition* p)
+    internal static int GraphHierarchyLevelDefinition_LevelIDGet(GraphHierarchyLevelDefinition* p)
     {
         return (* (int*)((IntPtr)p + 4));
     }
 
-    internal static void Setlhierarchylevelid_0(GraphHierarchyLevelDefinition* p, int lLevelID)
+    internal static void GraphHierarchyLevelDefinition_LevelIDSet(GraphHierarchyLevelDefinition* p, int lLevelID)
     {
         *(int*)((IntPtr)p + 4) = lLevelID;
         return;
     }
 
-    internal static void SetszLevelDescription(GraphHierarchyLevelDefinition* p, char* szLevelDescription)
+    internal static void GraphHierarchyLevelDefinition_LevelDescriptionSet(GraphHierarchyLevelDefinition* p, char* szLevelDescription)
     {
         char* num;
         int num1;
@@ -264,7 +264,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszLevelDescriptionLocal(GraphHierarchyLevelDefinition* p, char* szLevelDescription)
+    internal static void GraphHierarchyLevelDefinition_LevelDescriptionLocalSet(GraphHierarchyLevelDefinition* p, char* szLevelDescription)
     {
         char* num;
         int num1;
@@ -284,51 +284,51 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static int GetnGraphLevel(GraphHierarchyLevelDefinition* p)
+    internal static int GraphHierarchyLevelDefinition_GraphLevelGet(GraphHierarchyLevelDefinition* p)
     {
         return (* (int*)((IntPtr)p + 20));
     }
 
-    internal static void SetnGraphLevel(GraphHierarchyLevelDefinition* p, int nGraphLevel)
+    internal static void GraphHierarchyLevelDefinition_GraphLevelSet(GraphHierarchyLevelDefinition* p, int nGraphLevel)
     {
         *(int*)((IntPtr)p + 20) = nGraphLevel;
         return;
     }
 
-    internal static int Getllevelcomponentid(GraphHierarchyLevelDefinition* p)
+    internal static int GraphHierarchyLevelDefinition_ComponentIDGet(GraphHierarchyLevelDefinition* p)
     {
         return (* (int*)((IntPtr)p + 8));
     }
 
-    internal static void Setllevelcomponentid(GraphHierarchyLevelDefinition* p, int lComponentID)
+    internal static void GraphHierarchyLevelDefinition_ComponentIDSet(GraphHierarchyLevelDefinition* p, int lComponentID)
     {
         *(int*)((IntPtr)p + 8) = lComponentID;
         return;
     }
 
-    internal static void Setlhierarchyid(GraphHierarchyDefinition* p, int lHierarchyID)
+    internal static void GraphHierarchyDefinition_HierarchyIDSet(GraphHierarchyDefinition* p, int lHierarchyID)
     {
         *(int*)((IntPtr)p + 4) = lHierarchyID;
         return;
     }
 
-    internal static int Getlhierarchyid(GraphHierarchyDefinition* p)
+    internal static int GraphHierarchyDefinition_HierarchyIDGet(GraphHierarchyDefinition* p)
     {
         return (* (int*)((IntPtr)p + 4));
     }
 
-    internal static int GetnPeriodicity(GraphHierarchyDefinition* p)
+    internal static int GraphHierarchyDefinition_PeriodicityGet(GraphHierarchyDefinition* p)
     {
         return (* (int*)((IntPtr)p + 8));
     }
 
-    internal static void SetnPeriodicity(GraphHierarchyDefinition* p, int nPeriodicity)
+    internal static void GraphHierarchyDefinition_PeriodicitySet(GraphHierarchyDefinition* p, int nPeriodicity)
     {
         *(int*)((IntPtr)p + 8) = nPeriodicity;
         return;
     }
 
-    internal static void SetszCompanyID(GraphHierarchyDefinition* p, char* wszCompanyID)
+    internal static void GraphHierarchyDefinition_CompanyIDSet(GraphHierarchyDefinition* p, char* wszCompanyID)
     {
         char* num;
         int num1;
@@ -348,7 +348,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void Setszname(GraphHierarchyDefinition* p, char* wszHierarchyName)
+    internal static void GraphHierarchyDefinition_NameSet(GraphHierarchyDefinition* p, char* wszHierarchyName)
     {
         char* num;
         int num1;
@@ -368,7 +368,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszType(GraphHierarchyDefinition* p, char* wszType)
+    internal static void GraphHierarchyDefinition_TypeSet(GraphHierarchyDefinition* p, char* wszType)
     {
         char* num;
         int num1;
@@ -388,7 +388,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void Setszuser(GraphHierarchyDefinition* p, char* wszUser)
+    internal static void GraphHierarchyDefinition_UserSet(GraphHierarchyDefinition* p, char* wszUser)
     {
         char* num;
         int num1;
@@ -408,7 +408,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SetszlastupdateUser(GraphHierarchyDefinition* p, char* wszLastUpdateUser)
+    internal static void GraphHierarchyDefinition_LastUpdateUserSet(GraphHierarchyDefinition* p, char* wszLastUpdateUser)
     {
         char* num;
         int num1;
@@ -429,31 +429,31 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool Getbprojectiononly(GraphHierarchyDefinition* p)
+    internal static bool GraphHierarchyDefinition_ProjectionOnlyGet(GraphHierarchyDefinition* p)
     {
         // The flag is one byte at offset 12, and any nonzero byte reads as true.
         return (*(byte*)((IntPtr)p + 12) != 0);
     }
 
-    internal static void Setbprojectiononly(GraphHierarchyDefinition* p, [MarshalAs(UnmanagedType.U1)] bool bProjectionOnly)
+    internal static void GraphHierarchyDefinition_ProjectionOnlySet(GraphHierarchyDefinition* p, [MarshalAs(UnmanagedType.U1)] bool bProjectionOnly)
     {
         *(bool*)((IntPtr)p + 12) = bProjectionOnly;
         return;
     }
 
-    internal static void SetoGraphDefinition(GraphHierarchyDefinition* p, IGraphDefinition* pGraphDefinition)
+    internal static void GraphHierarchyDefinition_GraphDefinitionSet(GraphHierarchyDefinition* p, IGraphDefinition* pGraphDefinition)
     {
         *(int*)((IntPtr)p + 60) = (int)pGraphDefinition;
         return;
     }
 
-    internal static IGraphDefinition* GetoGraphDefinition(GraphHierarchyDefinition* p)
+    internal static IGraphDefinition* GraphHierarchyDefinition_GraphDefinitionGet(GraphHierarchyDefinition* p)
     {
-        // Reads back the 32-bit pointer stored by SetoGraphDefinition at the same offset 60.
+        // Reads back the 32-bit pointer stored by GraphHierarchyDefinition_GraphDefinitionSet at the same offset 60.
         return (IGraphDefinition*)(* (int*)((IntPtr)p + 60));
     }
 
-    internal static void Setszcompanyid(ProjectionArchiveDefinition* p, char* wszCompanyID)
+    internal static void ProjectionArchiveDefinition_CompanyIDSet(ProjectionArchiveDefinition* p, char* wszCompanyID)
     {
         char* num;
         int num1;
@@ -473,7 +473,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void Setszarchivecode(ProjectionArchiveDefinition* p, char* wszArchiveCode)
+    internal static void ProjectionArchiveDefinition_ArchiveCodeSet(ProjectionArchiveDefinition* p, char* wszArchiveCode)
     {
         char* num;
         int num1;
@@ -493,29 +493,29 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static int Getlarchiveid(ProjectionArchiveDefinition* p)
+    internal static int ProjectionArchiveDefinition_ArchiveIDGet(ProjectionArchiveDefinition* p)
     {
         return (* (int*)((IntPtr)p + 12));
     }
 
-    internal static void Setlarchiveid(ProjectionArchiveDefinition* p, int lArchiveID)
+    internal static void ProjectionArchiveDefinition_ArchiveIDSet(ProjectionArchiveDefinition* p, int lArchiveID)
     {
         *(int*)((IntPtr)p + 12) = lArchiveID;
         return;
     }
 
-    internal static int Getlprojectionid(ProjectionArchiveDefinition* p)
+    internal static int ProjectionArchiveDefinition_ProjectionIDGet(ProjectionArchiveDefinition* p)
     {
         return (* (int*)((IntPtr)p + 16));
     }
 
-    internal static void Setlprojectionid(ProjectionArchiveDefinition* p, int lProjectionID)
+    internal static void ProjectionArchiveDefinition_ProjectionIDSet(ProjectionArchiveDefinition* p, int lProjectionID)
     {
         *(int*)((IntPtr)p + 16) = lProjectionID;
         return;
     }
 
-    internal static void Setszreferenceid(ProjectionArchiveDefinition* p, char* wszReferenceID)
+    internal static void ProjectionArchiveDefinition_ReferenceIDSet(ProjectionArchiveDefinition* p, char* wszReferenceID)
     {
         char* num;
         int num1;
@@ -535,7 +535,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void Setszprojectionname(ProjectionArchiveDefinition* p, char* wszProjectionName)
+    internal static void ProjectionArchiveDefinition_ProjectionNameSet(ProjectionArchiveDefinition* p, char* wszProjectionName)
     {
         char* num;
         int num1;
@@ -555,7 +555,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void Setszowner(ProjectionArchiveDefinition* p, char* wszOwner)
+    internal static void ProjectionArchiveDefinition_OwnerSet(ProjectionArchiveDefinition* p, char* wszOwner)
     {
         char* num;
         int num1;
@@ -575,12 +575,12 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static int GetlLastRunJobNum(ProjectionArchiveDefinition* p)
+    internal static int ProjectionArchiveDefinition_LastRunJobNumberGet(ProjectionArchiveDefinition* p)
     {
         return (* (int*)((IntPtr)p + 32));
     }
 
-    internal static void SetlLastRunJobNum(ProjectionArchiveDefinition* p, int lLastRunJobNum)
+    internal static void ProjectionArchiveDefinition_LastRunJobNumberSet(ProjectionArchiveDefinition* p, int lLastRunJobNum)
     {
         *(int*)((IntPtr)p + 32) = lLastRunJobNum;
         return;
@@ -590,18 +590,18 @@ internal unsafe partial class Module1
     /// Offset 44 leaves a gap after the job number at 32, so the run time is not adjacent to it in
     /// the native layout.
     /// </summary>
-    internal static int GetlLastRunTime(ProjectionArchiveDefinition* p)
+    internal static int ProjectionArchiveDefinition_LastRunTimeGet(ProjectionArchiveDefinition* p)
     {
         return (* (int*)((IntPtr)p + 44));
     }
 
-    internal static void SetlLastRunTime(ProjectionArchiveDefinition* p, int lLastRunTime)
+    internal static void ProjectionArchiveDefinition_LastRunTimeSet(ProjectionArchiveDefinition* p, int lLastRunTime)
     {
         *(int*)((IntPtr)p + 44) = lLastRunTime;
         return;
     }
 
-    internal static void SetpCallbackInterface(E3WPFDashboard* p, IE3WPFDashboardCallback* pCallbackInterface)
+    internal static void SetCallbackInterface(E3WPFDashboard* p, IE3WPFDashboardCallback* pCallbackInterface)
     {
         *(int*)((IntPtr)p + 4) = (int)pCallbackInterface;
         return;
@@ -612,7 +612,7 @@ internal unsafe partial class Module1
         // The handler is stored in the event-handler root at offset 72 before the callback is
         // registered, so the control never receives a handler that is not yet kept alive.
         var handler = new WPFDashboardEventHandler((void*)p);
-        ResetEventHandler((msclr.ds*)((IntPtr)p + 72), handler);
+        ResetEventHandler((msclr.AutoDashboardEventHandlerRoot*)((IntPtr)p + 72), handler);
         GetIDashboardControlInterface(p).SetCallbackInterface((IDashboardNativeAPI)handler);
         // Always reports success; nothing in the method returns 0.
         return 1;
@@ -624,13 +624,13 @@ internal unsafe partial class Module1
         // The control root at offset 76 is checked first. When it holds no handle, or yields null,
         // the hosted WPF instance from the content-host root at offset 52 is used instead.
         E3WPFDashboard* controlRoot = (E3WPFDashboard*)((IntPtr)p + 76);
-        if (GetDashboardControlSafeBool((msclr.dr*)controlRoot) != null)
+        if (GetDashboardControlSafeBool((msclr.AutoDashboardControlRoot*)controlRoot) != null)
         {
-            instance = GetDashboardControl((dt*)controlRoot);
+            instance = GetDashboardControl((DashboardControlRoot*)controlRoot);
         }
         if (null == (object)instance)
         {
-            instance = (IDashboardControlInterface)(object)E3InteropBridge.Module1.acz((w*)((IntPtr)p + 52)).WPFControlInstance;
+            instance = (IDashboardControlInterface)(object)E3InteropBridge.Module1.GetContainerWindow((ContainerWindowRoot*)((IntPtr)p + 52)).WPFControlInstance;
         }
         return instance;
     }
@@ -638,7 +638,7 @@ internal unsafe partial class Module1
     internal static void SetIDashboardControlInterface(E3WPFDashboard* p, IDashboardControlInterface pInterface)
     {
         // The root at offset 76 is the one GetIDashboardControlInterface reads.
-        ResetDashboardControl((msclr.dr*)((IntPtr)p + 76), pInterface);
+        ResetDashboardControl((msclr.AutoDashboardControlRoot*)((IntPtr)p + 76), pInterface);
         return;
     }
 
@@ -742,7 +742,7 @@ internal unsafe partial class Module1
     {
         int num;
         // Any nonzero result from the content host is reduced to 1, so callers see only 1 or 0.
-        if ((E3InteropBridge.Module1.ace((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition)) != 0)
+        if ((E3InteropBridge.Module1.ContentHostCreate((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition)) != 0)
         {
             num = 1;
         }
@@ -755,12 +755,12 @@ internal unsafe partial class Module1
 
     internal static int ReplaceWPFControl(E3WPFDashboard* p, HWND__* hWndControlToReplace, char* szControlNamespace, char* szControlName)
     {
-        return (E3InteropBridge.Module1.acf((E3BaseWPFContentHost*)p, hWndControlToReplace, szControlNamespace, szControlName));
+        return (E3InteropBridge.Module1.ContentHostReplaceWPFControl((E3BaseWPFContentHost*)p, hWndControlToReplace, szControlNamespace, szControlName));
     }
 
     internal static void WindowPosChanged(E3WPFDashboard* p, tagRECT rectNewLocation)
     {
-        E3InteropBridge.Module1.acj((E3BaseWPFContentHost*)p, rectNewLocation);
+        E3InteropBridge.Module1.ContentHostWindowPosChanged((E3BaseWPFContentHost*)p, rectNewLocation);
         return;
     }
 
@@ -769,7 +769,7 @@ internal unsafe partial class Module1
         // The dashboard is de-initialized before the content host is destroyed, while the control
         // instance can still be reached through the host.
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32)).DeInitDashboard();
-        E3InteropBridge.Module1.ack((E3BaseWPFContentHost*)p);
+        E3InteropBridge.Module1.ContentHostDestroy((E3BaseWPFContentHost*)p);
         return;
     }
 
@@ -1116,12 +1116,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// The count is read from offset 8, beside the buffer pointer at offset 4.
     /// </summary>
-    internal static int GetCount(SeriesCollection* p)
+    internal static int GetSeriesCount(SeriesCollection* p)
     {
         return (* (int*)((IntPtr)p + 8));
     }
 
-    internal static void* SeriesCollection_delete(SeriesCollection* p, [MarshalAs(UnmanagedType.U4)] uint A_0)
+    internal static void* DeleteSeriesCollection(SeriesCollection* p, [MarshalAs(UnmanagedType.U4)] uint flags)
     {
         // The field at offset 4 holds a separately allocated buffer and is released with free, not
         // delete. A zero value means no buffer was allocated.
@@ -1130,16 +1130,16 @@ internal unsafe partial class Module1
         {
             free((void*)item);
         }
-        // Bit 0 of A_0 selects whether the object's own 20-byte block is released. Without it only
+        // Bit 0 of flags selects whether the object's own 20-byte block is released. Without it only
         // the inner buffer is freed, for objects whose storage belongs to someone else.
-        if ((A_0 & 1) != 0)
+        if ((flags & 1) != 0)
         {
             delete(p, 20);
         }
         return (void*)p;
     }
 
-    internal static int GetCount_0(GraphArchivesCollection* p)
+    internal static int GetGraphArchiveCount(GraphArchivesCollection* p)
     {
         return (* (int*)((IntPtr)p + 8));
     }

@@ -25,7 +25,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Allocates 60 bytes and constructs them with akp. If the constructor throws, the finally
+	/// Allocates 60 bytes and constructs them with GraphSeriesDefinitionConstruct. If the constructor throws, the finally
 	/// block frees the raw memory so nothing leaks; a failed allocation yields null.
 	/// </summary>
 	internal unsafe static GraphSeriesDefinition* CreateGraphSeriesDefinition()
@@ -37,7 +37,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = akp(ptr);
+				result = GraphSeriesDefinitionConstruct(ptr);
 			}
 			else
 			{
@@ -191,7 +191,7 @@ internal partial class Module1
 			}
 			keyLength = (int)(ptr - wszKey);
 		}
-		ATL.r* pStr = (ATL.r*)((int)p + 4);
+		ATL.CStringW* pStr = (ATL.CStringW*)((int)p + 4);
 		SetString((ATL.CSimpleStringW*)pStr, wszKey, keyLength);
 		char* ptr2;
 		int num;
@@ -212,7 +212,7 @@ internal partial class Module1
 			}
 			num = (int)(ptr2 - wszValue);
 		}
-		ATL.r* pStr2 = (ATL.r*)((int)p + 8);
+		ATL.CStringW* pStr2 = (ATL.CStringW*)((int)p + 8);
 		SetString((ATL.CSimpleStringW*)pStr2, wszValue, num);
 	}
 
@@ -296,7 +296,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = ama(ptr);
+				result = GraphDefinitionConstruct(ptr);
 			}
 			else
 			{
@@ -323,7 +323,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = aoz(ptr);
+				result = GraphHierarchyLevelDefinitionConstruct(ptr);
 			}
 			else
 			{
@@ -345,7 +345,7 @@ internal partial class Module1
 	{
 		if (p != null)
 		{
-			avq(p, 1u);
+			DeleteGraphHierarchyLevelDefinition(p, 1u);
 		}
 	}
 
@@ -358,7 +358,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = api(ptr);
+				result = GraphHierarchyDefinitionConstruct(ptr);
 			}
 			else
 			{
@@ -385,7 +385,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = aqd(ptr);
+				result = ProjectionArchiveDefinitionConstruct(ptr);
 			}
 			else
 			{
@@ -412,7 +412,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = ali(ptr);
+				result = GraphArchiveDefinitionConstruct(ptr);
 			}
 			else
 			{
@@ -431,14 +431,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys the record with alj before freeing its 48 bytes; the size passed to delete must
+	/// Destroys the record with GraphArchiveDefinitionDestruct before freeing its 48 bytes; the size passed to delete must
 	/// match the one used in CreateGraphArchiveDefinition.
 	/// </summary>
 	internal unsafe static void ReleaseGraphArchiveDefinition(GraphArchiveDefinition* p)
 	{
 		if (p != null)
 		{
-			alj(p);
+			GraphArchiveDefinitionDestruct(p);
 			delete(p, 48u);
 		}
 	}
@@ -483,7 +483,7 @@ internal partial class Module1
 			}
 			length = (int)(ptr - szColumnHeader);
 		}
-		ATL.r* header = (ATL.r*)((byte*)p + 4);
+		ATL.CStringW* header = (ATL.CStringW*)((byte*)p + 4);
 		SetString((ATL.CSimpleStringW*)header, szColumnHeader, length);
 	}
 
@@ -495,8 +495,8 @@ internal partial class Module1
 	{
 		if (p != null)
 		{
-			ATL.r* header = (ATL.r*)((byte*)p + 4);
-			adb((ATL.s*)header);
+			ATL.CStringW* header = (ATL.CStringW*)((byte*)p + 4);
+			ReleaseString((ATL.CSimpleStringW*)header);
 			delete(p, 20u);
 		}
 	}
@@ -505,7 +505,7 @@ internal partial class Module1
 	{
 		if (p != null)
 		{
-			awj(p, 1u);
+			DeleteSeriesDataItem(p, 1u);
 		}
 	}
 
@@ -523,232 +523,232 @@ internal partial class Module1
 		return p;
 	}
 
-	internal unsafe static char* GetSeriesDataItemStringAt24(SeriesDataItem* p)
+	internal unsafe static char* SeriesDataItem_ComponentValueGet(SeriesDataItem* p)
 	{
 		return *(char**)((byte*)p + 24);
 	}
 
-	internal unsafe static char* GetSeriesDataItemStringAt28(SeriesDataItem* p)
+	internal unsafe static char* SeriesDataItem_OwnerIDGet(SeriesDataItem* p)
 	{
 		return *(char**)((byte*)p + 28);
 	}
 
-	internal unsafe static char* GetGraphSeriesDefinitionStringAt12(GraphSeriesDefinition* p)
+	internal unsafe static char* GraphSeriesDefinition_SeriesDescriptionGet(GraphSeriesDefinition* p)
 	{
 		return *(char**)((byte*)p + 12);
 	}
 
-	internal unsafe static char* GetGraphSeriesDefinitionStringAt16(GraphSeriesDefinition* p)
+	internal unsafe static char* GraphSeriesDefinition_MetricUnitGet(GraphSeriesDefinition* p)
 	{
 		return *(char**)((byte*)p + 16);
 	}
 
-	internal unsafe static char* GetGraphSeriesDefinitionStringAt20(GraphSeriesDefinition* p)
+	internal unsafe static char* GraphSeriesDefinition_MetricCodeGet(GraphSeriesDefinition* p)
 	{
 		return *(char**)((byte*)p + 20);
 	}
 
-	internal unsafe static char* GetGraphSeriesDefinitionStringAt24(GraphSeriesDefinition* p)
+	internal unsafe static char* GraphSeriesDefinition_DashboardIDGet(GraphSeriesDefinition* p)
 	{
 		return *(char**)((byte*)p + 24);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt152(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_GraphTypeDescGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 152);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt116(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_FilterGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 116);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt112(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_AverageLengthGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 112);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt120(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_SortByGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 120);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt124(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_SubsetTypeGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 124);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt128(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DataSelectionGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 128);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt132(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_UserIDGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 132);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt136(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_SubsetIDGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 136);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt140(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_HierarchyValueGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 140);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt144(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_HierarchyDescriptionGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 144);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt148(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_GraphTypeDescriptionGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 148);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt24(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_OwnerGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 24);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt28(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 28);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt32(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_CompanyIDGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 32);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt160(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_XAxisGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 160);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt164(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_YAxisGet(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 164);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt168(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_Description2Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 168);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt172(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionLocal0Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 172);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt176(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionLocal1Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 176);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt180(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionLocal2Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 180);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt184(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionLocal3Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 184);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt188(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionLocal4Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 188);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt192(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionLocal5Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 192);
 	}
 
-	internal unsafe static char* GetGraphDefinitionStringAt196(GraphDefinition* p)
+	internal unsafe static char* GraphDefinition_DescriptionLocal6Get(GraphDefinition* p)
 	{
 		return *(char**)((byte*)p + 196);
 	}
 
-	internal unsafe static char* GetGraphHierarchyLevelStringAt12(GraphHierarchyLevelDefinition* p)
+	internal unsafe static char* GraphHierarchyLevelDefinition_LevelDescriptionGet(GraphHierarchyLevelDefinition* p)
 	{
 		return *(char**)((byte*)p + 12);
 	}
 
-	internal unsafe static char* GetGraphHierarchyLevelStringAt16(GraphHierarchyLevelDefinition* p)
+	internal unsafe static char* GraphHierarchyLevelDefinition_LevelDescriptionLocalGet(GraphHierarchyLevelDefinition* p)
 	{
 		return *(char**)((byte*)p + 16);
 	}
 
-	internal unsafe static char* GetGraphHierarchyStringAt16(GraphHierarchyDefinition* p)
+	internal unsafe static char* GraphHierarchyDefinition_CompanyIDGet(GraphHierarchyDefinition* p)
 	{
 		return *(char**)((byte*)p + 16);
 	}
 
-	internal unsafe static char* GetGraphHierarchyStringAt20(GraphHierarchyDefinition* p)
+	internal unsafe static char* GraphHierarchyDefinition_NameGet(GraphHierarchyDefinition* p)
 	{
 		return *(char**)((byte*)p + 20);
 	}
 
-	internal unsafe static char* GetGraphHierarchyStringAt24(GraphHierarchyDefinition* p)
+	internal unsafe static char* GraphHierarchyDefinition_TypeGet(GraphHierarchyDefinition* p)
 	{
 		return *(char**)((byte*)p + 24);
 	}
 
-	internal unsafe static char* GetGraphHierarchyStringAt28(GraphHierarchyDefinition* p)
+	internal unsafe static char* GraphHierarchyDefinition_UserGet(GraphHierarchyDefinition* p)
 	{
 		return *(char**)((byte*)p + 28);
 	}
 
-	internal unsafe static char* GetGraphHierarchyStringAt32(GraphHierarchyDefinition* p)
+	internal unsafe static char* GraphHierarchyDefinition_LastUpdateUserGet(GraphHierarchyDefinition* p)
 	{
 		return *(char**)((byte*)p + 32);
 	}
 
-	internal unsafe static char* GetProjectionArchiveStringAt4(ProjectionArchiveDefinition* p)
+	internal unsafe static char* ProjectionArchiveDefinition_CompanyIDGet(ProjectionArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 4);
 	}
 
-	internal unsafe static char* GetProjectionArchiveStringAt8(ProjectionArchiveDefinition* p)
+	internal unsafe static char* ProjectionArchiveDefinition_ArchiveCodeGet(ProjectionArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 8);
 	}
 
-	internal unsafe static char* GetProjectionArchiveStringAt20(ProjectionArchiveDefinition* p)
+	internal unsafe static char* ProjectionArchiveDefinition_ReferenceIDGet(ProjectionArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 20);
 	}
 
-	internal unsafe static char* GetProjectionArchiveStringAt24(ProjectionArchiveDefinition* p)
+	internal unsafe static char* ProjectionArchiveDefinition_ProjectionNameGet(ProjectionArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 24);
 	}
 
-	internal unsafe static char* GetProjectionArchiveStringAt28(ProjectionArchiveDefinition* p)
+	internal unsafe static char* ProjectionArchiveDefinition_OwnerGet(ProjectionArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 28);
 	}
 
-	internal unsafe static char* GetGraphArchiveStringAt4(GraphArchiveDefinition* p)
+	internal unsafe static char* GraphArchiveDefinition_CompanyIDGet(GraphArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 4);
 	}
 
-	internal unsafe static char* GetGraphArchiveStringAt20(GraphArchiveDefinition* p)
+	internal unsafe static char* GraphArchiveDefinition_ArchiveNameGet(GraphArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 20);
 	}
 
-	internal unsafe static char* GetGraphArchiveStringAt24(GraphArchiveDefinition* p)
+	internal unsafe static char* GraphArchiveDefinition_ProjectionNameGet(GraphArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 24);
 	}
 
-	internal unsafe static char* GetGraphArchiveStringAt28(GraphArchiveDefinition* p)
+	internal unsafe static char* GraphArchiveDefinition_OwnerNameGet(GraphArchiveDefinition* p)
 	{
 		return *(char**)((byte*)p + 28);
 	}
@@ -757,9 +757,9 @@ internal partial class Module1
 	/// Gives msclr's safe-bool form: the true marker when a control is attached, otherwise the
 	/// false marker.
 	/// </summary>
-	internal unsafe static string GetDashboardControlSafeBool(msclr.dr* p)
+	internal unsafe static string GetDashboardControlSafeBool(msclr.AutoDashboardControlRoot* p)
 	{
-		return (GetDashboardControl((dt*)p) == null) ? msclr._detail_class._safe_false : msclr._detail_class._safe_true;
+		return (GetDashboardControl((DashboardControlRoot*)p) == null) ? msclr._detail_class._safe_false : msclr._detail_class._safe_true;
 	}
 
 	/// <summary>
@@ -767,7 +767,7 @@ internal partial class Module1
 	/// through the handle's target.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal unsafe static IDashboardControlInterface GetDashboardControl(dt* p)
+	internal unsafe static IDashboardControlInterface GetDashboardControl(DashboardControlRoot* p)
 	{
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)p);
 		return (IDashboardControlInterface)gchandle.Target;
@@ -775,7 +775,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeDashboardControlHandle(dt* p)
+	internal unsafe static void FreeDashboardControlHandle(DashboardControlRoot* p)
 	{
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)p);
 		gchandle.Free();
@@ -783,7 +783,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static WPFDashboardEventHandler GetEventHandler(du* p)
+	internal unsafe static WPFDashboardEventHandler GetEventHandler(DashboardEventHandlerRoot* p)
 	{
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)p);
 		return (WPFDashboardEventHandler)gchandle.Target;
@@ -791,7 +791,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeEventHandlerHandle(du* p)
+	internal unsafe static void FreeEventHandlerHandle(DashboardEventHandlerRoot* p)
 	{
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)p);
 		gchandle.Free();
@@ -804,16 +804,16 @@ internal partial class Module1
 	/// Any other value returns false so the caller treats it as a string pointer.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool TryLoadResourceString(ATL.r* pStr, void* pv)
+	internal unsafe static bool TryLoadResourceString(ATL.CStringW* pStr, void* pv)
 	{
 		bool result = false;
 		if (pv != null && ((int)pv & -65536) == 0)
 		{
 			uint num = (ushort)(int)pv;
-			HINSTANCE__* module = bcd(num, 0);
+			HINSTANCE__* module = FindStringResourceInstance(num, 0);
 			if (module != null)
 			{
-				ays(pStr, module, num);
+				LoadString(pStr, module, num);
 			}
 			result = true;
 		}
@@ -824,19 +824,19 @@ internal partial class Module1
 	/// Does nothing when the same object is set again; otherwise the previous control is disposed,
 	/// if disposable, before the handle points at the new one.
 	/// </summary>
-	internal unsafe static void ResetDashboardControl(msclr.dr* p, IDashboardControlInterface _new_ptr)
+	internal unsafe static void ResetDashboardControl(msclr.AutoDashboardControlRoot* p, IDashboardControlInterface _new_ptr)
 	{
-		if ((object)GetDashboardControl((dt*)p) != (object)_new_ptr)
+		if ((object)GetDashboardControl((DashboardControlRoot*)p) != (object)_new_ptr)
 		{
-			if (GetDashboardControl((dt*)p) != null)
+			if (GetDashboardControl((DashboardControlRoot*)p) != null)
 			{
-				IDisposable disposable = GetDashboardControl((dt*)p) as IDisposable;
+				IDisposable disposable = GetDashboardControl((DashboardControlRoot*)p) as IDisposable;
 				if (disposable != null)
 				{
 					disposable.Dispose();
 				}
 			}
-			SetDashboardControl((dt*)p, _new_ptr);
+			SetDashboardControl((DashboardControlRoot*)p, _new_ptr);
 		}
 	}
 
@@ -844,19 +844,19 @@ internal partial class Module1
 	/// Same rule as the control reset: the old handler is disposed, if disposable, only when it is
 	/// being replaced.
 	/// </summary>
-	internal unsafe static void ResetEventHandler(msclr.ds* p, WPFDashboardEventHandler _new_ptr)
+	internal unsafe static void ResetEventHandler(msclr.AutoDashboardEventHandlerRoot* p, WPFDashboardEventHandler _new_ptr)
 	{
-		if ((object)GetEventHandler((du*)p) != (object)_new_ptr)
+		if ((object)GetEventHandler((DashboardEventHandlerRoot*)p) != (object)_new_ptr)
 		{
-			if (GetEventHandler((du*)p) != null)
+			if (GetEventHandler((DashboardEventHandlerRoot*)p) != null)
 			{
-				IDisposable disposable = (object)GetEventHandler((du*)p) as IDisposable;
+				IDisposable disposable = (object)GetEventHandler((DashboardEventHandlerRoot*)p) as IDisposable;
 				if (disposable != null)
 				{
 					disposable.Dispose();
 				}
 			}
-			SetEventHandler((du*)p, _new_ptr);
+			SetEventHandler((DashboardEventHandlerRoot*)p, _new_ptr);
 		}
 	}
 
@@ -866,7 +866,7 @@ internal partial class Module1
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static dt* SetDashboardControl(dt* p, IDashboardControlInterface t)
+	internal unsafe static DashboardControlRoot* SetDashboardControl(DashboardControlRoot* p, IDashboardControlInterface t)
 	{
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)p);
 		gchandle.Target = t;
@@ -875,7 +875,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static du* SetEventHandler(du* p, WPFDashboardEventHandler t)
+	internal unsafe static DashboardEventHandlerRoot* SetEventHandler(DashboardEventHandlerRoot* p, WPFDashboardEventHandler t)
 	{
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)p);
 		gchandle.Target = t;
@@ -886,14 +886,14 @@ internal partial class Module1
 	/// Appends one pointer and returns its index. The array keeps buffer at offset 0, count at 4,
 	/// capacity at 8 and grow-by at 12; the count is the next free index.
 	/// </summary>
-	internal unsafe static uint AddLocalizedString(ATL.dv* p, LocalizedString** element)
+	internal unsafe static uint AddLocalizedString(ATL.LocalizedStringArray* p, LocalizedString** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		// A failed grow raises E_OUTOFMEMORY through aer, so the element is never written past
+		// A failed grow raises E_OUTOFMEMORY through AtlThrow, so the element is never written past
 		// capacity.
 		if (result >= *(uint*)((byte*)p + 8) && !GrowLocalizedStringArray(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		LocalizedString** ptr = *(LocalizedString***)p + result;
 		if (ptr != null)
@@ -904,12 +904,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddKeyValueStringPair(ATL.dw* p, IKeyValueStringPair** element)
+	internal unsafe static uint AddKeyValueStringPair(ATL.KeyValueStringPairArray* p, IKeyValueStringPair** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IKeyValueStringPair** ptr = *(IKeyValueStringPair***)p + result;
 		if (ptr != null)
@@ -920,12 +920,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddGraphHierarchyDefinition(ATL.dx* p, IGraphHierarchyDefinition** element)
+	internal unsafe static uint AddGraphHierarchyDefinition(ATL.GraphHierarchyDefinitionArray* p, IGraphHierarchyDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IGraphHierarchyDefinition** ptr = *(IGraphHierarchyDefinition***)p + result;
 		if (ptr != null)
@@ -936,12 +936,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddProjectionArchiveDefinition(ATL.dy* p, IProjectionArchiveDefinition** element)
+	internal unsafe static uint AddProjectionArchiveDefinition(ATL.ProjectionArchiveDefinitionArray* p, IProjectionArchiveDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IProjectionArchiveDefinition** ptr = *(IProjectionArchiveDefinition***)p + result;
 		if (ptr != null)
@@ -952,12 +952,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddColumnDefinition(ATL.dz* p, IColumnDefinition** element)
+	internal unsafe static uint AddColumnDefinition(ATL.ColumnDefinitionArray* p, IColumnDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IColumnDefinition** ptr = *(IColumnDefinition***)p + result;
 		if (ptr != null)
@@ -968,12 +968,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddGraphDefinition(ATL.cr* p, IGraphDefinition** element)
+	internal unsafe static uint AddGraphDefinition(ATL.GraphDefinitionArray* p, IGraphDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IGraphDefinition** ptr = *(IGraphDefinition***)p + result;
 		if (ptr != null)
@@ -984,12 +984,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddFilterCondition(ATL.ea* p, IFilterCondition** element)
+	internal unsafe static uint AddFilterCondition(ATL.FilterConditionArray* p, IFilterCondition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IFilterCondition** ptr = *(IFilterCondition***)p + result;
 		if (ptr != null)
@@ -1000,12 +1000,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddSeriesDataItem(ATL.ct* p, ISeriesDataItem** element)
+	internal unsafe static uint AddSeriesDataItem(ATL.SeriesDataItemArray* p, ISeriesDataItem** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		ISeriesDataItem** ptr = *(ISeriesDataItem***)p + result;
 		if (ptr != null)
@@ -1016,7 +1016,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void FreeSeriesDataItemArray(ATL.ct* p)
+	internal unsafe static void FreeSeriesDataItemArray(ATL.SeriesDataItemArray* p)
 	{
 		void* buffer;
 		if ((buffer = *(void**)p) != null)
@@ -1025,12 +1025,12 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static uint AddGraphSeriesDefinition(ATL.cu* p, GraphSeriesDefinition** element)
+	internal unsafe static uint AddGraphSeriesDefinition(ATL.GraphSeriesDefinitionArray* p, GraphSeriesDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		GraphSeriesDefinition** ptr = *(GraphSeriesDefinition***)p + result;
 		if (ptr != null)
@@ -1041,7 +1041,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void FreeGraphSeriesDefinitionArray(ATL.cu* p)
+	internal unsafe static void FreeGraphSeriesDefinitionArray(ATL.GraphSeriesDefinitionArray* p)
 	{
 		void* buffer;
 		if ((buffer = *(void**)p) != null)
@@ -1050,12 +1050,12 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static uint AddGraphArchiveDefinition(ATL.cv* p, GraphArchiveDefinition** element)
+	internal unsafe static uint AddGraphArchiveDefinition(ATL.GraphArchiveDefinitionArray* p, GraphArchiveDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		GraphArchiveDefinition** ptr = *(GraphArchiveDefinition***)p + result;
 		if (ptr != null)
@@ -1066,7 +1066,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void FreeGraphArchiveDefinitionArray(ATL.cv* p)
+	internal unsafe static void FreeGraphArchiveDefinitionArray(ATL.GraphArchiveDefinitionArray* p)
 	{
 		void* buffer;
 		if ((buffer = *(void**)p) != null)
@@ -1079,15 +1079,15 @@ internal partial class Module1
 	/// Appends a string object built in place from element. Each slot is 4 bytes, so slot n is at
 	/// buffer + n * 4.
 	/// </summary>
-	internal unsafe static uint AddString(ATL.cw* p, char* element)
+	internal unsafe static uint AddString(ATL.StringArray* p, char* element)
 	{
 		int* sizeField = (int*)((byte*)p + 4);
 		uint size = (uint)*sizeField;
 		if (size >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, size + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
-		ATL.r* ptr = (ATL.r*)(*(byte**)p + size * 4u);
+		ATL.CStringW* ptr = (ATL.CStringW*)(*(byte**)p + size * 4u);
 		// The count rises only after construction finishes, so a throwing constructor leaves the
 		// count at the last good entry.
 		bool constructed = false;
@@ -1095,7 +1095,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				aym(ptr, element);
+				ConstructString(ptr, element);
 			}
 			constructed = true;
 		}
@@ -1111,25 +1111,25 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys every live string with bal before freeing the buffer; plain pointer arrays only
+	/// Destroys every live string with CallDestructors before freeing the buffer; plain pointer arrays only
 	/// free the buffer because they do not own their entries.
 	/// </summary>
-	internal unsafe static void FreeStringArray(ATL.cw* p)
+	internal unsafe static void FreeStringArray(ATL.StringArray* p)
 	{
 		void* buffer;
 		if ((buffer = *(void**)p) != null)
 		{
-			CallDestructors((ATL.r*)buffer, *(uint*)((byte*)p + 4));
+			CallDestructors((ATL.CStringW*)buffer, *(uint*)((byte*)p + 4));
 			free(*(void**)p);
 		}
 	}
 
-	internal unsafe static uint AddGraphSeriesDefinitionInterface(ATL.eb* p, IGraphSeriesDefinition** element)
+	internal unsafe static uint AddGraphSeriesDefinitionInterface(ATL.GraphSeriesDefinitionInterfaceArray* p, IGraphSeriesDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
 		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IGraphSeriesDefinition** ptr = *(IGraphSeriesDefinition***)p + result;
 		if (ptr != null)
@@ -1140,12 +1140,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddGraphArchiveDefinitionInterface(ATL.ec* p, IGraphArchiveDefinition** element)
+	internal unsafe static uint AddGraphArchiveDefinitionInterface(ATL.GraphArchiveDefinitionInterfaceArray* p, IGraphArchiveDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !bap(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		IGraphArchiveDefinition** ptr = *(IGraphArchiveDefinition***)p + result;
 		if (ptr != null)
@@ -1156,12 +1156,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddGraphHierarchyLevelDefinition(ATL.cx* p, GraphHierarchyLevelDefinition** element)
+	internal unsafe static uint AddGraphHierarchyLevelDefinition(ATL.GraphHierarchyLevelDefinitionArray* p, GraphHierarchyLevelDefinition** element)
 	{
 		uint result = *(uint*)((byte*)p + 4);
-		if (result >= *(uint*)((byte*)p + 8) && !bar(p, result + 1u))
+		if (result >= *(uint*)((byte*)p + 8) && !GrowBuffer(p, result + 1u))
 		{
-			aer(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		GraphHierarchyLevelDefinition** ptr = *(GraphHierarchyLevelDefinition***)p + result;
 		if (ptr != null)
@@ -1172,7 +1172,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void FreeGraphHierarchyLevelDefinitionArray(ATL.cx* p)
+	internal unsafe static void FreeGraphHierarchyLevelDefinitionArray(ATL.GraphHierarchyLevelDefinitionArray* p)
 	{
 		void* buffer;
 		if ((buffer = *(void**)p) != null)
@@ -1186,7 +1186,7 @@ internal partial class Module1
 	/// frees the buffer and zeroes count and capacity.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool SetLocalizedStringArraySize(ATL.dv* p, uint nNewSize, int nGrowBy)
+	internal unsafe static bool SetLocalizedStringArraySize(ATL.LocalizedStringArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -1208,7 +1208,7 @@ internal partial class Module1
 			uint size = *(uint*)((byte*)p + 4);
 			if (size < nNewSize)
 			{
-				bbh(*(LocalizedString***)p + size, nNewSize - size);
+				ConstructLocalizedStrings(*(LocalizedString***)p + size, nNewSize - size);
 			}
 			*(int*)((byte*)p + 4) = (int)nNewSize;
 		}
@@ -1220,7 +1220,7 @@ internal partial class Module1
 				return false;
 			}
 			uint size = *(uint*)((byte*)p + 4);
-			bbh(*(LocalizedString***)p + size, nNewSize - size);
+			ConstructLocalizedStrings(*(LocalizedString***)p + size, nNewSize - size);
 			*(int*)((byte*)p + 4) = (int)nNewSize;
 		}
 		return true;
@@ -1231,7 +1231,7 @@ internal partial class Module1
 	/// and the old buffer freed. Returns false when calloc fails, leaving the array as it was.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool GrowLocalizedStringArray(ATL.dv* p, uint nNewSize)
+	internal unsafe static bool GrowLocalizedStringArray(ATL.LocalizedStringArray* p, uint nNewSize)
 	{
 		uint num = *(uint*)((byte*)p + 8);
 		if (nNewSize > num)
@@ -1289,7 +1289,7 @@ internal partial class Module1
 					return false;
 				}
 				// Only the first count entries are copied; calloc has zeroed the remaining slots.
-				bbf(ptr, *(LocalizedString***)p, *(uint*)((byte*)p + 4));
+				RelocateLocalizedStrings(ptr, *(LocalizedString***)p, *(uint*)((byte*)p + 4));
 				free(*(void**)p);
 				*(LocalizedString***)p = ptr;
 				*(int*)((byte*)p + 8) = (int)allocSize;

@@ -4,7 +4,7 @@ using ATL;
 internal partial class Module1
 {
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(dw* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(KeyValueStringPairArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -32,7 +32,7 @@ internal partial class Module1
 			{
 				// The new slots start at byte offset count * 4 from the data pointer. Only the
 				// range between the old count and the new size is passed on.
-				bbi((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructKeyValueStringPairs((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -45,7 +45,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbi((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructKeyValueStringPairs((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		// Shrinking or growing within capacity can never fail.
@@ -53,7 +53,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(dw* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(KeyValueStringPairArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -106,7 +106,7 @@ internal partial class Module1
 				}
 				// The existing items are copied into the new block before the old block is freed.
 				// Reversing these two steps would read freed memory.
-				bbe(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateKeyValueStringPairs(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -116,7 +116,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(dx* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(GraphHierarchyDefinitionArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -138,7 +138,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbj((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructGraphHierarchyDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -149,14 +149,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbj((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructGraphHierarchyDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(dx* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(GraphHierarchyDefinitionArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -193,7 +193,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				bbd(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateGraphHierarchyDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -203,7 +203,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(dy* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(ProjectionArchiveDefinitionArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -225,7 +225,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbk((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructProjectionArchiveDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -236,14 +236,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbk((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructProjectionArchiveDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(dy* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(ProjectionArchiveDefinitionArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -280,7 +280,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				bbc(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateProjectionArchiveDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -290,7 +290,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(dz* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(ColumnDefinitionArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -312,7 +312,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbl((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructColumnDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -323,14 +323,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbl((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructColumnDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(dz* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(ColumnDefinitionArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -367,7 +367,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				bbb(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateColumnDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -377,7 +377,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(cr* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(GraphDefinitionArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -399,7 +399,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbm((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructGraphDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -410,14 +410,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbm((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructGraphDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(cr* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(GraphDefinitionArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -454,7 +454,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				bba(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateGraphDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -464,7 +464,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(ea* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(FilterConditionArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -486,7 +486,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbn((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructFilterConditions((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -497,14 +497,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbn((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructFilterConditions((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(ea* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(FilterConditionArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -541,7 +541,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				baz(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateFilterConditions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -551,7 +551,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(ct* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(SeriesDataItemArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -573,7 +573,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbo((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructSeriesDataItems((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -584,14 +584,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbo((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructSeriesDataItems((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(ct* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(SeriesDataItemArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -628,7 +628,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				bay(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateSeriesDataItems(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -638,7 +638,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(cu* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(GraphSeriesDefinitionArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -660,7 +660,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbp((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructGraphSeriesDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -671,14 +671,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbp((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructGraphSeriesDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(cu* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(GraphSeriesDefinitionArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -715,7 +715,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				bax(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateGraphSeriesDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -725,7 +725,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(cv* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(GraphArchiveDefinitionArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -762,7 +762,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				baw(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateGraphArchiveDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -772,7 +772,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(cw* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(StringArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -787,7 +787,7 @@ internal partial class Module1
 			{
 				// The count is read from the header before it is cleared below, so that all
 				// current elements are destroyed.
-				CallDestructors((r*)data, (uint)(*(int*)((byte*)p + 4L)));
+				CallDestructors((CStringW*)data, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)data);
 				*(int*)p = 0;
 			}
@@ -799,11 +799,11 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbq((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructStrings((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			else if (count > nNewSize)
 			{
-				CallDestructors((r*)((int)(nNewSize * 4) + *(int*)p), count - nNewSize);
+				CallDestructors((CStringW*)((int)(nNewSize * 4) + *(int*)p), count - nNewSize);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -814,14 +814,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbq((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructStrings((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(cw* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(StringArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -853,12 +853,12 @@ internal partial class Module1
 				}
 				uint grown = growBy + allocated;
 				uint newAllocated = ((nNewSize < grown) ? grown : nNewSize);
-				r* newBuffer = (r*)calloc(newAllocated, 4u);
+				CStringW* newBuffer = (CStringW*)calloc(newAllocated, 4u);
 				if (newBuffer == null)
 				{
 					return false;
 				}
-				bbg(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateStrings(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -867,18 +867,18 @@ internal partial class Module1
 		return true;
 	}
 
-	internal static unsafe void CallDestructors(r* pElements, uint nElements)
+	internal static unsafe void CallDestructors(CStringW* pElements, uint nElements)
 	{
 		// The guard is needed because the loop below is a do-while. With zero elements it would
 		// otherwise run once and the unsigned counter would wrap around to a huge value.
 		if (nElements != 0)
 		{
-			r* element = pElements;
+			CStringW* element = pElements;
 			uint remaining = nElements;
 			do
 			{
-				adb((s*)element);
-				element = (r*)((byte*)element + 4L);
+				ReleaseString((CSimpleStringW*)element);
+				element = (CStringW*)((byte*)element + 4L);
 				remaining--;
 			}
 			while (remaining != 0);
@@ -886,7 +886,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(eb* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(GraphSeriesDefinitionInterfaceArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -908,7 +908,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbr((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructGraphSeriesDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -919,14 +919,14 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbr((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructGraphSeriesDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool GrowBuffer(eb* p, uint nNewSize)
+	internal static unsafe bool GrowBuffer(GraphSeriesDefinitionInterfaceArray* p, uint nNewSize)
 	{
 		uint allocated = (uint)(*(int*)((byte*)p + 8L));
 		if (nNewSize > allocated)
@@ -963,7 +963,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				bav(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateGraphSeriesDefinitionInterfaces(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -973,7 +973,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SetCount(ec* p, uint nNewSize, int nGrowBy)
+	internal static unsafe bool SetCount(GraphArchiveDefinitionInterfaceArray* p, uint nNewSize, int nGrowBy)
 	{
 		if (nGrowBy != -1)
 		{
@@ -995,20 +995,20 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				bbs((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructGraphArchiveDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		else
 		{
-			// This overload grows through bap rather than GrowBuffer. It still must leave the
+			// This overload grows through the key/value array's GrowBuffer. It still must leave the
 			// count unchanged when it fails, because the fill below relies on the old count.
-			if (!bap(p, nNewSize))
+			if (!GrowBuffer(p, nNewSize))
 			{
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			bbs((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructGraphArchiveDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;

@@ -5,23 +5,23 @@ using LANVITOR.BaseWPFComponents.DashboardControls;
 
 // Functions the other Module1 parts call and no file held, written from their callers: the
 // CStringW assignment, the data objects' constructors and destructors, the New… creators, the
-// array growth for the two arrays without a GrowBuffer, and the key/value conversion.
+// growth of the two arrays that no Module1 part grew, and the key/value conversion.
 internal unsafe partial class Module1 : NativeRuntime
 {
 	/// <summary>
 	/// Assigns nLength chars to the string. Length 0 drops the data and takes the shared empty
-	/// string; otherwise the buffer is made unshared and large enough (adq), then filled.
+	/// string; otherwise the buffer is made unshared and large enough (PrepareWrite), then filled.
 	/// </summary>
 	internal static void SetString(ATL.CSimpleStringW* p, char* pszSrc, int nLength)
 	{
-		ATL.s* str = (ATL.s*)p;
+		ATL.CSimpleStringW* str = (ATL.CSimpleStringW*)p;
 		if (nLength == 0)
 		{
-			adb(str);
-			aym((ATL.r*)str, null);
+			ReleaseString(str);
+			ConstructString((ATL.CStringW*)str, null);
 			return;
 		}
-		char* buffer = E3InteropBridge.Module1.adq(str, nLength);
+		char* buffer = E3InteropBridge.Module1.PrepareWrite(str, nLength);
 		CopyChars(buffer, *(int*)((byte*)buffer - 8), pszSrc, nLength);
 		*(int*)((byte*)buffer - 12) = nLength;
 		buffer[nLength] = '\0';
@@ -30,11 +30,11 @@ internal unsafe partial class Module1 : NativeRuntime
 	/// <summary>
 	/// Constructs a CStringW in place: it takes the shared empty string, then the given chars.
 	/// </summary>
-	internal static void aym(ATL.r* p, char* psz)
+	internal static void ConstructString(ATL.CStringW* p, char* psz)
 	{
-		if (!E3InteropBridge.Module1.ic)
+		if (!E3InteropBridge.Module1.s_nilStringInitialized)
 		{
-			E3InteropBridge.Module1.abw();
+			E3InteropBridge.Module1.InitNilString();
 		}
 		byte* nil = (byte*)E3InteropBridge.Module1.s_pNilString;
 		System.Threading.Interlocked.Increment(ref *(int*)(nil + 12));
@@ -46,11 +46,11 @@ internal unsafe partial class Module1 : NativeRuntime
 	}
 
 	// CAtlArray<CStringW> construct: each new slot gets an empty string.
-	internal static void bbq(int p, uint n)
+	internal static void ConstructStrings(int p, uint n)
 	{
 		for (uint i = 0; i < n; i++)
 		{
-			aym((ATL.r*)(p + (int)(i * 4)), null);
+			ConstructString((ATL.CStringW*)(p + (int)(i * 4)), null);
 		}
 	}
 
@@ -58,7 +58,7 @@ internal unsafe partial class Module1 : NativeRuntime
 	/// Finds the module that holds string resource id: the bridge's own module when it carries a
 	/// resource named "#id".
 	/// </summary>
-	internal static HINSTANCE__* bcd(uint id, int language)
+	internal static HINSTANCE__* FindStringResourceInstance(uint id, int language)
 	{
 		var assembly = typeof(Module1).Assembly;
 		if (assembly.GetManifestResourceInfo("#" + id) == null)
@@ -69,7 +69,7 @@ internal unsafe partial class Module1 : NativeRuntime
 	}
 
 	// Loads string resource id (UTF-16 text) into the string.
-	internal static void ays(ATL.r* pStr, HINSTANCE__* module, uint id)
+	internal static void LoadString(ATL.CStringW* pStr, HINSTANCE__* module, uint id)
 	{
 		using (var reader = new StreamReader(typeof(Module1).Assembly.GetManifestResourceStream("#" + id), System.Text.Encoding.Unicode))
 		{
@@ -88,7 +88,7 @@ internal unsafe partial class Module1 : NativeRuntime
 		}
 		foreach (int offset in stringOffsets)
 		{
-			aym((ATL.r*)((byte*)p + offset), null);
+			ConstructString((ATL.CStringW*)((byte*)p + offset), null);
 		}
 	}
 
@@ -96,43 +96,43 @@ internal unsafe partial class Module1 : NativeRuntime
 	{
 		foreach (int offset in stringOffsets)
 		{
-			adb((ATL.s*)((byte*)p + offset));
+			ReleaseString((ATL.CSimpleStringW*)((byte*)p + offset));
 		}
 	}
 
 	private static readonly int[] GraphDefinitionStrings = { 24, 28, 32, 112, 116, 120, 124, 128, 132, 136, 140, 144, 148, 152, 160, 164, 168, 172, 176, 180, 184, 188, 192, 196 };
 
-	internal static GraphSeriesDefinition* akp(GraphSeriesDefinition* p)
+	internal static GraphSeriesDefinition* GraphSeriesDefinitionConstruct(GraphSeriesDefinition* p)
 	{
 		ConstructObject(p, 60u, 12, 16, 20, 24);
 		return p;
 	}
 
-	internal static GraphDefinition* ama(GraphDefinition* p)
+	internal static GraphDefinition* GraphDefinitionConstruct(GraphDefinition* p)
 	{
 		ConstructObject(p, 260u, GraphDefinitionStrings);
 		return p;
 	}
 
-	internal static GraphHierarchyLevelDefinition* aoz(GraphHierarchyLevelDefinition* p)
+	internal static GraphHierarchyLevelDefinition* GraphHierarchyLevelDefinitionConstruct(GraphHierarchyLevelDefinition* p)
 	{
 		ConstructObject(p, 24u, 12, 16);
 		return p;
 	}
 
-	internal static GraphHierarchyDefinition* api(GraphHierarchyDefinition* p)
+	internal static GraphHierarchyDefinition* GraphHierarchyDefinitionConstruct(GraphHierarchyDefinition* p)
 	{
 		ConstructObject(p, 80u, 16, 20, 24, 28, 32);
 		return p;
 	}
 
-	internal static ProjectionArchiveDefinition* aqd(ProjectionArchiveDefinition* p)
+	internal static ProjectionArchiveDefinition* ProjectionArchiveDefinitionConstruct(ProjectionArchiveDefinition* p)
 	{
 		ConstructObject(p, 52u, 4, 8, 20, 24, 28);
 		return p;
 	}
 
-	internal static GraphArchiveDefinition* ali(GraphArchiveDefinition* p)
+	internal static GraphArchiveDefinition* GraphArchiveDefinitionConstruct(GraphArchiveDefinition* p)
 	{
 		ConstructObject(p, 48u, 4, 20, 24, 28);
 		return p;
@@ -144,13 +144,13 @@ internal unsafe partial class Module1 : NativeRuntime
 		return p;
 	}
 
-	internal static void alj(GraphArchiveDefinition* p)
+	internal static void GraphArchiveDefinitionDestruct(GraphArchiveDefinition* p)
 	{
 		ReleaseStrings(p, 4, 20, 24, 28);
 	}
 
 	// Deleting destructors: bit 0 of flags also frees the object's own block.
-	internal static void* avq(GraphHierarchyLevelDefinition* p, uint flags)
+	internal static void* DeleteGraphHierarchyLevelDefinition(GraphHierarchyLevelDefinition* p, uint flags)
 	{
 		ReleaseStrings(p, 12, 16);
 		if ((flags & 1u) != 0u)
@@ -160,7 +160,7 @@ internal unsafe partial class Module1 : NativeRuntime
 		return p;
 	}
 
-	internal static void* awj(SeriesDataItem* p, uint flags)
+	internal static void* DeleteSeriesDataItem(SeriesDataItem* p, uint flags)
 	{
 		ReleaseStrings(p, 24, 28);
 		if ((flags & 1u) != 0u)
@@ -202,18 +202,18 @@ internal unsafe partial class Module1 : NativeRuntime
 		return (GraphDefinitionListColumnDefinition*)p;
 	}
 
-	// The two arrays without a GrowBuffer of their own hold 4-byte slots like the key/value pair
-	// array, so they grow by its GrowBuffer.
+	// These two arrays hold 4-byte slots like the key/value pair array, so they grow by its
+	// GrowBuffer.
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool bap(ATL.ec* p, uint nNewSize)
+	internal static bool GrowBuffer(ATL.GraphArchiveDefinitionInterfaceArray* p, uint nNewSize)
 	{
-		return GrowBuffer((ATL.dw*)p, nNewSize);
+		return GrowBuffer((ATL.KeyValueStringPairArray*)p, nNewSize);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool bar(ATL.cx* p, uint nNewSize)
+	internal static bool GrowBuffer(ATL.GraphHierarchyLevelDefinitionArray* p, uint nNewSize)
 	{
-		return GrowBuffer((ATL.dw*)p, nNewSize);
+		return GrowBuffer((ATL.KeyValueStringPairArray*)p, nNewSize);
 	}
 
 	/// <summary>

@@ -106,17 +106,17 @@ internal partial class Module1
 				// Out of memory
 				case 12:
 				 // ENOMEM maps to E_OUTOFMEMORY.
-				 aer(-2147024882);
+				 AtlThrow(-2147024882);
 				 break;
 				// Invalid argument or out of range
 				case 22:
 				case 34:
 				 // EINVAL and ERANGE both map to E_INVALIDARG.
-				 aer(-2147024809);
+				 AtlThrow(-2147024809);
 				 break;
 				default:
 				 // Any other errno becomes E_FAIL, so no nonzero result returns silently.
-				 aer(-2147467259);
+				 AtlThrow(-2147467259);
 				 break;
 		}
 	}

@@ -20,8 +20,8 @@ public unsafe struct E3WPFDashboard
 internal struct E3WPFCalendar { }
 
 // The content host (64 bytes, container interface at +36). The hosting functions take the +36
-// pointer c: c+4 ContextWrapper root (u), c+8 HwndSource root (v), c+12 child HWND,
-// c+16 ContainerWindow root (w).
+// pointer c: c+4 ContextWrapperRoot, c+8 HwndSourceRoot, c+12 child HWND,
+// c+16 ContainerWindowRoot.
 [StructLayout(LayoutKind.Sequential, Size = 64)]
 internal struct E3BaseWPFContentHost { }
 internal struct E3InteropClassFactory { }
@@ -106,11 +106,11 @@ internal struct ISeriesDataItem { }
 
 // GCHandle slots: each holds one GCHandle as a 32-bit int.
 internal struct CalendarEventHandlerRoot { }
-internal struct dt { }
-internal struct du { }
-internal struct u { }
-internal struct v { }
-internal struct w { }
+internal struct DashboardControlRoot { }
+internal struct DashboardEventHandlerRoot { }
+internal struct ContextWrapperRoot { }
+internal struct HwndSourceRoot { }
+internal struct ContainerWindowRoot { }
 
 // Native enums
 internal enum ChartTypes
@@ -131,5 +131,5 @@ internal enum SeriesUnitTypes { }
 internal enum GraphViewTypes { }
 internal enum ListUnitTypes { }
 
-// Held in the content host's root u for the lifetime of the hosted control.
+// Held in the content host's ContextWrapperRoot for the lifetime of the hosted control.
 internal class ContextWrapper { }

@@ -16,10 +16,6 @@ namespace ATL
 	internal struct CStringData { }
 	[StructLayout(LayoutKind.Sequential, Size = 20)]
 	internal struct CNilStringData { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)]
-	internal struct r { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)]
-	internal struct s { }
 
 	internal struct CComBSTR { }
 	[StructLayout(LayoutKind.Sequential, Size = 24)]
@@ -33,57 +29,57 @@ namespace ATL
 	}
 	internal struct CWin32Heap { }
 	internal struct CWndProcThunk { }
-	internal struct m { }
-	internal struct bf { }
-	internal struct bg { }
-	internal struct bh { }
-	internal struct bj { }
-	internal struct bz { }
-	internal struct cc { }
-	internal struct cd { }
-	internal struct ci { }
-	internal struct ck { }
+	internal struct CWindowImpl { }
+	internal struct CWindowImplBaseT { }
+	internal struct CComCritSecLock { }
+	internal struct CSimpleArray { }
+	internal struct CWindowImplRoot { }
+	internal struct CSimpleMap { }
+	internal struct CHandle { }
+	internal struct CharTempBuffer { }
+	internal struct CharTempBuffer2 { }
+	internal struct ByteTempBuffer { }
 
 	// CAtlArray layouts: +0 buffer, +4 count, +8 capacity, +12 grow-by.
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct cr { }
+	internal struct GraphDefinitionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct ct { }
+	internal struct SeriesDataItemArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct cu { }
+	internal struct GraphSeriesDefinitionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct cv { }
+	internal struct GraphArchiveDefinitionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct cw { }
+	internal struct StringArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct cx { }
+	internal struct GraphHierarchyLevelDefinitionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct dv { }
+	internal struct LocalizedStringArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct dw { }
+	internal struct KeyValueStringPairArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct dx { }
+	internal struct GraphHierarchyDefinitionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct dy { }
+	internal struct ProjectionArchiveDefinitionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct dz { }
+	internal struct ColumnDefinitionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct ea { }
+	internal struct FilterConditionArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct eb { }
+	internal struct GraphSeriesDefinitionInterfaceArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct ec { }
+	internal struct GraphArchiveDefinitionInterfaceArray { }
 }
 
 namespace msclr
 {
 	// gcroot/auto_gcroot slots: one GCHandle held as a 32-bit int.
 	internal struct AutoCalendarEventHandlerRoot { }
-	internal struct dr { }
-	internal struct ds { }
-	internal struct n { }
-	internal struct o { }
-	internal struct q { }
+	internal struct AutoDashboardControlRoot { }
+	internal struct AutoDashboardEventHandlerRoot { }
+	internal struct AutoContextWrapperRoot { }
+	internal struct AutoHwndSourceRoot { }
+	internal struct AutoContainerWindowRoot { }
 
 	// The safe-bool markers: a non-null string for true, null for false.
 	internal static class _detail_class

@@ -1,6 +1,6 @@
 // Stand-in for the C runtime (malloc, calloc, _recalloc, free, operator new/delete, memmove,
 // wmemcpy_s, errno), the Win32 calls (heaps, critical sections, registry values, COM task memory,
-// BSTRs, thunks, CharNextW, GetLastError) and the ATL helpers (AtlThrow as aer, the CStringW release as adb,
+// BSTRs, thunks, CharNextW, GetLastError) and the ATL helpers (AtlThrow, the CStringW release ReleaseString,
 // the CAtlArray element relocate/construct helpers) that the bridge calls. The bridge's Module1
 // classes derive from it, so the calls keep their native names. Memory comes from
 // Marshal.AllocHGlobal; addresses are handed on as the 32-bit ints the bridge stores.
@@ -132,13 +132,13 @@ internal unsafe class NativeRuntime
 	}
 
 	// ATL's AtlThrow: throws the exception that stands for the HRESULT.
-	internal static void aer(int hr)
+	internal static void AtlThrow(int hr)
 	{
 		throw Marshal.GetExceptionForHR(hr) ?? new COMException(null, hr);
 	}
 
 	// ATL: releases a CStringW; the data header sits 16 bytes before the chars (+12 refcount).
-	internal static void adb(ATL.s* p)
+	internal static void ReleaseString(ATL.CSimpleStringW* p)
 	{
 		byte* data = (byte*)*(int*)p - 16;
 		if (Interlocked.Decrement(ref *(int*)(data + 12)) <= 0)
@@ -157,29 +157,29 @@ internal unsafe class NativeRuntime
 			((int*)elements)[i] = 0;
 	}
 
-	internal static void bav(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void baw(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bax(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bay(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void baz(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bba(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bbb(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bbc(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bbd(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bbe(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bbf(void* d, void* s, uint n) { Relocate(d, s, n); }
-	internal static void bbg(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void bbh(void* p, uint n) { Construct(p, n); }
-	internal static void bbi(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbj(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbk(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbl(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbm(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbn(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbo(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbp(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbr(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void bbs(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void RelocateGraphSeriesDefinitionInterfaces(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateGraphArchiveDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateGraphSeriesDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateSeriesDataItems(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateFilterConditions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateGraphDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateColumnDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateProjectionArchiveDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateGraphHierarchyDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateKeyValueStringPairs(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void RelocateLocalizedStrings(void* d, void* s, uint n) { Relocate(d, s, n); }
+	internal static void RelocateStrings(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
+	internal static void ConstructLocalizedStrings(void* p, uint n) { Construct(p, n); }
+	internal static void ConstructKeyValueStringPairs(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructGraphHierarchyDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructProjectionArchiveDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructColumnDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructGraphDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructFilterConditions(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructSeriesDataItems(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructGraphSeriesDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructGraphSeriesDefinitionInterfaces(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructGraphArchiveDefinitionInterfaces(int p, uint n) { Construct((void*)(uint)p, n); }
 
 	// Win32 handles (registry keys) name an entry of this table, made on first use.
 	private static Dictionary<string, KeyValuePair<uint, byte[]>> KeyValues(int key)
@@ -193,7 +193,7 @@ internal unsafe class NativeRuntime
 	}
 
 	// CloseHandle: drops the handle's entry.
-	internal static int bfs(int handle)
+	internal static int CloseHandle(int handle)
 	{
 		lock (s_handles)
 			return s_handles.Remove(handle) ? 1 : 0;
@@ -262,7 +262,7 @@ internal unsafe class NativeRuntime
 
 	internal static int RegCloseKey(uint key)
 	{
-		return bfs((int)key) != 0 ? 0 : 6;
+		return CloseHandle((int)key) != 0 ? 0 : 6;
 	}
 
 	// COM task memory and BSTRs

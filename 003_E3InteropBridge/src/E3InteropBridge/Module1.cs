@@ -9,18 +9,18 @@ using LANVITOR.BaseWPFComponents;
 
 internal unsafe partial class Module1
 {
-    internal static unsafe ATL.IAtlStringMgr* abs(ATL.CAtlStringMgr* p)
+    internal static unsafe ATL.IAtlStringMgr* Clone(ATL.CAtlStringMgr* p)
     {
         return (ATL.IAtlStringMgr*)p;
     }
 
-    internal static unsafe void abw()
+    internal static unsafe void InitNilString()
     {
-        abn();
-        ic = true;
+        CreateNilString();
+        s_nilStringInitialized = true;
     }
 
-    internal static unsafe void acc(ATL.m* p)
+    internal static unsafe void DestroyWindowImpl(ATL.CWindowImpl* p)
     {
         var thunk = (ATL.CWndProcThunk*)((byte*)p + 8);
         var thunkData = (uint)(*(int*)((byte*)thunk + 12));
@@ -30,12 +30,12 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe int acg(E3BaseWPFContentHost* p)
+    internal static unsafe int ContentHostReturnTrue(E3BaseWPFContentHost* p)
     {
         return 1;
     }
 
-    internal static IntPtr ach(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+    internal static IntPtr ChildHwndSourceHook(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
     {
         // WM_GETDLGCODE: ask for all keys
         if (msg == 135)
@@ -47,32 +47,32 @@ internal unsafe partial class Module1
         return new IntPtr(0);
     }
 
-    internal static unsafe void acl(E3BaseWPFContentHost* p, int nThemeID)
+    internal static unsafe void ContentHostSetTheme(E3BaseWPFContentHost* p, int nThemeID)
     {
     }
 
-    internal static unsafe int acm(E3BaseWPFContentHost* p)
+    internal static unsafe int ContentHostGetTheme(E3BaseWPFContentHost* p)
     {
         return 0;
     }
 
-    internal static unsafe string acp(msclr.n* p)
+    internal static unsafe string GetContextWrapperSafeBool(msclr.AutoContextWrapperRoot* p)
     {
-        return acv((u*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
+        return GetContextWrapper((ContextWrapperRoot*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
     }
 
-    internal static unsafe string acr(msclr.o* p)
+    internal static unsafe string GetHwndSourceSafeBool(msclr.AutoHwndSourceRoot* p)
     {
-        return (object)acx((v*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
+        return (object)GetHwndSource((HwndSourceRoot*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
     }
 
-    internal static unsafe void acu(ATL.r* p)
+    internal static unsafe void DestroyString(ATL.CStringW* p)
     {
-        adb((ATL.s*)p);
+        ReleaseString((ATL.CSimpleStringW*)p);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe ContextWrapper acv(u* p)
+    internal static unsafe ContextWrapper GetContextWrapper(ContextWrapperRoot* p)
     {
         // The first int of the holder is a GCHandle value. A zero slot is not a valid handle and
         // cannot be read through this path.
@@ -82,7 +82,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void acw(u* p)
+    internal static unsafe void FreeContextWrapperHandle(ContextWrapperRoot* p)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         handle.Free();
@@ -90,7 +90,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe HwndSource acx(v* p)
+    internal static unsafe HwndSource GetHwndSource(HwndSourceRoot* p)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         return (HwndSource)handle.Target;
@@ -98,7 +98,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void acy(v* p)
+    internal static unsafe void FreeHwndSourceHandle(HwndSourceRoot* p)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         handle.Free();
@@ -106,7 +106,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe ContainerWindow acz(w* p)
+    internal static unsafe ContainerWindow GetContainerWindow(ContainerWindowRoot* p)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         return (ContainerWindow)handle.Target;
@@ -114,7 +114,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void ada(w* p)
+    internal static unsafe void FreeContainerWindowHandle(ContainerWindowRoot* p)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         handle.Free();
@@ -126,60 +126,60 @@ internal unsafe partial class Module1
     /// retargeted. Assigning the object that is already held does nothing, so the live object is
     /// never disposed.
     /// </summary>
-    internal static unsafe void ade(msclr.n* p, ContextWrapper newPtr)
+    internal static unsafe void ResetContextWrapper(msclr.AutoContextWrapperRoot* p, ContextWrapper newPtr)
     {
-        if ((object)acv((u*)p) != (object)newPtr)
+        if ((object)GetContextWrapper((ContextWrapperRoot*)p) != (object)newPtr)
         {
-            if (acv((u*)p) != null)
+            if (GetContextWrapper((ContextWrapperRoot*)p) != null)
             {
-                var disposable = (object)acv((u*)p) as IDisposable;
+                var disposable = (object)GetContextWrapper((ContextWrapperRoot*)p) as IDisposable;
                 if (disposable != null)
                 {
                     disposable.Dispose();
                 }
             }
 
-            adh((u*)p, newPtr);
+            SetContextWrapper((ContextWrapperRoot*)p, newPtr);
         }
     }
 
-    internal static unsafe void adf(msclr.o* p, HwndSource newPtr)
+    internal static unsafe void ResetHwndSource(msclr.AutoHwndSourceRoot* p, HwndSource newPtr)
     {
-        if ((object)acx((v*)p) != (object)newPtr)
+        if ((object)GetHwndSource((HwndSourceRoot*)p) != (object)newPtr)
         {
-            if ((object)acx((v*)p) != null)
+            if ((object)GetHwndSource((HwndSourceRoot*)p) != null)
             {
-                IDisposable disposable = acx((v*)p);
+                IDisposable disposable = GetHwndSource((HwndSourceRoot*)p);
                 if (disposable != null)
                 {
                     disposable.Dispose();
                 }
             }
 
-            adi((v*)p, newPtr);
+            SetHwndSource((HwndSourceRoot*)p, newPtr);
         }
     }
 
-    internal static unsafe void adg(msclr.q* p, ContainerWindow newPtr)
+    internal static unsafe void ResetContainerWindow(msclr.AutoContainerWindowRoot* p, ContainerWindow newPtr)
     {
-        if ((object)acz((w*)p) != (object)newPtr)
+        if ((object)GetContainerWindow((ContainerWindowRoot*)p) != (object)newPtr)
         {
-            if ((object)acz((w*)p) != null)
+            if ((object)GetContainerWindow((ContainerWindowRoot*)p) != null)
             {
-                var disposable = (object)acz((w*)p) as IDisposable;
+                var disposable = (object)GetContainerWindow((ContainerWindowRoot*)p) as IDisposable;
                 if (disposable != null)
                 {
                     disposable.Dispose();
                 }
             }
 
-            adj((w*)p, newPtr);
+            SetContainerWindow((ContainerWindowRoot*)p, newPtr);
         }
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe u* adh(u* p, ContextWrapper target)
+    internal static unsafe ContextWrapperRoot* SetContextWrapper(ContextWrapperRoot* p, ContextWrapper target)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         handle.Target = target;
@@ -188,7 +188,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe v* adi(v* p, HwndSource target)
+    internal static unsafe HwndSourceRoot* SetHwndSource(HwndSourceRoot* p, HwndSource target)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         handle.Target = target;
@@ -197,7 +197,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe w* adj(w* p, ContainerWindow target)
+    internal static unsafe ContainerWindowRoot* SetContainerWindow(ContainerWindowRoot* p, ContainerWindow target)
     {
         var handle = (GCHandle)new IntPtr(*(int*)p);
         handle.Target = target;
@@ -205,10 +205,10 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Same contract as memmove_s. A zero source size always succeeds, even with null pointers. A
+    /// The C runtime's memmove_s. A zero source size always succeeds, even with null pointers. A
     /// null pointer gives EINVAL (22), and a destination smaller than the source gives ERANGE (34).
     /// </summary>
-    internal static unsafe int adl(void* destination, uint destinationSize, void* source, uint sourceSize)
+    internal static unsafe int memmove_s(void* destination, uint destinationSize, void* source, uint sourceSize)
     {
         if (sourceSize == 0u)
         {
@@ -240,17 +240,17 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static void adn()
+    internal static void ThrowMemoryException()
     {
-        aer(-2147024882);
+        AtlThrow(-2147024882);
     }
 
     /// <summary>
     /// Grows the string buffer to at least nLength chars, and never below the current length. A
-    /// buffer shared with a refcount above 1 is reallocated through adm so that other holders keep
+    /// buffer shared with a refcount above 1 is reallocated through Fork so that other holders keep
     /// their copy.
     /// </summary>
-    internal static unsafe void adp(ATL.s* p, int nLength)
+    internal static unsafe void PrepareWrite2(ATL.CSimpleStringW* p, int nLength)
     {
         var data = (ATL.CStringData*)(*(int*)p - 16);
         int dataLength = *(int*)((byte*)data + 4);
@@ -261,7 +261,7 @@ internal unsafe partial class Module1
 
         if (*(int*)((byte*)data + 12) > 1)
         {
-            adm(p, nLength);
+            Fork(p, nLength);
         }
         else
         {
@@ -285,7 +285,7 @@ internal unsafe partial class Module1
                     newLength = nLength;
                 }
 
-                ado(p, newLength);
+                Reallocate(p, newLength);
             }
         }
     }
@@ -294,11 +294,11 @@ internal unsafe partial class Module1
     /// A negative length raises E_INVALIDARG before any buffer work. The pointer returned is the
     /// string's char buffer after any growth.
     /// </summary>
-    internal static unsafe char* adq(ATL.s* p, int nLength)
+    internal static unsafe char* PrepareWrite(ATL.CSimpleStringW* p, int nLength)
     {
         if (nLength < 0)
         {
-            aer(-2147024809);
+            AtlThrow(-2147024809);
         }
 
         var data = (ATL.CStringData*)(*(int*)p - 16);
@@ -306,21 +306,21 @@ internal unsafe partial class Module1
         // smaller than nLength. The OR of the two differences is negative if either one is.
         if ((1 - *(int*)((byte*)data + 12) | *(int*)((byte*)data + 8) - nLength) < 0)
         {
-            adp(p, nLength);
+            PrepareWrite2(p, nLength);
         }
 
         return (char*)*(int*)p;
     }
 
-    internal static unsafe void adt(ATL.bf* p, HWND__* hWnd)
+    internal static unsafe void OnFinalMessage(ATL.CWindowImplBaseT* p, HWND__* hWnd)
     {
     }
 
     /// <summary>
     /// The lock's owned flag at offset 4 is set only after EnterCriticalSection returns, so the
-    /// release in aea leaves only a section that was actually entered.
+    /// release in DestroyCritSecLock leaves only a section that was actually entered.
     /// </summary>
-    internal static unsafe ATL.bg* adz(ATL.bg* p, ATL.CComCriticalSection* cs, [MarshalAs(UnmanagedType.U1)] bool bInitialLock)
+    internal static unsafe ATL.CComCritSecLock* ConstructCritSecLock(ATL.CComCritSecLock* p, ATL.CComCriticalSection* cs, [MarshalAs(UnmanagedType.U1)] bool bInitialLock)
     {
         *(int*)p = (int)cs;
         *((sbyte*)p + 4) = 0;
@@ -333,7 +333,7 @@ internal unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe void aea(ATL.bg* p)
+    internal static unsafe void DestroyCritSecLock(ATL.CComCritSecLock* p)
     {
         if (*((byte*)p + 4) != 0)
         {
@@ -342,18 +342,18 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void aeb()
+    internal static void NoOp()
     {
     }
 
-    internal static unsafe void aec(void* memory, ushort* placement)
+    internal static unsafe void PlacementDelete(void* memory, ushort* placement)
     {
     }
 
     /// <summary>
     /// Appends one 2-byte element. It returns 0 when growth fails, leaving the array unchanged.
     /// </summary>
-    internal static unsafe int aed(ATL.bh* p, ushort* t)
+    internal static unsafe int Add(ATL.CSimpleArray* p, ushort* t)
     {
         int* size = (int*)((byte*)p + 4);
         int* allocSize = (int*)((byte*)p + 8);
@@ -367,7 +367,7 @@ internal unsafe partial class Module1
             // is raised.
             if (!((uint)t < data) && !((uint)t >= (uint)(capacity * 2 + (int)data)))
             {
-                aer(-2147467259);
+                AtlThrow(-2147467259);
             }
 
             int newCapacity;
@@ -408,7 +408,7 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static unsafe void aeg(ATL.CWndProcThunk* p)
+    internal static unsafe void DestroyWndProcThunk(ATL.CWndProcThunk* p)
     {
         var thunkData = (uint)(*(int*)((byte*)p + 12));
         if (thunkData != 0u)
@@ -417,7 +417,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void aeh(ATL.bj* p)
+    internal static unsafe void DestroyWindowImpl(ATL.CWindowImplRoot* p)
     {
         var thunk = (ATL.CWndProcThunk*)((byte*)p + 8);
         var thunkData = (uint)(*(int*)((byte*)thunk + 12));
@@ -427,12 +427,12 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void* aej(ATL.CWin32Heap* p, uint nBytes)
+    internal static unsafe void* Allocate(ATL.CWin32Heap* p, uint nBytes)
     {
         return HeapAlloc(*(int*)((byte*)p + 4), 0u, nBytes);
     }
 
-    internal static unsafe void aek(ATL.CWin32Heap* heap, void* p)
+    internal static unsafe void Free(ATL.CWin32Heap* heap, void* p)
     {
         if (p != null)
         {
@@ -440,7 +440,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe uint aem(ATL.CWin32Heap* heap, void* p)
+    internal static unsafe uint GetSize(ATL.CWin32Heap* heap, void* p)
     {
         return HeapSize(*(int*)((byte*)heap + 4), 0u, p);
     }
@@ -449,7 +449,7 @@ internal unsafe partial class Module1
     /// The shared empty string starts with a refcount of 2, so it always counts as shared and is
     /// never written in place.
     /// </summary>
-    internal static unsafe ATL.CNilStringData* aep(ATL.CNilStringData* p)
+    internal static unsafe ATL.CNilStringData* ConstructNilStringData(ATL.CNilStringData* p)
     {
         *(int*)p = 0;
         *(int*)((byte*)p + 12) = 2;
@@ -464,7 +464,7 @@ internal unsafe partial class Module1
     /// Returns the char offset of the file-name part, taken as the position just after the last
     /// '\\', '/' or ':'. For example, "C:\\a\\b.txt" gives 5.
     /// </summary>
-    internal static unsafe uint aev(char* lpszPathName)
+    internal static unsafe uint AtlGetDirLen(char* lpszPathName)
     {
         if (lpszPathName == null)
         {
@@ -524,7 +524,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static unsafe void afa(ATL.CComBSTR* p)
+    internal static unsafe void DestroyComBSTR(ATL.CComBSTR* p)
     {
         SysFreeString(*(int*)p);
     }
@@ -533,7 +533,7 @@ internal unsafe partial class Module1
     /// Returns a pointer to the last '.' that is not followed by a backslash. If there is none, it
     /// returns a pointer to the terminating NUL rather than null.
     /// </summary>
-    internal static unsafe char* afc(char* psz)
+    internal static unsafe char* AtlFindExtension(char* psz)
     {
         if (psz == null)
         {
@@ -569,27 +569,27 @@ internal unsafe partial class Module1
         return psz;
     }
 
-    internal static unsafe int afg(ATL.CRegObject* p, _GUID* riid, void** ppvObject)
+    internal static unsafe int QueryInterface(ATL.CRegObject* p, _GUID* riid, void** ppvObject)
     {
         return -2147467263;
     }
 
-    internal static unsafe uint afh(ATL.CRegObject* p)
+    internal static unsafe uint AddRef(ATL.CRegObject* p)
     {
         return 1u;
     }
 
-    internal static unsafe uint afi(ATL.CRegObject* p)
+    internal static unsafe uint Release(ATL.CRegObject* p)
     {
         return 0u;
     }
 
-    internal static unsafe void afk(ATL.bz* p)
+    internal static unsafe void DestroySimpleMap(ATL.CSimpleMap* p)
     {
-        afm(p);
+        RemoveAll(p);
     }
 
-    internal static unsafe void afm(ATL.bz* p)
+    internal static unsafe void RemoveAll(ATL.CSimpleMap* p)
     {
         var keys = (uint)*(int*)p;
         if (keys != 0u)
@@ -608,9 +608,9 @@ internal unsafe partial class Module1
         *(int*)((byte*)p + 8) = 0;
     }
 
-    internal static unsafe int afo(ATL.CRegObject* p)
+    internal static unsafe int ClearReplacements(ATL.CRegObject* p)
     {
-        return afn((ATL.CExpansionVector*)((byte*)p + 4));
+        return ClearReplacements((ATL.CExpansionVector*)((byte*)p + 4));
     }
 
     /// <summary>
@@ -618,7 +618,7 @@ internal unsafe partial class Module1
     /// dropped if it would not fit. The output is always NUL-terminated when destSizeInChars is
     /// nonzero.
     /// </summary>
-    internal static unsafe void afq(char* lpDest, uint destSizeInChars, char* lp)
+    internal static unsafe void EscapeSingleQuote(char* lpDest, uint destSizeInChars, char* lp)
     {
         if (destSizeInChars != 0u)
         {
@@ -678,16 +678,16 @@ internal unsafe partial class Module1
 
         // Sizes are passed in bytes. The source count includes its terminator, so the destination
         // needs length + 1 chars.
-        return 0 == adl(dest, maxSize << 1, src, (uint)(length * 2 + 2));
+        return 0 == memmove_s(dest, maxSize << 1, src, (uint)(length * 2 + 2));
     }
 
-    internal static unsafe void afr(ATL.cc* p)
+    internal static unsafe void Close(ATL.CHandle* p)
     {
-        bfs(*(int*)p);
+        CloseHandle(*(int*)p);
         *(int*)p = 0;
     }
 
-    internal static unsafe void afs(void* memory, char** placement)
+    internal static unsafe void PlacementDelete(void* memory, char** placement)
     {
     }
 
@@ -696,7 +696,7 @@ internal unsafe partial class Module1
     /// recalloc fails, the keys array is already one slot larger but size is not incremented, so
     /// the two arrays stay aligned in count.
     /// </summary>
-    internal static unsafe int aft(ATL.bz* p, char** key, char** val)
+    internal static unsafe int Add(ATL.CSimpleMap* p, char** key, char** val)
     {
         int* size = (int*)((byte*)p + 8);
         var keys = (char**)_recalloc(*(int*)p, (uint)(*size + 1), 4u);
@@ -731,7 +731,7 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static unsafe void afx(ATL.cd* p)
+    internal static unsafe void FreeHeap(ATL.CharTempBuffer* p)
     {
         free(*(int*)p);
     }
@@ -740,26 +740,26 @@ internal unsafe partial class Module1
     /// The buffer is freed only when it is not the inline storage that directly follows the pointer
     /// field.
     /// </summary>
-    internal static unsafe void afy(ATL.cd* p)
+    internal static unsafe void DestroyTempBuffer(ATL.CharTempBuffer* p)
     {
         if (*(int*)p != (int)((byte*)p + 4))
         {
-            afx(p);
+            FreeHeap(p);
         }
     }
 
-    internal static unsafe void afz(ATL.cd* p, uint nBytes)
+    internal static unsafe void AllocateHeap(ATL.CharTempBuffer* p, uint nBytes)
     {
         var alloced = (char*)malloc(nBytes);
         if (alloced == null)
         {
-            aer(-2147024882);
+            AtlThrow(-2147024882);
         }
 
         *(int*)p = (int)alloced;
     }
 
-    internal static int aga()
+    internal static int AtlHresultFromLastError()
     {
         uint error = GetLastError();
         // Converts a Win32 error to an HRESULT in the same way as HRESULT_FROM_WIN32. Values of
@@ -768,7 +768,7 @@ internal unsafe partial class Module1
         return (int)result;
     }
 
-    internal static unsafe void* agb(uint nCount, uint nSize)
+    internal static unsafe void* AtlCoTaskMemCAlloc(uint nCount, uint nSize)
     {
         // The product is computed in 64 bits so that an overflow past 4 GiB returns null instead
         // of a truncated, too-small allocation.
@@ -781,7 +781,7 @@ internal unsafe partial class Module1
         return CoTaskMemAlloc((uint)total);
     }
 
-    internal static unsafe ATL.CRegParser.CParseBuffer* agc(ATL.CRegParser.CParseBuffer* p, int nInitial)
+    internal static unsafe ATL.CRegParser.CParseBuffer* ConstructParseBuffer(ATL.CRegParser.CParseBuffer* p, int nInitial)
     {
         // A requested size below 100 chars is replaced by 1000. The buffer is terminated at once,
         // so it reads as an empty string when allocation succeeds.
@@ -792,7 +792,7 @@ internal unsafe partial class Module1
 
         *(int*)p = 0;
         *(int*)((byte*)p + 4) = nInitial;
-        void* buffer = agb((uint)nInitial, 2u);
+        void* buffer = AtlCoTaskMemCAlloc((uint)nInitial, 2u);
         *(int*)((byte*)p + 8) = (int)buffer;
         if (buffer != null)
         {
@@ -802,12 +802,12 @@ internal unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe void agd(ATL.CRegParser.CParseBuffer* p)
+    internal static unsafe void DestroyParseBuffer(ATL.CRegParser.CParseBuffer* p)
     {
         CoTaskMemFree(*(int*)((byte*)p + 8));
     }
 
-    internal static unsafe void* agh(void* pvMemory, uint nCount, uint nSize)
+    internal static unsafe void* AtlCoTaskMemRecalloc(void* pvMemory, uint nCount, uint nSize)
     {
         ulong total = (ulong)nCount * (ulong)nSize;
         if (total > 0xFFFFFFFF)
@@ -818,7 +818,7 @@ internal unsafe partial class Module1
         return CoTaskMemRealloc(pvMemory, (uint)total);
     }
 
-    internal static unsafe int ago(ATL.CRegKey* p, char* pszValueName, char* pszValue, uint dwType)
+    internal static unsafe int SetStringValue(ATL.CRegKey* p, char* pszValueName, char* pszValue, uint dwType)
     {
         if (pszValue == null)
         {
@@ -836,31 +836,31 @@ internal unsafe partial class Module1
         return RegSetValueExW(*(int*)p, pszValueName, 0u, dwType, (byte*)pszValue, (uint)((end - pszValue) * 2 + 2));
     }
 
-    internal static unsafe void agp(ATL.ci* p)
+    internal static unsafe void FreeHeap(ATL.CharTempBuffer2* p)
     {
         free(*(int*)p);
     }
 
-    internal static unsafe void agq(ATL.ci* p)
+    internal static unsafe void DestroyTempBuffer(ATL.CharTempBuffer2* p)
     {
         if (*(int*)p != (int)((byte*)p + 4))
         {
-            agp(p);
+            FreeHeap(p);
         }
     }
 
-    internal static unsafe void agr(ATL.ci* p, uint nBytes)
+    internal static unsafe void AllocateHeap(ATL.CharTempBuffer2* p, uint nBytes)
     {
         var alloced = (char*)malloc(nBytes);
         if (alloced == null)
         {
-            aer(-2147024882);
+            AtlThrow(-2147024882);
         }
 
         *(int*)p = (int)alloced;
     }
 
-    internal static unsafe int ags(ATL.CRegKey* p, char* pszValueName, char* pszValue)
+    internal static unsafe int SetMultiStringValue(ATL.CRegKey* p, char* pszValueName, char* pszValue)
     {
         if (pszValue == null)
         {
@@ -890,25 +890,25 @@ internal unsafe partial class Module1
         return RegSetValueExW(*(int*)p, pszValueName, 0u, 7u, (byte*)pszValue, totalBytes);
     }
 
-    internal static unsafe void agu(ATL.ck* p)
+    internal static unsafe void FreeHeap(ATL.ByteTempBuffer* p)
     {
         free(*(int*)p);
     }
 
-    internal static unsafe void agv(ATL.ck* p)
+    internal static unsafe void DestroyTempBuffer(ATL.ByteTempBuffer* p)
     {
         if (*(int*)p != (int)((byte*)p + 4))
         {
-            agu(p);
+            FreeHeap(p);
         }
     }
 
-    internal static unsafe void agw(ATL.ck* p, uint nBytes)
+    internal static unsafe void AllocateHeap(ATL.ByteTempBuffer* p, uint nBytes)
     {
         var alloced = (byte*)malloc(nBytes);
         if (alloced == null)
         {
-            aer(-2147024882);
+            AtlThrow(-2147024882);
         }
 
         *(int*)p = (int)alloced;
@@ -918,7 +918,7 @@ internal unsafe partial class Module1
     /// Multiplies with overflow checking. A product above 32 bits raises an arithmetic-overflow
     /// HRESULT, and 0 is returned if execution continues.
     /// </summary>
-    internal static uint agx(uint tLeft, uint tRight)
+    internal static uint AtlMultiplyThrow(uint tLeft, uint tRight)
     {
         ulong product = (ulong)tLeft * (ulong)tRight;
         uint result = 0;
@@ -928,7 +928,7 @@ internal unsafe partial class Module1
         }
         else
         {
-            aer(-2147024362);
+            AtlThrow(-2147024362);
         }
 
         return result;
@@ -938,7 +938,7 @@ internal unsafe partial class Module1
     /// Converts one hex digit in either case. Any other character yields 0, so a bad digit cannot
     /// be told apart from '0'.
     /// </summary>
-    internal static byte agy([MarshalAs(UnmanagedType.U2)] char ch)
+    internal static byte ChToByte([MarshalAs(UnmanagedType.U2)] char ch)
     {
         if (ch >= '0' && ch <= '9')
         {
@@ -958,7 +958,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static unsafe void ahf(ATL.CRegKey* p)
+    internal static unsafe void DestroyRegKey(ATL.CRegKey* p)
     {
         var key = (uint)*(int*)p;
         if (key != 0u)
@@ -970,13 +970,13 @@ internal unsafe partial class Module1
         *(int*)((byte*)p + 4) = 0;
     }
 
-    internal static int ahi(uint nError)
+    internal static int AtlHresultFromWin32(uint nError)
     {
         uint result = (int)nError <= 0 ? nError : (nError & 0xFFFF) | 0x80070000;
         return (int)result;
     }
 
-    internal static unsafe IE3WPFControlContainer* ahp(E3InteropClassFactory* p)
+    internal static unsafe IE3WPFControlContainer* CreateControlContainer(E3InteropClassFactory* p)
     {
         // If the constructor throws, the raw 64-byte block is freed in the finally block. On
         // success, ownership passes to the returned interface pointer.
@@ -985,7 +985,7 @@ internal unsafe partial class Module1
         bool constructed = false;
         try
         {
-            host = memory != null ? aca(memory) : null;
+            host = memory != null ? ConstructContentHost(memory) : null;
             constructed = true;
         }
         finally
@@ -1001,14 +1001,14 @@ internal unsafe partial class Module1
         return host != null ? (IE3WPFControlContainer*)((byte*)host + 36) : null;
     }
 
-    internal static unsafe IE3WPFCalendar* ahq(E3InteropClassFactory* p)
+    internal static unsafe IE3WPFCalendar* CreateCalendar(E3InteropClassFactory* p)
     {
         E3WPFCalendar* calendar;
         var memory = (E3WPFCalendar*)@new(76u);
         bool constructed = false;
         try
         {
-            calendar = memory != null ? aib(memory) : null;
+            calendar = memory != null ? ConstructCalendar(memory) : null;
             constructed = true;
         }
         finally
@@ -1022,14 +1022,14 @@ internal unsafe partial class Module1
         return calendar != null ? (IE3WPFCalendar*)((byte*)calendar + 64) : null;
     }
 
-    internal static unsafe IE3WPFDashboard* ahr(E3InteropClassFactory* p)
+    internal static unsafe IE3WPFDashboard* CreateDashboard(E3InteropClassFactory* p)
     {
         E3WPFDashboard* dashboard;
         var memory = (E3WPFDashboard*)@new(80u);
         bool constructed = false;
         try
         {
-            dashboard = memory != null ? aqu(memory) : null;
+            dashboard = memory != null ? ConstructDashboard(memory) : null;
             constructed = true;
         }
         finally
@@ -1043,50 +1043,50 @@ internal unsafe partial class Module1
         return dashboard != null ? (IE3WPFDashboard*)((byte*)dashboard + 64) : null;
     }
 
-    internal static unsafe IGraphSeriesDefinition* ahs(E3InteropClassFactory* p)
+    internal static unsafe IGraphSeriesDefinition* CreateGraphSeriesDefinition(E3InteropClassFactory* p)
     {
         return (IGraphSeriesDefinition*)global::Module1.CreateGraphSeriesDefinition();
     }
 
-    internal static unsafe IGraphDefinition* aht(E3InteropClassFactory* p)
+    internal static unsafe IGraphDefinition* CreateGraphDefinition(E3InteropClassFactory* p)
     {
         return (IGraphDefinition*)global::Module1.CreateGraphDefinition();
     }
 
-    internal static unsafe IGraphHierarchyLevelDefinition* ahu(E3InteropClassFactory* p)
+    internal static unsafe IGraphHierarchyLevelDefinition* CreateGraphHierarchyLevelDefinition(E3InteropClassFactory* p)
     {
         return (IGraphHierarchyLevelDefinition*)global::Module1.CreateGraphHierarchyLevelDefinition();
     }
 
-    internal static unsafe IGraphHierarchyDefinition* ahv(E3InteropClassFactory* p)
+    internal static unsafe IGraphHierarchyDefinition* CreateGraphHierarchyDefinition(E3InteropClassFactory* p)
     {
         return (IGraphHierarchyDefinition*)global::Module1.CreateGraphHierarchyDefinition();
     }
 
-    internal static unsafe void aia(E3WPFCalendar* p, IE3WPFCalendarCallback* pCallbackInterface)
+    internal static unsafe void SetCallbackInterface(E3WPFCalendar* p, IE3WPFCalendarCallback* pCallbackInterface)
     {
         *(int*)((byte*)p + 4) = (int)pCallbackInterface;
     }
 
-    internal static unsafe int aie(E3WPFCalendar* p)
+    internal static unsafe int Init(E3WPFCalendar* p)
     {
         // The handler is stored in the holder at offset 72 before it is registered with the
         // control, so the object keeps it alive for as long as the control can call it.
         var handler = new WPFCalendarEventHandler((void*)p);
         global::Module1.ResetHandlerRoot((msclr.AutoCalendarEventHandlerRoot*)((byte*)p + 72), handler);
-        var control = (SchedulerUserControl)(object)acz((w*)((byte*)p + 52)).WPFControlInstance;
+        var control = (SchedulerUserControl)(object)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 52)).WPFControlInstance;
         control.SetCallbackInterface((ISchedulerNotificationHandler)handler);
         return 1;
     }
 
-    internal static unsafe int ain(E3WPFCalendar* p)
+    internal static unsafe int CalendarReturnTrue(E3WPFCalendar* p)
     {
         return 1;
     }
 
-    internal static unsafe void aip(E3WPFCalendar* p, int nThemeID)
+    internal static unsafe void SetCalendarTheme(E3WPFCalendar* p, int nThemeID)
     {
-        var control = (SchedulerUserControl)(object)acz((w*)((byte*)p + 16)).WPFControlInstance;
+        var control = (SchedulerUserControl)(object)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 16)).WPFControlInstance;
         // Theme numbers 0 to 7 are set as given. Any other number leaves the current theme
         // unchanged.
         switch (nThemeID)
@@ -1118,10 +1118,10 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe int aiq(E3WPFCalendar* p)
+    internal static unsafe int GetCalendarTheme(E3WPFCalendar* p)
     {
         int themeID = 0;
-        switch (((SchedulerUserControl)(object)acz((w*)((byte*)p + 16)).WPFControlInstance).UITheme)
+        switch (((SchedulerUserControl)(object)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 16)).WPFControlInstance).UITheme)
         {
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007BLUE:
                 themeID = 0;
@@ -1132,7 +1132,7 @@ internal unsafe partial class Module1
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007SILVER:
                 themeID = 2;
                 break;
-            // Reading back mirrors aip. Unlisted themes report 0.
+            // Reading back mirrors SetCalendarTheme. Unlisted themes report 0.
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007AQUA:
                 themeID = 3;
                 break;
@@ -1153,23 +1153,23 @@ internal unsafe partial class Module1
         return themeID;
     }
 
-    internal static unsafe int air(E3WPFCalendar* p, HWND__* hWndParent, char* szControlNamespace, char* szControlName, tagRECT rectWindowPosition)
+    internal static unsafe int Create(E3WPFCalendar* p, HWND__* hWndParent, char* szControlNamespace, char* szControlName, tagRECT rectWindowPosition)
     {
-        return ace((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition) != 0 ? 1 : 0;
+        return ContentHostCreate((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition) != 0 ? 1 : 0;
     }
 
-    internal static unsafe int ais(E3WPFCalendar* p, HWND__* hWndControlToReplace, char* szControlNamespace, char* szControlName)
+    internal static unsafe int ReplaceWPFControl(E3WPFCalendar* p, HWND__* hWndControlToReplace, char* szControlNamespace, char* szControlName)
     {
-        return acf((E3BaseWPFContentHost*)p, hWndControlToReplace, szControlNamespace, szControlName);
+        return ContentHostReplaceWPFControl((E3BaseWPFContentHost*)p, hWndControlToReplace, szControlNamespace, szControlName);
     }
 
-    internal static unsafe void ait(E3WPFCalendar* p, tagRECT rectNewLocation)
+    internal static unsafe void WindowPosChanged(E3WPFCalendar* p, tagRECT rectNewLocation)
     {
-        acj((E3BaseWPFContentHost*)p, rectNewLocation);
+        ContentHostWindowPosChanged((E3BaseWPFContentHost*)p, rectNewLocation);
     }
 
-    internal static unsafe void aiu(E3WPFCalendar* p)
+    internal static unsafe void Destroy(E3WPFCalendar* p)
     {
-        ack((E3BaseWPFContentHost*)p);
+        ContentHostDestroy((E3BaseWPFContentHost*)p);
     }
 }
