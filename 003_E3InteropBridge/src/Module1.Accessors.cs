@@ -32,20 +32,20 @@ internal partial class Module1
 	/// Swaps the object behind an existing handle and disposes the old object when it is
 	/// disposable. The handle itself is kept, so the root's slot value never changes here.
 	/// </summary>
-	internal static unsafe void ResetHandlerRoot(msclr.AutoCalendarEventHandlerRoot* p, WPFCalendarEventHandler _new_ptr)
+	internal static unsafe void ResetHandlerRoot(msclr.AutoCalendarEventHandlerRoot* p, WPFCalendarEventHandler newTarget)
 	{
 		// When the new object is the same reference as the old one, nothing happens. Without this
 		// check the handler being kept would be disposed.
-		if (!object.ReferenceEquals(GetHandlerTarget((CalendarEventHandlerRoot*)p), _new_ptr)) {
+		if (!object.ReferenceEquals(GetHandlerTarget((CalendarEventHandlerRoot*)p), newTarget)) {
 			// Dispose runs only when the old target is non-null and IDisposable. It must run
 			// before SetHandlerTarget, because afterwards the root no longer reaches the old
 			// object.
-			if (GetHandlerTarget((CalendarEventHandlerRoot*)p) != null ? (GetHandlerTarget((CalendarEventHandlerRoot*)p) is System.IDisposable ? true : false) : false) {
+			if (GetHandlerTarget((CalendarEventHandlerRoot*)p) is System.IDisposable) {
 				((System.IDisposable)GetHandlerTarget((CalendarEventHandlerRoot*)p)).Dispose();
 			}
 			// Only the handle's target is replaced, and no new handle is allocated. The root
 			// therefore stays valid for FreeHandlerRoot.
-			SetHandlerTarget((CalendarEventHandlerRoot*)p, _new_ptr);
+			SetHandlerTarget((CalendarEventHandlerRoot*)p, newTarget);
 		}
 	}
 
@@ -79,15 +79,15 @@ internal partial class Module1
 				len = 0;
 			} else {
 				// Walks the string one 2-byte unit at a time until it reaches a zero unit.
-				char* start = pszSrc;
+				char* end = pszSrc;
 				if (*(short*)pszSrc != 0) {
 					do {
-						start = (char*)((byte*)start + 2);
-					} while (*(short*)start != 0);
+						end = (char*)((byte*)end + 2);
+					} while (*(short*)end != 0);
 				}
 				// The byte distance halved gives the char count. For example, for "ab" the zero
 				// sits at byte offset 4, so len is 2.
-				len = (int)((long)start - (long)pszSrc >> 1);
+				len = (int)((long)end - (long)pszSrc >> 1);
 			}
 			// Adds one so the terminator is copied as well, making "ab" copy 3 chars. A null
 			// source gives len 0 and a count of 1. wmemcpy_s rejects a null source with a nonzero
@@ -326,22 +326,22 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void SeriesDataItem_ComponentValueSet(SeriesDataItem* p, char* wszComponentValue)
 	{
-		ATL.CStringW* pComponentValue = (ATL.CStringW*)((byte*)p + 24);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 24);
+		int length;
 		if (wszComponentValue == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszComponentValue;
+			char* end = wszComponentValue;
 			if (*(short*)wszComponentValue != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
 			// The char count excludes the terminator. For example, "Q1" gives 2, and SetString
 			// stores exactly those chars.
-			len = (int)((long)start - (long)wszComponentValue >> 1);
+			length = (int)((long)end - (long)wszComponentValue >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pComponentValue, wszComponentValue, len);
+		SetString((ATL.CSimpleStringW*)target, wszComponentValue, length);
 	}
 
 	/// <summary>
@@ -350,20 +350,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void SeriesDataItem_OwnerIDSet(SeriesDataItem* p, char* wszComponentValue)
 	{
-		ATL.CStringW* pComponentValue = (ATL.CStringW*)((byte*)p + 28);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 28);
+		int length;
 		if (wszComponentValue == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszComponentValue;
+			char* end = wszComponentValue;
 			if (*(short*)wszComponentValue != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszComponentValue >> 1);
+			length = (int)((long)end - (long)wszComponentValue >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pComponentValue, wszComponentValue, len);
+		SetString((ATL.CSimpleStringW*)target, wszComponentValue, length);
 	}
 
 	/// <summary>
@@ -393,74 +393,74 @@ internal partial class Module1
 
 	internal static unsafe void GraphSeriesDefinition_SeriesDescriptionSet(GraphSeriesDefinition* p, char* szSeriesDescription)
 	{
-		ATL.CStringW* pSeriesDescription = (ATL.CStringW*)((byte*)p + 12);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 12);
+		int length;
 		if (szSeriesDescription == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = szSeriesDescription;
+			char* end = szSeriesDescription;
 			if (*(short*)szSeriesDescription != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)szSeriesDescription >> 1);
+			length = (int)((long)end - (long)szSeriesDescription >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pSeriesDescription, szSeriesDescription, len);
+		SetString((ATL.CSimpleStringW*)target, szSeriesDescription, length);
 	}
 
 	internal static unsafe void GraphSeriesDefinition_MetricUnitSet(GraphSeriesDefinition* p, char* wszMetricUnit)
 	{
-		ATL.CStringW* pMetricUnit = (ATL.CStringW*)((byte*)p + 16);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 16);
+		int length;
 		if (wszMetricUnit == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszMetricUnit;
+			char* end = wszMetricUnit;
 			if (*(short*)wszMetricUnit != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszMetricUnit >> 1);
+			length = (int)((long)end - (long)wszMetricUnit >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pMetricUnit, wszMetricUnit, len);
+		SetString((ATL.CSimpleStringW*)target, wszMetricUnit, length);
 	}
 
 	internal static unsafe void GraphSeriesDefinition_MetricCodeSet(GraphSeriesDefinition* p, char* wszMetricCode)
 	{
-		ATL.CStringW* pMetricCode = (ATL.CStringW*)((byte*)p + 20);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 20);
+		int length;
 		if (wszMetricCode == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszMetricCode;
+			char* end = wszMetricCode;
 			if (*(short*)wszMetricCode != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszMetricCode >> 1);
+			length = (int)((long)end - (long)wszMetricCode >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pMetricCode, wszMetricCode, len);
+		SetString((ATL.CSimpleStringW*)target, wszMetricCode, length);
 	}
 
 	internal static unsafe void GraphSeriesDefinition_DashboardIDSet(GraphSeriesDefinition* p, char* wszDashboardID)
 	{
-		ATL.CStringW* pDashboardID = (ATL.CStringW*)((byte*)p + 24);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 24);
+		int length;
 		if (wszDashboardID == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszDashboardID;
+			char* end = wszDashboardID;
 			if (*(short*)wszDashboardID != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszDashboardID >> 1);
+			length = (int)((long)end - (long)wszDashboardID >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pDashboardID, wszDashboardID, len);
+		SetString((ATL.CSimpleStringW*)target, wszDashboardID, length);
 	}
 
 	internal static unsafe void GraphSeriesDefinition_GraphIDSet(GraphSeriesDefinition* p, int lGraphID)
@@ -516,20 +516,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void GraphArchiveDefinition_CompanyIDSet(GraphArchiveDefinition* p, char* wszCompanyID)
 	{
-		ATL.CStringW* pCompanyID = (ATL.CStringW*)((byte*)p + 4);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 4);
+		int length;
 		if (wszCompanyID == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszCompanyID;
+			char* end = wszCompanyID;
 			if (*(short*)wszCompanyID != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszCompanyID >> 1);
+			length = (int)((long)end - (long)wszCompanyID >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pCompanyID, wszCompanyID, len);
+		SetString((ATL.CSimpleStringW*)target, wszCompanyID, length);
 	}
 
 	internal static unsafe int GraphArchiveDefinition_GraphIDGet(GraphArchiveDefinition* p)
@@ -567,56 +567,56 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void GraphArchiveDefinition_ArchiveNameSet(GraphArchiveDefinition* p, char* wszReferenceID)
 	{
-		ATL.CStringW* pArchiveName = (ATL.CStringW*)((byte*)p + 20);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 20);
+		int length;
 		if (wszReferenceID == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszReferenceID;
+			char* end = wszReferenceID;
 			if (*(short*)wszReferenceID != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszReferenceID >> 1);
+			length = (int)((long)end - (long)wszReferenceID >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pArchiveName, wszReferenceID, len);
+		SetString((ATL.CSimpleStringW*)target, wszReferenceID, length);
 	}
 
 	internal static unsafe void GraphArchiveDefinition_ProjectionNameSet(GraphArchiveDefinition* p, char* wszProjectionName)
 	{
-		ATL.CStringW* pProjectionName = (ATL.CStringW*)((byte*)p + 24);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 24);
+		int length;
 		if (wszProjectionName == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszProjectionName;
+			char* end = wszProjectionName;
 			if (*(short*)wszProjectionName != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszProjectionName >> 1);
+			length = (int)((long)end - (long)wszProjectionName >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pProjectionName, wszProjectionName, len);
+		SetString((ATL.CSimpleStringW*)target, wszProjectionName, length);
 	}
 
 	internal static unsafe void GraphArchiveDefinition_OwnerNameSet(GraphArchiveDefinition* p, char* wszOwner)
 	{
-		ATL.CStringW* pOwnerName = (ATL.CStringW*)((byte*)p + 28);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 28);
+		int length;
 		if (wszOwner == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszOwner;
+			char* end = wszOwner;
 			if (*(short*)wszOwner != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszOwner >> 1);
+			length = (int)((long)end - (long)wszOwner >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pOwnerName, wszOwner, len);
+		SetString((ATL.CSimpleStringW*)target, wszOwner, length);
 	}
 
 	internal static unsafe int GraphArchiveDefinition_LastRunJobNumberGet(GraphArchiveDefinition* p)
@@ -690,20 +690,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void GraphDefinition_GraphTypeDescSet(GraphDefinition* p, char* wszGraphType)
 	{
-		ATL.CStringW* pGraphTypeDesc = (ATL.CStringW*)((byte*)p + 152);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 152);
+		int length;
 		if (wszGraphType == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszGraphType;
+			char* end = wszGraphType;
 			if (*(short*)wszGraphType != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszGraphType >> 1);
+			length = (int)((long)end - (long)wszGraphType >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pGraphTypeDesc, wszGraphType, len);
+		SetString((ATL.CSimpleStringW*)target, wszGraphType, length);
 	}
 
 	internal static unsafe SeriesUnitTypes GraphDefinition_UnitTypeGet(GraphDefinition* p)
@@ -744,20 +744,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void GraphDefinition_FilterSet(GraphDefinition* p, char* wszFilter)
 	{
-		ATL.CStringW* pFilter = (ATL.CStringW*)((byte*)p + 116);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 116);
+		int length;
 		if (wszFilter == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszFilter;
+			char* end = wszFilter;
 			if (*(short*)wszFilter != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszFilter >> 1);
+			length = (int)((long)end - (long)wszFilter >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pFilter, wszFilter, len);
+		SetString((ATL.CSimpleStringW*)target, wszFilter, length);
 	}
 
 	/// <summary>
@@ -846,20 +846,20 @@ internal partial class Module1
 
 	internal static unsafe void GraphDefinition_AverageLengthSet(GraphDefinition* p, char* wszLength)
 	{
-		ATL.CStringW* pAverageLength = (ATL.CStringW*)((byte*)p + 112);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 112);
+		int length;
 		if (wszLength == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszLength;
+			char* end = wszLength;
 			if (*(short*)wszLength != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszLength >> 1);
+			length = (int)((long)end - (long)wszLength >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pAverageLength, wszLength, len);
+		SetString((ATL.CSimpleStringW*)target, wszLength, length);
 	}
 
 	internal static unsafe int GraphDefinition_PositionGet(GraphDefinition* p)
@@ -874,128 +874,128 @@ internal partial class Module1
 
 	internal static unsafe void GraphDefinition_SortBySet(GraphDefinition* p, char* wszSortBy)
 	{
-		ATL.CStringW* pSortBy = (ATL.CStringW*)((byte*)p + 120);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 120);
+		int length;
 		if (wszSortBy == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszSortBy;
+			char* end = wszSortBy;
 			if (*(short*)wszSortBy != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszSortBy >> 1);
+			length = (int)((long)end - (long)wszSortBy >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pSortBy, wszSortBy, len);
+		SetString((ATL.CSimpleStringW*)target, wszSortBy, length);
 	}
 
 	internal static unsafe void GraphDefinition_SubsetTypeSet(GraphDefinition* p, char* wszSubsetType)
 	{
-		ATL.CStringW* pSubsetType = (ATL.CStringW*)((byte*)p + 124);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 124);
+		int length;
 		if (wszSubsetType == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszSubsetType;
+			char* end = wszSubsetType;
 			if (*(short*)wszSubsetType != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszSubsetType >> 1);
+			length = (int)((long)end - (long)wszSubsetType >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pSubsetType, wszSubsetType, len);
+		SetString((ATL.CSimpleStringW*)target, wszSubsetType, length);
 	}
 
 	internal static unsafe void GraphDefinition_DataSelectionSet(GraphDefinition* p, char* wszDataSelection)
 	{
-		ATL.CStringW* pDataSelection = (ATL.CStringW*)((byte*)p + 128);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 128);
+		int length;
 		if (wszDataSelection == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszDataSelection;
+			char* end = wszDataSelection;
 			if (*(short*)wszDataSelection != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszDataSelection >> 1);
+			length = (int)((long)end - (long)wszDataSelection >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pDataSelection, wszDataSelection, len);
+		SetString((ATL.CSimpleStringW*)target, wszDataSelection, length);
 	}
 
 	internal static unsafe void GraphDefinition_UserIDSet(GraphDefinition* p, char* wszUserID)
 	{
-		ATL.CStringW* pUserID = (ATL.CStringW*)((byte*)p + 132);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 132);
+		int length;
 		if (wszUserID == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszUserID;
+			char* end = wszUserID;
 			if (*(short*)wszUserID != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszUserID >> 1);
+			length = (int)((long)end - (long)wszUserID >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pUserID, wszUserID, len);
+		SetString((ATL.CSimpleStringW*)target, wszUserID, length);
 	}
 
 	internal static unsafe void GraphDefinition_SubsetIDSet(GraphDefinition* p, char* wszSubsetType)
 	{
-		ATL.CStringW* pSubsetID = (ATL.CStringW*)((byte*)p + 136);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 136);
+		int length;
 		if (wszSubsetType == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszSubsetType;
+			char* end = wszSubsetType;
 			if (*(short*)wszSubsetType != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszSubsetType >> 1);
+			length = (int)((long)end - (long)wszSubsetType >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pSubsetID, wszSubsetType, len);
+		SetString((ATL.CSimpleStringW*)target, wszSubsetType, length);
 	}
 
 	internal static unsafe void GraphDefinition_HierarchyValueSet(GraphDefinition* p, char* value)
 	{
-		ATL.CStringW* pHierarchyValue = (ATL.CStringW*)((byte*)p + 140);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 140);
+		int length;
 		if (value == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = value;
+			char* end = value;
 			if (*(short*)value != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)value >> 1);
+			length = (int)((long)end - (long)value >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pHierarchyValue, value, len);
+		SetString((ATL.CSimpleStringW*)target, value, length);
 	}
 
 	internal static unsafe void GraphDefinition_HierarchyDescriptionSet(GraphDefinition* p, char* value)
 	{
-		ATL.CStringW* pHierarchyDescription = (ATL.CStringW*)((byte*)p + 144);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 144);
+		int length;
 		if (value == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = value;
+			char* end = value;
 			if (*(short*)value != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)value >> 1);
+			length = (int)((long)end - (long)value >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pHierarchyDescription, value, len);
+		SetString((ATL.CSimpleStringW*)target, value, length);
 	}
 
 	/// <summary>
@@ -1004,20 +1004,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void GraphDefinition_GraphTypeDescriptionSet(GraphDefinition* p, char* wszType)
 	{
-		ATL.CStringW* pGraphTypeDesc = (ATL.CStringW*)((byte*)p + 148);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 148);
+		int length;
 		if (wszType == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = wszType;
+			char* end = wszType;
 			if (*(short*)wszType != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)wszType >> 1);
+			length = (int)((long)end - (long)wszType >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pGraphTypeDesc, wszType, len);
+		SetString((ATL.CSimpleStringW*)target, wszType, length);
 	}
 
 	/// <summary>
@@ -1066,56 +1066,56 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void GraphDefinition_OwnerSet(GraphDefinition* p, char* szOwnerUserID)
 	{
-		ATL.CStringW* pOwner = (ATL.CStringW*)((byte*)p + 24);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 24);
+		int length;
 		if (szOwnerUserID == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = szOwnerUserID;
+			char* end = szOwnerUserID;
 			if (*(short*)szOwnerUserID != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)szOwnerUserID >> 1);
+			length = (int)((long)end - (long)szOwnerUserID >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pOwner, szOwnerUserID, len);
+		SetString((ATL.CSimpleStringW*)target, szOwnerUserID, length);
 	}
 
 	internal static unsafe void GraphDefinition_DescriptionSet(GraphDefinition* p, char* szGraphDescription)
 	{
-		ATL.CStringW* pDescription = (ATL.CStringW*)((byte*)p + 28);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 28);
+		int length;
 		if (szGraphDescription == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = szGraphDescription;
+			char* end = szGraphDescription;
 			if (*(short*)szGraphDescription != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)szGraphDescription >> 1);
+			length = (int)((long)end - (long)szGraphDescription >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pDescription, szGraphDescription, len);
+		SetString((ATL.CSimpleStringW*)target, szGraphDescription, length);
 	}
 
 	internal static unsafe void GraphDefinition_CompanyIDSet(GraphDefinition* p, char* szCompanyID)
 	{
-		ATL.CStringW* pCompanyID = (ATL.CStringW*)((byte*)p + 32);
-		int len;
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 32);
+		int length;
 		if (szCompanyID == null) {
-			len = 0;
+			length = 0;
 		} else {
-			char* start = szCompanyID;
+			char* end = szCompanyID;
 			if (*(short*)szCompanyID != 0) {
 				do {
-					start = (char*)((byte*)start + 2);
-				} while (*(short*)start != 0);
+					end = (char*)((byte*)end + 2);
+				} while (*(short*)end != 0);
 			}
-			len = (int)((long)start - (long)szCompanyID >> 1);
+			length = (int)((long)end - (long)szCompanyID >> 1);
 		}
-		SetString((ATL.CSimpleStringW*)pCompanyID, szCompanyID, len);
+		SetString((ATL.CSimpleStringW*)target, szCompanyID, length);
 	}
 
 	#endregion

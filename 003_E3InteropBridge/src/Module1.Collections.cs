@@ -80,7 +80,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetFilterValue(FilterCondition* p, char* wszFilterValue)
 	{
-		char* ptr;
+		char* end;
 		int length;
 		if (wszFilterValue == null)
 		{
@@ -88,19 +88,19 @@ internal partial class Module1
 		}
 		else
 		{
-			ptr = wszFilterValue;
+			end = wszFilterValue;
 			if (*(short*)wszFilterValue != 0)
 			{
 				do
 				{
-					ptr = ptr + 1;
+					end = end + 1;
 				}
-				while (*(short*)ptr != 0);
+				while (*(short*)end != 0);
 			}
-			length = (int)(ptr - wszFilterValue);
+			length = (int)(end - wszFilterValue);
 		}
-		FilterCondition* ptr2 = (FilterCondition*)((int)p + 24);
-		SetString((ATL.CSimpleStringW*)ptr2, wszFilterValue, length);
+		ATL.CStringW* target = (ATL.CStringW*)((int)p + 24);
+		SetString((ATL.CSimpleStringW*)target, wszFilterValue, length);
 	}
 
 	internal unsafe static char* GetFilterValue(FilterCondition* p)
@@ -110,7 +110,7 @@ internal partial class Module1
 
 	internal unsafe static void SetFilterDescription(FilterCondition* p, char* wszFilterDescription)
 	{
-		char* ptr;
+		char* end;
 		int length;
 		if (wszFilterDescription == null)
 		{
@@ -118,19 +118,19 @@ internal partial class Module1
 		}
 		else
 		{
-			ptr = wszFilterDescription;
+			end = wszFilterDescription;
 			if (*(short*)wszFilterDescription != 0)
 			{
 				do
 				{
-					ptr = ptr + 1;
+					end = end + 1;
 				}
-				while (*(short*)ptr != 0);
+				while (*(short*)end != 0);
 			}
-			length = (int)(ptr - wszFilterDescription);
+			length = (int)(end - wszFilterDescription);
 		}
-		FilterCondition* ptr2 = (FilterCondition*)((int)p + 28);
-		SetString((ATL.CSimpleStringW*)ptr2, wszFilterDescription, length);
+		ATL.CStringW* target = (ATL.CStringW*)((int)p + 28);
+		SetString((ATL.CSimpleStringW*)target, wszFilterDescription, length);
 	}
 
 	internal unsafe static char* GetFilterDescription(FilterCondition* p)
@@ -172,7 +172,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetKeyValue(KeyValueStringPair* p, char* wszKey, char* wszValue)
 	{
-		char* ptr;
+		char* keyEnd;
 		int keyLength;
 		if (wszKey == null)
 		{
@@ -180,40 +180,40 @@ internal partial class Module1
 		}
 		else
 		{
-			ptr = wszKey;
+			keyEnd = wszKey;
 			if (*(short*)wszKey != 0)
 			{
 				do
 				{
-					ptr = ptr + 1;
+					keyEnd = keyEnd + 1;
 				}
-				while (*(short*)ptr != 0);
+				while (*(short*)keyEnd != 0);
 			}
-			keyLength = (int)(ptr - wszKey);
+			keyLength = (int)(keyEnd - wszKey);
 		}
-		ATL.CStringW* pStr = (ATL.CStringW*)((int)p + 4);
-		SetString((ATL.CSimpleStringW*)pStr, wszKey, keyLength);
-		char* ptr2;
-		int num;
+		ATL.CStringW* keyTarget = (ATL.CStringW*)((int)p + 4);
+		SetString((ATL.CSimpleStringW*)keyTarget, wszKey, keyLength);
+		char* valueEnd;
+		int valueLength;
 		if (wszValue == null)
 		{
-			num = 0;
+			valueLength = 0;
 		}
 		else
 		{
-			ptr2 = wszValue;
+			valueEnd = wszValue;
 			if (*(short*)wszValue != 0)
 			{
 				do
 				{
-					ptr2 = ptr2 + 1;
+					valueEnd = valueEnd + 1;
 				}
-				while (*(short*)ptr2 != 0);
+				while (*(short*)valueEnd != 0);
 			}
-			num = (int)(ptr2 - wszValue);
+			valueLength = (int)(valueEnd - wszValue);
 		}
-		ATL.CStringW* pStr2 = (ATL.CStringW*)((int)p + 8);
-		SetString((ATL.CSimpleStringW*)pStr2, wszValue, num);
+		ATL.CStringW* valueTarget = (ATL.CStringW*)((int)p + 8);
+		SetString((ATL.CSimpleStringW*)valueTarget, wszValue, valueLength);
 	}
 
 	internal unsafe static int GetKeyValueCount(KeyValueStringCollection* p)
@@ -464,7 +464,7 @@ internal partial class Module1
 
 	internal unsafe static void SetColumnHeader(GraphDefinitionListColumnDefinition* p, char* szColumnHeader)
 	{
-		char* ptr;
+		char* end;
 		int length;
 		if (szColumnHeader == null)
 		{
@@ -472,19 +472,19 @@ internal partial class Module1
 		}
 		else
 		{
-			ptr = szColumnHeader;
+			end = szColumnHeader;
 			if (*(short*)szColumnHeader != 0)
 			{
 				do
 				{
-					ptr = ptr + 1;
+					end = end + 1;
 				}
-				while (*(short*)ptr != 0);
+				while (*(short*)end != 0);
 			}
-			length = (int)(ptr - szColumnHeader);
+			length = (int)(end - szColumnHeader);
 		}
-		ATL.CStringW* header = (ATL.CStringW*)((byte*)p + 4);
-		SetString((ATL.CSimpleStringW*)header, szColumnHeader, length);
+		ATL.CStringW* target = (ATL.CStringW*)((byte*)p + 4);
+		SetString((ATL.CSimpleStringW*)target, szColumnHeader, length);
 	}
 
 	/// <summary>
@@ -809,11 +809,11 @@ internal partial class Module1
 		bool result = false;
 		if (pv != null && ((int)pv & -65536) == 0)
 		{
-			uint num = (ushort)(int)pv;
-			HINSTANCE__* module = FindStringResourceInstance(num, 0);
+			uint id = (ushort)(int)pv;
+			HINSTANCE__* module = FindStringResourceInstance(id, 0);
 			if (module != null)
 			{
-				LoadString(pStr, module, num);
+				LoadString(pStr, module, id);
 			}
 			result = true;
 		}
@@ -824,9 +824,9 @@ internal partial class Module1
 	/// Does nothing when the same object is set again; otherwise the previous control is disposed,
 	/// if disposable, before the handle points at the new one.
 	/// </summary>
-	internal unsafe static void ResetDashboardControl(msclr.AutoDashboardControlRoot* p, IDashboardControlInterface _new_ptr)
+	internal unsafe static void ResetDashboardControl(msclr.AutoDashboardControlRoot* p, IDashboardControlInterface newTarget)
 	{
-		if ((object)GetDashboardControl((DashboardControlRoot*)p) != (object)_new_ptr)
+		if (GetDashboardControl((DashboardControlRoot*)p) != newTarget)
 		{
 			if (GetDashboardControl((DashboardControlRoot*)p) != null)
 			{
@@ -836,7 +836,7 @@ internal partial class Module1
 					disposable.Dispose();
 				}
 			}
-			SetDashboardControl((DashboardControlRoot*)p, _new_ptr);
+			SetDashboardControl((DashboardControlRoot*)p, newTarget);
 		}
 	}
 
@@ -844,19 +844,19 @@ internal partial class Module1
 	/// Same rule as the control reset: the old handler is disposed, if disposable, only when it is
 	/// being replaced.
 	/// </summary>
-	internal unsafe static void ResetEventHandler(msclr.AutoDashboardEventHandlerRoot* p, WPFDashboardEventHandler _new_ptr)
+	internal unsafe static void ResetEventHandler(msclr.AutoDashboardEventHandlerRoot* p, WPFDashboardEventHandler newTarget)
 	{
-		if ((object)GetEventHandler((DashboardEventHandlerRoot*)p) != (object)_new_ptr)
+		if (GetEventHandler((DashboardEventHandlerRoot*)p) != newTarget)
 		{
 			if (GetEventHandler((DashboardEventHandlerRoot*)p) != null)
 			{
-				IDisposable disposable = (object)GetEventHandler((DashboardEventHandlerRoot*)p) as IDisposable;
+				IDisposable disposable = GetEventHandler((DashboardEventHandlerRoot*)p) as IDisposable;
 				if (disposable != null)
 				{
 					disposable.Dispose();
 				}
 			}
-			SetEventHandler((DashboardEventHandlerRoot*)p, _new_ptr);
+			SetEventHandler((DashboardEventHandlerRoot*)p, newTarget);
 		}
 	}
 
@@ -1233,8 +1233,8 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool GrowLocalizedStringArray(ATL.LocalizedStringArray* p, uint nNewSize)
 	{
-		uint num = *(uint*)((byte*)p + 8);
-		if (nNewSize > num)
+		uint capacity = *(uint*)((byte*)p + 8);
+		if (nNewSize > capacity)
 		{
 			// First allocation uses the larger of grow-by and nNewSize; with grow-by 16 and
 			// nNewSize 1 that is 16 slots.
@@ -1268,20 +1268,20 @@ internal partial class Module1
 				uint growBy = *(uint*)((byte*)p + 12);
 				if (growBy == 0u)
 				{
-					growBy = num >> 1;
-					growBy = Math.Max(nNewSize - num, growBy);
+					growBy = capacity >> 1;
+					growBy = Math.Max(nNewSize - capacity, growBy);
 				}
-				uint num3 = growBy + num;
+				uint grown = growBy + capacity;
 				uint allocSize;
 				// The new capacity is the larger of nNewSize and capacity plus step, so one call
 				// always reaches nNewSize.
-				if (nNewSize >= num3)
+				if (nNewSize >= grown)
 				{
 					allocSize = nNewSize;
 				}
 				else
 				{
-					allocSize = num3;
+					allocSize = grown;
 				}
 				LocalizedString** ptr = (LocalizedString**)calloc(allocSize, 4u);
 				if (ptr == null)

@@ -11,7 +11,6 @@ internal unsafe partial class Module1
     internal static void GraphDefinition_HierarchyLevelIDSet(GraphDefinition* p, int lHierarchyLevelID)
     {
         *(int*)((IntPtr)p + 60) = lHierarchyLevelID;
-        return;
     }
 
     internal static int GraphDefinition_HierarchyLevelIDGet(GraphDefinition* p)
@@ -22,7 +21,6 @@ internal unsafe partial class Module1
     internal static void GraphDefinition_HierarchyOrderSet(GraphDefinition* p, int nHierarchyOrder)
     {
         *(int*)((IntPtr)p + 64) = nHierarchyOrder;
-        return;
     }
 
     internal static int GraphDefinition_HierarchyOrderGet(GraphDefinition* p)
@@ -32,205 +30,195 @@ internal unsafe partial class Module1
 
     internal static void GraphDefinition_XAxisSet(GraphDefinition* p, char* szAxis)
     {
-        char* num;
-        int num1;
         // String setters measure a null-terminated UTF-16 string by walking 2-byte units up to the
         // zero. A null pointer gives length 0, and that length is passed to SetString along with
         // the pointer. For example, "ab" stops at the third unit, giving length 2.
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 160);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 160);
         if (szAxis != null)
         {
-            for (num = szAxis; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = szAxis; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - szAxis);
+            length = (int)(end - szAxis);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, szAxis, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, szAxis, length);
     }
 
     internal static void GraphDefinition_YAxisSet(GraphDefinition* p, char* szAxis)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 164);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 164);
         if (szAxis != null)
         {
-            for (num = szAxis; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = szAxis; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - szAxis);
+            length = (int)(end - szAxis);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, szAxis, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, szAxis, length);
     }
 
     internal static void GraphDefinition_Description2Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 168);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 168);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static void GraphDefinition_DescriptionLocal0Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 172);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 172);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static void GraphDefinition_DescriptionLocal1Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 176);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 176);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static void GraphDefinition_DescriptionLocal2Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 180);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 180);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static void GraphDefinition_DescriptionLocal3Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 184);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 184);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static void GraphDefinition_DescriptionLocal4Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 188);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 188);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static void GraphDefinition_DescriptionLocal5Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 192);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 192);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static void GraphDefinition_DescriptionLocal6Set(GraphDefinition* p, char* wszDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 196);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 196);
         if (wszDescription != null)
         {
-            for (num = wszDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszDescription);
+            length = (int)(end - wszDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszDescription, length);
     }
 
     internal static int GraphHierarchyLevelDefinition_LevelIDGet(GraphHierarchyLevelDefinition* p)
@@ -241,47 +229,44 @@ internal unsafe partial class Module1
     internal static void GraphHierarchyLevelDefinition_LevelIDSet(GraphHierarchyLevelDefinition* p, int lLevelID)
     {
         *(int*)((IntPtr)p + 4) = lLevelID;
-        return;
     }
 
     internal static void GraphHierarchyLevelDefinition_LevelDescriptionSet(GraphHierarchyLevelDefinition* p, char* szLevelDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 12);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 12);
         if (szLevelDescription != null)
         {
-            for (num = szLevelDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = szLevelDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - szLevelDescription);
+            length = (int)(end - szLevelDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, szLevelDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, szLevelDescription, length);
     }
 
     internal static void GraphHierarchyLevelDefinition_LevelDescriptionLocalSet(GraphHierarchyLevelDefinition* p, char* szLevelDescription)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 16);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 16);
         if (szLevelDescription != null)
         {
-            for (num = szLevelDescription; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = szLevelDescription; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - szLevelDescription);
+            length = (int)(end - szLevelDescription);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, szLevelDescription, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, szLevelDescription, length);
     }
 
     internal static int GraphHierarchyLevelDefinition_GraphLevelGet(GraphHierarchyLevelDefinition* p)
@@ -292,7 +277,6 @@ internal unsafe partial class Module1
     internal static void GraphHierarchyLevelDefinition_GraphLevelSet(GraphHierarchyLevelDefinition* p, int nGraphLevel)
     {
         *(int*)((IntPtr)p + 20) = nGraphLevel;
-        return;
     }
 
     internal static int GraphHierarchyLevelDefinition_ComponentIDGet(GraphHierarchyLevelDefinition* p)
@@ -303,13 +287,11 @@ internal unsafe partial class Module1
     internal static void GraphHierarchyLevelDefinition_ComponentIDSet(GraphHierarchyLevelDefinition* p, int lComponentID)
     {
         *(int*)((IntPtr)p + 8) = lComponentID;
-        return;
     }
 
     internal static void GraphHierarchyDefinition_HierarchyIDSet(GraphHierarchyDefinition* p, int lHierarchyID)
     {
         *(int*)((IntPtr)p + 4) = lHierarchyID;
-        return;
     }
 
     internal static int GraphHierarchyDefinition_HierarchyIDGet(GraphHierarchyDefinition* p)
@@ -325,107 +307,101 @@ internal unsafe partial class Module1
     internal static void GraphHierarchyDefinition_PeriodicitySet(GraphHierarchyDefinition* p, int nPeriodicity)
     {
         *(int*)((IntPtr)p + 8) = nPeriodicity;
-        return;
     }
 
     internal static void GraphHierarchyDefinition_CompanyIDSet(GraphHierarchyDefinition* p, char* wszCompanyID)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 16);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 16);
         if (wszCompanyID != null)
         {
-            for (num = wszCompanyID; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszCompanyID; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszCompanyID);
+            length = (int)(end - wszCompanyID);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszCompanyID, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszCompanyID, length);
     }
 
     internal static void GraphHierarchyDefinition_NameSet(GraphHierarchyDefinition* p, char* wszHierarchyName)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 20);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 20);
         if (wszHierarchyName != null)
         {
-            for (num = wszHierarchyName; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszHierarchyName; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszHierarchyName);
+            length = (int)(end - wszHierarchyName);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszHierarchyName, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszHierarchyName, length);
     }
 
     internal static void GraphHierarchyDefinition_TypeSet(GraphHierarchyDefinition* p, char* wszType)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 24);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 24);
         if (wszType != null)
         {
-            for (num = wszType; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszType; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszType);
+            length = (int)(end - wszType);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszType, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszType, length);
     }
 
     internal static void GraphHierarchyDefinition_UserSet(GraphHierarchyDefinition* p, char* wszUser)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 28);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 28);
         if (wszUser != null)
         {
-            for (num = wszUser; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszUser; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszUser);
+            length = (int)(end - wszUser);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszUser, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszUser, length);
     }
 
     internal static void GraphHierarchyDefinition_LastUpdateUserSet(GraphHierarchyDefinition* p, char* wszLastUpdateUser)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 32);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 32);
         if (wszLastUpdateUser != null)
         {
-            for (num = wszLastUpdateUser; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszLastUpdateUser; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszLastUpdateUser);
+            length = (int)(end - wszLastUpdateUser);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszLastUpdateUser, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszLastUpdateUser, length);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -438,13 +414,11 @@ internal unsafe partial class Module1
     internal static void GraphHierarchyDefinition_ProjectionOnlySet(GraphHierarchyDefinition* p, [MarshalAs(UnmanagedType.U1)] bool bProjectionOnly)
     {
         *(bool*)((IntPtr)p + 12) = bProjectionOnly;
-        return;
     }
 
     internal static void GraphHierarchyDefinition_GraphDefinitionSet(GraphHierarchyDefinition* p, IGraphDefinition* pGraphDefinition)
     {
         *(int*)((IntPtr)p + 60) = (int)pGraphDefinition;
-        return;
     }
 
     internal static IGraphDefinition* GraphHierarchyDefinition_GraphDefinitionGet(GraphHierarchyDefinition* p)
@@ -455,42 +429,40 @@ internal unsafe partial class Module1
 
     internal static void ProjectionArchiveDefinition_CompanyIDSet(ProjectionArchiveDefinition* p, char* wszCompanyID)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 4);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 4);
         if (wszCompanyID != null)
         {
-            for (num = wszCompanyID; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszCompanyID; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszCompanyID);
+            length = (int)(end - wszCompanyID);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszCompanyID, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszCompanyID, length);
     }
 
     internal static void ProjectionArchiveDefinition_ArchiveCodeSet(ProjectionArchiveDefinition* p, char* wszArchiveCode)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 8);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 8);
         if (wszArchiveCode != null)
         {
-            for (num = wszArchiveCode; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszArchiveCode; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszArchiveCode);
+            length = (int)(end - wszArchiveCode);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszArchiveCode, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszArchiveCode, length);
     }
 
     internal static int ProjectionArchiveDefinition_ArchiveIDGet(ProjectionArchiveDefinition* p)
@@ -501,7 +473,6 @@ internal unsafe partial class Module1
     internal static void ProjectionArchiveDefinition_ArchiveIDSet(ProjectionArchiveDefinition* p, int lArchiveID)
     {
         *(int*)((IntPtr)p + 12) = lArchiveID;
-        return;
     }
 
     internal static int ProjectionArchiveDefinition_ProjectionIDGet(ProjectionArchiveDefinition* p)
@@ -512,67 +483,63 @@ internal unsafe partial class Module1
     internal static void ProjectionArchiveDefinition_ProjectionIDSet(ProjectionArchiveDefinition* p, int lProjectionID)
     {
         *(int*)((IntPtr)p + 16) = lProjectionID;
-        return;
     }
 
     internal static void ProjectionArchiveDefinition_ReferenceIDSet(ProjectionArchiveDefinition* p, char* wszReferenceID)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 20);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 20);
         if (wszReferenceID != null)
         {
-            for (num = wszReferenceID; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszReferenceID; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszReferenceID);
+            length = (int)(end - wszReferenceID);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszReferenceID, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszReferenceID, length);
     }
 
     internal static void ProjectionArchiveDefinition_ProjectionNameSet(ProjectionArchiveDefinition* p, char* wszProjectionName)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 24);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 24);
         if (wszProjectionName != null)
         {
-            for (num = wszProjectionName; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszProjectionName; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszProjectionName);
+            length = (int)(end - wszProjectionName);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszProjectionName, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszProjectionName, length);
     }
 
     internal static void ProjectionArchiveDefinition_OwnerSet(ProjectionArchiveDefinition* p, char* wszOwner)
     {
-        char* num;
-        int num1;
-        ATL.CStringW* wszTemp = (ATL.CStringW*)((IntPtr)p + 28);
+        char* end;
+        int length;
+        ATL.CStringW* target = (ATL.CStringW*)((IntPtr)p + 28);
         if (wszOwner != null)
         {
-            for (num = wszOwner; *(short*)num != 0; num = (char*)((IntPtr)num + 2))
+            for (end = wszOwner; *(short*)end != 0; end = (char*)((IntPtr)end + 2))
             {
             }
-            num1 = (int)(num - wszOwner);
+            length = (int)(end - wszOwner);
         }
         else
         {
-            num1 = 0;
+            length = 0;
         }
-        SetString((ATL.CSimpleStringW*)wszTemp, wszOwner, num1);
-        return;
+        SetString((ATL.CSimpleStringW*)target, wszOwner, length);
     }
 
     internal static int ProjectionArchiveDefinition_LastRunJobNumberGet(ProjectionArchiveDefinition* p)
@@ -583,7 +550,6 @@ internal unsafe partial class Module1
     internal static void ProjectionArchiveDefinition_LastRunJobNumberSet(ProjectionArchiveDefinition* p, int lLastRunJobNum)
     {
         *(int*)((IntPtr)p + 32) = lLastRunJobNum;
-        return;
     }
 
     /// <summary>
@@ -598,22 +564,20 @@ internal unsafe partial class Module1
     internal static void ProjectionArchiveDefinition_LastRunTimeSet(ProjectionArchiveDefinition* p, int lLastRunTime)
     {
         *(int*)((IntPtr)p + 44) = lLastRunTime;
-        return;
     }
 
     internal static void SetCallbackInterface(E3WPFDashboard* p, IE3WPFDashboardCallback* pCallbackInterface)
     {
         *(int*)((IntPtr)p + 4) = (int)pCallbackInterface;
-        return;
     }
 
     internal static int Init(E3WPFDashboard* p)
     {
         // The handler is stored in the event-handler root at offset 72 before the callback is
         // registered, so the control never receives a handler that is not yet kept alive.
-        var handler = new WPFDashboardEventHandler((void*)p);
+        var handler = new WPFDashboardEventHandler(p);
         ResetEventHandler((msclr.AutoDashboardEventHandlerRoot*)((IntPtr)p + 72), handler);
-        GetIDashboardControlInterface(p).SetCallbackInterface((IDashboardNativeAPI)handler);
+        GetIDashboardControlInterface(p).SetCallbackInterface(handler);
         // Always reports success; nothing in the method returns 0.
         return 1;
     }
@@ -623,14 +587,14 @@ internal unsafe partial class Module1
         IDashboardControlInterface instance = null;
         // The control root at offset 76 is checked first. When it holds no handle, or yields null,
         // the hosted WPF instance from the content-host root at offset 52 is used instead.
-        E3WPFDashboard* controlRoot = (E3WPFDashboard*)((IntPtr)p + 76);
-        if (GetDashboardControlSafeBool((msclr.AutoDashboardControlRoot*)controlRoot) != null)
+        msclr.AutoDashboardControlRoot* controlRoot = (msclr.AutoDashboardControlRoot*)((IntPtr)p + 76);
+        if (GetDashboardControlSafeBool(controlRoot) != null)
         {
             instance = GetDashboardControl((DashboardControlRoot*)controlRoot);
         }
-        if (null == (object)instance)
+        if (instance == null)
         {
-            instance = (IDashboardControlInterface)(object)E3InteropBridge.Module1.GetContainerWindow((ContainerWindowRoot*)((IntPtr)p + 52)).WPFControlInstance;
+            instance = (IDashboardControlInterface)E3InteropBridge.Module1.GetContainerWindow((ContainerWindowRoot*)((IntPtr)p + 52)).WPFControlInstance;
         }
         return instance;
     }
@@ -639,7 +603,6 @@ internal unsafe partial class Module1
     {
         // The root at offset 76 is the one GetIDashboardControlInterface reads.
         ResetDashboardControl((msclr.AutoDashboardControlRoot*)((IntPtr)p + 76), pInterface);
-        return;
     }
 
     internal static void SetDashboardTheme(E3WPFDashboard* p, int nThemeID)
@@ -647,57 +610,56 @@ internal unsafe partial class Module1
         // The native pointer arrives offset into the object; subtracting 36 bytes reaches the
         // E3WPFDashboard base that GetIDashboardControlInterface expects. Every method using this
         // adjustment must use the same offset, or the control lookup reads the wrong fields.
-        IDashboardControlInterface dashboardTheme_with_value = GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32));
+        IDashboardControlInterface control = GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32));
         // Ids outside 0..7 leave the current theme unchanged rather than resetting it.
         switch (nThemeID)
         {
             case 0:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLUE;
                     break;
                 }
             case 1:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007BLACK;
                     break;
                 }
             case 2:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007SILVER;
                     break;
                 }
             case 3:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2007AQUA;
                     break;
                 }
             case 4:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICE2003;
                     break;
                 }
             case 5:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_OFFICEXP;
                     break;
                 }
             case 6:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_WINDOWSXP;
                     break;
                 }
             case 7:
                 {
-                    dashboardTheme_with_value.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT;
+                    control.DashboardTheme = DashboardThemeTypes.DASHBOARDTHEME_JDADEFAULT;
                     break;
                 }
         }
-        return;
     }
 
     internal static int GetDashboardTheme(E3WPFDashboard* p)
     {
-        int num = 0;
+        int themeID = 0;
         // The mapping is the reverse of SetDashboardTheme's. A theme outside the switch yields 0.
         DashboardThemeTypes dashboardTheme = GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32)).DashboardTheme;
         switch (dashboardTheme)
@@ -735,22 +697,22 @@ internal unsafe partial class Module1
                     return 7;
                 }
         }
-        return num;
+        return themeID;
     }
 
     internal static int Create(E3WPFDashboard* p, HWND__* hWndParent, char* szControlNamespace, char* szControlName, tagRECT rectWindowPosition)
     {
-        int num;
+        int result;
         // Any nonzero result from the content host is reduced to 1, so callers see only 1 or 0.
         if ((E3InteropBridge.Module1.ContentHostCreate((E3BaseWPFContentHost*)p, hWndParent, szControlNamespace, szControlName, rectWindowPosition)) != 0)
         {
-            num = 1;
+            result = 1;
         }
         else
         {
-            num = 0;
+            result = 0;
         }
-        return num;
+        return result;
     }
 
     internal static int ReplaceWPFControl(E3WPFDashboard* p, HWND__* hWndControlToReplace, char* szControlNamespace, char* szControlName)
@@ -761,7 +723,6 @@ internal unsafe partial class Module1
     internal static void WindowPosChanged(E3WPFDashboard* p, tagRECT rectNewLocation)
     {
         E3InteropBridge.Module1.ContentHostWindowPosChanged((E3BaseWPFContentHost*)p, rectNewLocation);
-        return;
     }
 
     internal static void Destroy(E3WPFDashboard* p)
@@ -770,104 +731,103 @@ internal unsafe partial class Module1
         // instance can still be reached through the host.
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 32)).DeInitDashboard();
         E3InteropBridge.Module1.ContentHostDestroy((E3BaseWPFContentHost*)p);
-        return;
     }
 
     internal static DashboardChartTypes ConvertGraphType(global::ChartTypes graphType)
     {
-        DashboardChartTypes ec;
+        DashboardChartTypes result;
         switch (graphType)
         {
             case global::ChartTypes.Line:
                 {
-                    ec = DashboardChartTypes.LineSimple;
+                    result = DashboardChartTypes.LineSimple;
                     break;
                 }
             case global::ChartTypes.Bar:
                 {
-                    ec = DashboardChartTypes.BarClustered;
+                    result = DashboardChartTypes.BarClustered;
                     break;
                 }
             case global::ChartTypes.Column:
                 {
-                    ec = DashboardChartTypes.ColumnClustered;
+                    result = DashboardChartTypes.ColumnClustered;
                     break;
                 }
             case global::ChartTypes.Area:
                 {
-                    ec = DashboardChartTypes.Area;
+                    result = DashboardChartTypes.Area;
                     break;
                 }
             case global::ChartTypes.Pie:
                 {
-                    ec = DashboardChartTypes.PieSimple;
+                    result = DashboardChartTypes.PieSimple;
                     break;
                 }
             case global::ChartTypes.Doughnut:
                 {
-                    ec = DashboardChartTypes.Doughnut;
+                    result = DashboardChartTypes.Doughnut;
                     break;
                 }
             case global::ChartTypes.Scatter:
                 {
-                    ec = DashboardChartTypes.Scatter;
+                    result = DashboardChartTypes.Scatter;
                     break;
                 }
             case global::ChartTypes.StackedBar:
                 {
-                    ec = DashboardChartTypes.BarStacked;
+                    result = DashboardChartTypes.BarStacked;
                     break;
                 }
             case global::ChartTypes.StackedColumn:
                 {
-                    ec = DashboardChartTypes.ColumnStacked;
+                    result = DashboardChartTypes.ColumnStacked;
                     break;
                 }
             case global::ChartTypes.StackedArea:
                 {
-                    ec = DashboardChartTypes.StackedArea;
+                    result = DashboardChartTypes.StackedArea;
                     break;
                 }
             case global::ChartTypes.Spline:
                 {
-                    ec = DashboardChartTypes.Spline;
+                    result = DashboardChartTypes.Spline;
                     break;
                 }
             case global::ChartTypes.Bubble:
                 {
-                    ec = DashboardChartTypes.Bubble;
+                    result = DashboardChartTypes.Bubble;
                     break;
                 }
             case global::ChartTypes.Radar:
                 {
-                    ec = DashboardChartTypes.Radar;
+                    result = DashboardChartTypes.Radar;
                     break;
                 }
             case global::ChartTypes.StepLine:
                 {
-                    ec = DashboardChartTypes.StepLine;
+                    result = DashboardChartTypes.StepLine;
                     break;
                 }
             case global::ChartTypes.Funnel:
                 {
-                    ec = DashboardChartTypes.Funnel;
+                    result = DashboardChartTypes.Funnel;
                     break;
                 }
             default:
                 {
                     // Any chart type not listed above maps to Bar, so an unknown type is shown as
                     // a bar chart instead of failing.
-                    ec = DashboardChartTypes.BarClustered;
+                    result = DashboardChartTypes.BarClustered;
                     break;
                 }
         }
-        return ec;
+        return result;
     }
 
     internal static GraphDefinitionListFieldIDs ConvertFieldID(GraphDefinitionListFieldID fieldID)
     {
         // Default result for unmapped field ids, including ComponentID.
-        GraphDefinitionListFieldIDs num = GraphDefinitionListFieldIDs.GraphIDFieldID;
+        GraphDefinitionListFieldIDs result = GraphDefinitionListFieldIDs.GraphIDFieldID;
         switch (fieldID)
         {
             case GraphDefinitionListFieldID.GraphID:
@@ -973,7 +933,7 @@ internal unsafe partial class Module1
                     return GraphDefinitionListFieldIDs.LastRunJobNumFieldID;
                 }
         }
-        return num;
+        return result;
     }
 
     internal static void SetDashboardInfo(E3WPFDashboard* p, char* wszCompanyID, int nGraphPeriodicity, int lDefaultGraphHierarchy, char* wszPeriodicityDescription, [MarshalAs(UnmanagedType.U1)] bool bDashboardIsReadOnly)
@@ -990,34 +950,29 @@ internal unsafe partial class Module1
         // restores the object base. This differs from the 36-byte adjustment in the theme methods,
         // so the two groups must not share an offset.
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 60)).SetDashboardInfo(dashboardBusObj);
-        return;
     }
 
     internal static void SetTextMessage(E3WPFDashboard* p, char* wszTextMessage)
     {
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 60)).SetTextMessage(new string(wszTextMessage));
-        return;
     }
 
     internal static void SetKeyValuePairCollection(E3WPFDashboard* p, IKeyValueStringCollection* pKeyValuePairs)
     {
-        E3WPFDashboard* num = (E3WPFDashboard*)((IntPtr)p - 4 - 60);
+        E3WPFDashboard* dashboard = (E3WPFDashboard*)((IntPtr)p - 4 - 60);
         // The adjusted base is passed on so the conversion works against the same dashboard object
         // as the control lookup.
-        GetIDashboardControlInterface(num).SetKeyValueStringCollection((ConvertKeyValuePairs(num, pKeyValuePairs)));
-        return;
+        GetIDashboardControlInterface(dashboard).SetKeyValueStringCollection(ConvertKeyValuePairs(dashboard, pKeyValuePairs));
     }
 
     internal static void DeleteCurrentGraph(E3WPFDashboard* p)
     {
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 60)).DeleteCurrentGraph();
-        return;
     }
 
     internal static void CopyCurrentGraph(E3WPFDashboard* p)
     {
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 60)).CopyCurrentGraph();
-        return;
     }
 
     /// <summary>
@@ -1101,7 +1056,7 @@ internal unsafe partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)filterConditionPtr, 64u);
+                delete(filterConditionPtr, 64u);
             }
         }
         return (IFilterCondition*)result;
@@ -1110,7 +1065,6 @@ internal unsafe partial class Module1
     internal static void RefreshView(E3WPFDashboard* p)
     {
         GetIDashboardControlInterface((E3WPFDashboard*)((IntPtr)p - 4 - 60)).RefreshCurrentView();
-        return;
     }
 
     /// <summary>
@@ -1125,10 +1079,10 @@ internal unsafe partial class Module1
     {
         // The field at offset 4 holds a separately allocated buffer and is released with free, not
         // delete. A zero value means no buffer was allocated.
-        uint item = (uint)(*(int*)((IntPtr)p + 4));
-        if (item != 0)
+        uint buffer = (uint)(*(int*)((IntPtr)p + 4));
+        if (buffer != 0)
         {
-            free((void*)item);
+            free((void*)buffer);
         }
         // Bit 0 of flags selects whether the object's own 20-byte block is released. Without it only
         // the inner buffer is freed, for objects whose storage belongs to someone else.
@@ -1136,7 +1090,7 @@ internal unsafe partial class Module1
         {
             delete(p, 20);
         }
-        return (void*)p;
+        return p;
     }
 
     internal static int GetGraphArchiveCount(GraphArchivesCollection* p)

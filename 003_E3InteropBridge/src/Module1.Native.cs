@@ -14,14 +14,13 @@ internal unsafe partial class Module1 : NativeRuntime
 	/// </summary>
 	internal static void SetString(ATL.CSimpleStringW* p, char* pszSrc, int nLength)
 	{
-		ATL.CSimpleStringW* str = (ATL.CSimpleStringW*)p;
 		if (nLength == 0)
 		{
-			ReleaseString(str);
-			ConstructString((ATL.CStringW*)str, null);
+			ReleaseString(p);
+			ConstructString((ATL.CStringW*)p, null);
 			return;
 		}
-		char* buffer = E3InteropBridge.Module1.PrepareWrite(str, nLength);
+		char* buffer = E3InteropBridge.Module1.PrepareWrite(p, nLength);
 		CopyChars(buffer, *(int*)((byte*)buffer - 8), pszSrc, nLength);
 		*(int*)((byte*)buffer - 12) = nLength;
 		buffer[nLength] = '\0';

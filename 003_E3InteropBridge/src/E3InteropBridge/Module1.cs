@@ -63,7 +63,7 @@ internal unsafe partial class Module1
 
     internal static unsafe string GetHwndSourceSafeBool(msclr.AutoHwndSourceRoot* p)
     {
-        return (object)GetHwndSource((HwndSourceRoot*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
+        return GetHwndSource((HwndSourceRoot*)p) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
     }
 
     internal static unsafe void DestroyString(ATL.CStringW* p)
@@ -128,11 +128,11 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe void ResetContextWrapper(msclr.AutoContextWrapperRoot* p, ContextWrapper newPtr)
     {
-        if ((object)GetContextWrapper((ContextWrapperRoot*)p) != (object)newPtr)
+        if (GetContextWrapper((ContextWrapperRoot*)p) != newPtr)
         {
             if (GetContextWrapper((ContextWrapperRoot*)p) != null)
             {
-                var disposable = (object)GetContextWrapper((ContextWrapperRoot*)p) as IDisposable;
+                var disposable = GetContextWrapper((ContextWrapperRoot*)p) as IDisposable;
                 if (disposable != null)
                 {
                     disposable.Dispose();
@@ -145,15 +145,11 @@ internal unsafe partial class Module1
 
     internal static unsafe void ResetHwndSource(msclr.AutoHwndSourceRoot* p, HwndSource newPtr)
     {
-        if ((object)GetHwndSource((HwndSourceRoot*)p) != (object)newPtr)
+        if (GetHwndSource((HwndSourceRoot*)p) != newPtr)
         {
-            if ((object)GetHwndSource((HwndSourceRoot*)p) != null)
+            if (GetHwndSource((HwndSourceRoot*)p) != null)
             {
-                IDisposable disposable = GetHwndSource((HwndSourceRoot*)p);
-                if (disposable != null)
-                {
-                    disposable.Dispose();
-                }
+                GetHwndSource((HwndSourceRoot*)p).Dispose();
             }
 
             SetHwndSource((HwndSourceRoot*)p, newPtr);
@@ -162,11 +158,11 @@ internal unsafe partial class Module1
 
     internal static unsafe void ResetContainerWindow(msclr.AutoContainerWindowRoot* p, ContainerWindow newPtr)
     {
-        if ((object)GetContainerWindow((ContainerWindowRoot*)p) != (object)newPtr)
+        if (GetContainerWindow((ContainerWindowRoot*)p) != newPtr)
         {
-            if ((object)GetContainerWindow((ContainerWindowRoot*)p) != null)
+            if (GetContainerWindow((ContainerWindowRoot*)p) != null)
             {
-                var disposable = (object)GetContainerWindow((ContainerWindowRoot*)p) as IDisposable;
+                var disposable = GetContainerWindow((ContainerWindowRoot*)p) as IDisposable;
                 if (disposable != null)
                 {
                     disposable.Dispose();
@@ -1074,8 +1070,8 @@ internal unsafe partial class Module1
         // control, so the object keeps it alive for as long as the control can call it.
         var handler = new WPFCalendarEventHandler((void*)p);
         global::Module1.ResetHandlerRoot((msclr.AutoCalendarEventHandlerRoot*)((byte*)p + 72), handler);
-        var control = (SchedulerUserControl)(object)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 52)).WPFControlInstance;
-        control.SetCallbackInterface((ISchedulerNotificationHandler)handler);
+        var control = (SchedulerUserControl)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 52)).WPFControlInstance;
+        control.SetCallbackInterface(handler);
         return 1;
     }
 
@@ -1086,7 +1082,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void SetCalendarTheme(E3WPFCalendar* p, int nThemeID)
     {
-        var control = (SchedulerUserControl)(object)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 16)).WPFControlInstance;
+        var control = (SchedulerUserControl)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 16)).WPFControlInstance;
         // Theme numbers 0 to 7 are set as given. Any other number leaves the current theme
         // unchanged.
         switch (nThemeID)
@@ -1121,7 +1117,8 @@ internal unsafe partial class Module1
     internal static unsafe int GetCalendarTheme(E3WPFCalendar* p)
     {
         int themeID = 0;
-        switch (((SchedulerUserControl)(object)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 16)).WPFControlInstance).UITheme)
+        // Reading back mirrors SetCalendarTheme. Unlisted themes report 0.
+        switch (((SchedulerUserControl)GetContainerWindow((ContainerWindowRoot*)((byte*)p + 16)).WPFControlInstance).UITheme)
         {
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007BLUE:
                 themeID = 0;
@@ -1132,7 +1129,6 @@ internal unsafe partial class Module1
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007SILVER:
                 themeID = 2;
                 break;
-            // Reading back mirrors SetCalendarTheme. Unlisted themes report 0.
             case SchedulerThemeTypes.SCHEDULERTHEME_OFFICE2007AQUA:
                 themeID = 3;
                 break;
