@@ -11,7 +11,7 @@ using Xunit;
 namespace LANVITOR.Tests
 {
     /// <summary>
-    /// The site served as the README starts it (005_WebDashboardUIWeb/site.sh: nginx and
+    /// The site served as the README starts it (WebDashboardUI.Web/site.sh: nginx and
     /// fastcgi-mono-server4), used over HTTP, and stopped by the process ids the start printed.
     /// </summary>
     public class WebSiteTests
@@ -94,7 +94,7 @@ namespace LANVITOR.Tests
             {
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             }
-            ProcessStartInfo start = new ProcessStartInfo("bash", "005_WebDashboardUIWeb/site.sh " + arguments)
+            ProcessStartInfo start = new ProcessStartInfo("bash", "WebDashboardUI.Web/site.sh " + arguments)
             {
                 WorkingDirectory = root,
                 UseShellExecute = false,

@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Builds the web project and serves the site (005_WebDashboardUIWeb/src) on 127.0.0.1 under Mono:
+# Builds the web project and serves the site (WebDashboardUI.Web/src) on 127.0.0.1 under Mono:
 # fastcgi-mono-server4 runs the ASP.NET application, nginx in front of it answers HTTP.
 #   site.sh start          builds, starts both, prints "nginx <pid>" and "fastcgi-mono-server4 <pid>"
 #   site.sh stop PID...    stops those processes (without PIDs: the ones the last start recorded)
