@@ -66,64 +66,64 @@ internal class RuntimeData
 			}
 		}
 
-	static string A(XElement e, string name) { return (string)e.Attribute(name) ?? ""; }
-	static int N(XElement e, string name) { return int.Parse(A(e, name) == "" ? "0" : A(e, name), CultureInfo.InvariantCulture); }
-	static T E<T>(XElement e, string name) { return (T)Enum.Parse(typeof(T), A(e, name)); }
+	static string Text(XElement e, string name) { return (string)e.Attribute(name) ?? ""; }
+	static int Number(XElement e, string name) { return int.Parse(Text(e, name) == "" ? "0" : Text(e, name), CultureInfo.InvariantCulture); }
+	static T EnumValue<T>(XElement e, string name) { return (T)Enum.Parse(typeof(T), Text(e, name)); }
 
 	RuntimeData(XElement root)
 		{
 		foreach (XElement e in root.Elements("user"))
-			Users.Add(new RuntimeUser { Id = A(e, "id"), Password = A(e, "password"), CompanyID = A(e, "company"), Language = A(e, "language"), Theme = A(e, "theme"),
-				HasAccess = A(e, "access") == "true", IsReadOnly = A(e, "readonly") == "true", Mode = N(e, "mode"), FavoritesPageSize = N(e, "pagesize") });
+			Users.Add(new RuntimeUser { Id = Text(e, "id"), Password = Text(e, "password"), CompanyID = Text(e, "company"), Language = Text(e, "language"), Theme = Text(e, "theme"),
+				HasAccess = Text(e, "access") == "true", IsReadOnly = Text(e, "readonly") == "true", Mode = Number(e, "mode"), FavoritesPageSize = Number(e, "pagesize") });
 		foreach (XElement e in root.Elements("company"))
-			Companies.Add(new RuntimeCompany { Id = A(e, "id"), Name = A(e, "name"), EntityID = N(e, "entity"), Periodicity = N(e, "periodicity"),
-				PeriodicityDescription = A(e, "periodicitydescription"), DefaultHierarchy = N(e, "hierarchy"),
-				DefaultFavorites = A(e, "defaults").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList() });
+			Companies.Add(new RuntimeCompany { Id = Text(e, "id"), Name = Text(e, "name"), EntityID = Number(e, "entity"), Periodicity = Number(e, "periodicity"),
+				PeriodicityDescription = Text(e, "periodicitydescription"), DefaultHierarchy = Number(e, "hierarchy"),
+				DefaultFavorites = Text(e, "defaults").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList() });
 		foreach (XElement e in root.Elements("language"))
-			Languages.Add(new KeyValueString { Key = A(e, "name"), Value = A(e, "code") });
+			Languages.Add(new KeyValueString { Key = Text(e, "name"), Value = Text(e, "code") });
 		foreach (XElement e in root.Elements("theme"))
-			Themes.Add(new KeyValueString { Key = A(e, "name"), Value = A(e, "id") });
+			Themes.Add(new KeyValueString { Key = Text(e, "name"), Value = Text(e, "id") });
 		foreach (XElement e in root.Elements("string"))
 			{
-			LocalizedString s = new LocalizedString { StringId = E<LocalizedStringIds>(e, "id"), StringText = A(e, "text") };
+			LocalizedString s = new LocalizedString { StringId = EnumValue<LocalizedStringIds>(e, "id"), StringText = Text(e, "text") };
 			Strings.Add(s);
-			StringLanguage[s] = A(e, "language");
+			StringLanguage[s] = Text(e, "language");
 			}
 		foreach (XElement e in root.Elements("column"))
-			Columns.Add(new GraphDefinitionListColumnDefinition { GraphDefinitionListFieldID = E<GraphDefinitionListFieldIDs>(e, "field"), ColumnHeaderText = A(e, "header"),
-				ColumnWidth = N(e, "width"), ColumnUnitType = E<ListUnitTypes>(e, "unit"), DataColumnName = A(e, "name") });
+			Columns.Add(new GraphDefinitionListColumnDefinition { GraphDefinitionListFieldID = EnumValue<GraphDefinitionListFieldIDs>(e, "field"), ColumnHeaderText = Text(e, "header"),
+				ColumnWidth = Number(e, "width"), ColumnUnitType = EnumValue<ListUnitTypes>(e, "unit"), DataColumnName = Text(e, "name") });
 		foreach (XElement e in root.Elements("hierarchy"))
-			Hierarchies.Add(new GraphHierarchyDefinition { GraphHierarchyDefinitionID = N(e, "id"), CompanyID = A(e, "company"), HierarchyName = A(e, "name"),
-				HierarchyType = A(e, "type"), CreationUser = A(e, "owner"),
-				HierarchyLevels = e.Elements("level").Select(l => new GraphHierarchyLevelDefinition { GraphHierarchyLevelDefinitionID = N(l, "id"), GraphLevel = N(l, "level"),
-					ComponentID = N(l, "component"), CompanyID = A(e, "company"), LevelDescription = A(l, "description"), PluralLevelDescription = A(l, "plural") }).ToList() });
+			Hierarchies.Add(new GraphHierarchyDefinition { GraphHierarchyDefinitionID = Number(e, "id"), CompanyID = Text(e, "company"), HierarchyName = Text(e, "name"),
+				HierarchyType = Text(e, "type"), CreationUser = Text(e, "owner"),
+				HierarchyLevels = e.Elements("level").Select(l => new GraphHierarchyLevelDefinition { GraphHierarchyLevelDefinitionID = Number(l, "id"), GraphLevel = Number(l, "level"),
+					ComponentID = Number(l, "component"), CompanyID = Text(e, "company"), LevelDescription = Text(l, "description"), PluralLevelDescription = Text(l, "plural") }).ToList() });
 		foreach (XElement e in root.Elements("archive"))
-			Archives.Add(new ProjectionArchiveDefinition { ArchiveID = N(e, "id"), CompanyID = A(e, "company"), ArchiveCode = A(e, "code"), ProjectionID = N(e, "projection"),
-				ReferenceID = A(e, "reference"), ProjectionName = A(e, "name"), Owner = A(e, "owner"), LastRunJobNum = N(e, "job"),
-				LastRunDate = DateTime.Parse(A(e, "date"), CultureInfo.InvariantCulture) });
+			Archives.Add(new ProjectionArchiveDefinition { ArchiveID = Number(e, "id"), CompanyID = Text(e, "company"), ArchiveCode = Text(e, "code"), ProjectionID = Number(e, "projection"),
+				ReferenceID = Text(e, "reference"), ProjectionName = Text(e, "name"), Owner = Text(e, "owner"), LastRunJobNum = Number(e, "job"),
+				LastRunDate = DateTime.Parse(Text(e, "date"), CultureInfo.InvariantCulture) });
 		foreach (XElement e in root.Elements("metric"))
-			Metrics.Add(new KeyValueString { Key = A(e, "code"), Value = A(e, "description") });
+			Metrics.Add(new KeyValueString { Key = Text(e, "code"), Value = Text(e, "description") });
 		foreach (XElement e in root.Elements("filter"))
-			FilterOptions.Add(new KeyValuePair<int, FilterCondition>(N(e, "type"), new FilterCondition { FilterFieldId = (int)E<GraphDefinitionListFieldIDs>(e, "field"),
-				FilterDescription = A(e, "description"), FilterValueType = E<FilterValueTypes>(e, "valuetype"), FilterValueMaxLength = N(e, "maxlength"),
-				ChoiceList = e.Elements("choice").Select(c => new KeyValueString { Key = A(c, "key"), Value = A(c, "value") }).ToList() }));
+			FilterOptions.Add(new KeyValuePair<int, FilterCondition>(Number(e, "type"), new FilterCondition { FilterFieldId = (int)EnumValue<GraphDefinitionListFieldIDs>(e, "field"),
+				FilterDescription = Text(e, "description"), FilterValueType = EnumValue<FilterValueTypes>(e, "valuetype"), FilterValueMaxLength = Number(e, "maxlength"),
+				ChoiceList = e.Elements("choice").Select(c => new KeyValueString { Key = Text(c, "key"), Value = Text(c, "value") }).ToList() }));
 		foreach (XElement e in root.Elements("graph"))
 			{
-			GraphDefinition g = new GraphDefinition { GraphDefinitionID = N(e, "id"), GraphOwnerUserID = A(e, "owner"), CompanyID = A(e, "company"), GraphName = A(e, "name"),
-				GraphDescription = A(e, "description"), GraphType = A(e, "type"), ChartType = E<ChartTypes>(e, "chart"), IsShared = A(e, "shared") == "true",
-				GraphHierarchyID = N(e, "hierarchy"), StartingLevel = 1, GraphYear = N(e, "year"), GraphPeriod = N(e, "period"),
-				GraphCreated = DateTime.Parse(A(e, "created"), CultureInfo.InvariantCulture) };
+			GraphDefinition g = new GraphDefinition { GraphDefinitionID = Number(e, "id"), GraphOwnerUserID = Text(e, "owner"), CompanyID = Text(e, "company"), GraphName = Text(e, "name"),
+				GraphDescription = Text(e, "description"), GraphType = Text(e, "type"), ChartType = EnumValue<ChartTypes>(e, "chart"), IsShared = Text(e, "shared") == "true",
+				GraphHierarchyID = Number(e, "hierarchy"), StartingLevel = 1, GraphYear = Number(e, "year"), GraphPeriod = Number(e, "period"),
+				GraphCreated = DateTime.Parse(Text(e, "created"), CultureInfo.InvariantCulture) };
 			foreach (XElement s in e.Elements("series"))
 				{
-				GraphSeriesDefinition series = new GraphSeriesDefinition { SeriesNumber = N(s, "number"), GraphSeriesDefinitionID = g.GraphDefinitionID * 100 + N(s, "number"),
-					MetricCode = A(s, "metric"), MetricDescription = Metrics.First(m => m.Key == A(s, "metric")).Value, SeriesDescription = A(s, "description"),
-					SeriesUnitType = E<SeriesUnitTypes>(s, "unit"), SeriesChartType = g.ChartType, IncludeSeriesInChart = true };
+				GraphSeriesDefinition series = new GraphSeriesDefinition { SeriesNumber = Number(s, "number"), GraphSeriesDefinitionID = g.GraphDefinitionID * 100 + Number(s, "number"),
+					MetricCode = Text(s, "metric"), MetricDescription = Metrics.First(m => m.Key == Text(s, "metric")).Value, SeriesDescription = Text(s, "description"),
+					SeriesUnitType = EnumValue<SeriesUnitTypes>(s, "unit"), SeriesChartType = g.ChartType, IncludeSeriesInChart = true };
 				// Each value line: component, the path of components above it ("" at level 1, then "A/B"), then year/period=value pairs.
 				foreach (XElement v in s.Elements("values"))
-					foreach (string point in A(v, "data").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+					foreach (string point in Text(v, "data").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 						{
 						string[] parts = point.Split('/', '=');
-						series.SeriesDataValues.Add(new GraphSeriesDataItem { ComponentValue = A(v, "component"), PreviousComponentValue = A(v, "path"),
+						series.SeriesDataValues.Add(new GraphSeriesDataItem { ComponentValue = Text(v, "component"), PreviousComponentValue = Text(v, "path"),
 							Year = int.Parse(parts[0]), Period = int.Parse(parts[1]), DataValue = double.Parse(parts[2], CultureInfo.InvariantCulture) });
 						}
 				g.SeriesDefinitions.Add(series);
@@ -131,7 +131,7 @@ internal class RuntimeData
 			Graphs.Add(g);
 			}
 		foreach (XElement e in root.Elements("favorite"))
-			Favorites.Add(new RuntimeFavorite { UserID = A(e, "user"), CompanyID = A(e, "company"), GraphID = N(e, "graph") });
+			Favorites.Add(new RuntimeFavorite { UserID = Text(e, "user"), CompanyID = Text(e, "company"), GraphID = Number(e, "graph") });
 		}
 
 	public int NextGraphID()
