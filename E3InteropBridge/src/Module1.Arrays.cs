@@ -32,7 +32,7 @@ internal partial class Module1
 			{
 				// The new slots start at byte offset count * 4 from the data pointer. Only the
 				// range between the old count and the new size is passed on.
-				ConstructKeyValueStringPairs((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -45,7 +45,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructKeyValueStringPairs((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		// Shrinking or growing within capacity can never fail.
@@ -106,7 +106,7 @@ internal partial class Module1
 				}
 				// The existing items are copied into the new block before the old block is freed.
 				// Reversing these two steps would read freed memory.
-				RelocateKeyValueStringPairs(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -138,7 +138,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructGraphHierarchyDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -149,7 +149,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructGraphHierarchyDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -193,7 +193,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateGraphHierarchyDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -225,7 +225,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructProjectionArchiveDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -236,7 +236,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructProjectionArchiveDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -280,7 +280,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateProjectionArchiveDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -312,7 +312,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructColumnDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -323,7 +323,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructColumnDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -367,7 +367,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateColumnDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -399,7 +399,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructGraphDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -410,7 +410,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructGraphDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -454,7 +454,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateGraphDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -486,7 +486,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructFilterConditions((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -497,7 +497,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructFilterConditions((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -541,7 +541,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateFilterConditions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -573,7 +573,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructSeriesDataItems((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -584,7 +584,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructSeriesDataItems((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -628,7 +628,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateSeriesDataItems(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -660,7 +660,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructGraphSeriesDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -671,7 +671,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructGraphSeriesDefinitions((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -715,7 +715,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateGraphSeriesDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -762,7 +762,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateGraphArchiveDefinitions(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -858,7 +858,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateStrings(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -908,7 +908,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructGraphSeriesDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -919,7 +919,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructGraphSeriesDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;
@@ -963,7 +963,7 @@ internal partial class Module1
 				{
 					return false;
 				}
-				RelocateGraphSeriesDefinitionInterfaces(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
+				RelocateElements(newBuffer, *(int*)p, (uint)(*(int*)((byte*)p + 4L)));
 				free((void*)*(int*)p);
 				*(int*)p = (int)newBuffer;
 				*(int*)((byte*)p + 8L) = (int)newAllocated;
@@ -995,7 +995,7 @@ internal partial class Module1
 			uint count = (uint)(*(int*)((byte*)p + 4L));
 			if (nNewSize > count)
 			{
-				ConstructGraphArchiveDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
+				ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			}
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
@@ -1008,7 +1008,7 @@ internal partial class Module1
 				return false;
 			}
 			uint count = (uint)(*(int*)((byte*)p + 4L));
-			ConstructGraphArchiveDefinitionInterfaces((int)(count * 4 + *(int*)p), nNewSize - count);
+			ConstructElements((int)(count * 4 + *(int*)p), nNewSize - count);
 			*(int*)((byte*)p + 4L) = (int)nNewSize;
 		}
 		return true;

@@ -1208,7 +1208,7 @@ internal partial class Module1
 			uint size = *(uint*)((byte*)p + 4);
 			if (size < nNewSize)
 			{
-				ConstructLocalizedStrings(*(LocalizedString***)p + size, nNewSize - size);
+				ConstructElements(*(LocalizedString***)p + size, nNewSize - size);
 			}
 			*(int*)((byte*)p + 4) = (int)nNewSize;
 		}
@@ -1220,7 +1220,7 @@ internal partial class Module1
 				return false;
 			}
 			uint size = *(uint*)((byte*)p + 4);
-			ConstructLocalizedStrings(*(LocalizedString***)p + size, nNewSize - size);
+			ConstructElements(*(LocalizedString***)p + size, nNewSize - size);
 			*(int*)((byte*)p + 4) = (int)nNewSize;
 		}
 		return true;
@@ -1289,7 +1289,7 @@ internal partial class Module1
 					return false;
 				}
 				// Only the first count entries are copied; calloc has zeroed the remaining slots.
-				RelocateLocalizedStrings(ptr, *(LocalizedString***)p, *(uint*)((byte*)p + 4));
+				RelocateElements(ptr, *(LocalizedString***)p, *(uint*)((byte*)p + 4));
 				free(*(void**)p);
 				*(LocalizedString***)p = ptr;
 				*(int*)((byte*)p + 8) = (int)allocSize;

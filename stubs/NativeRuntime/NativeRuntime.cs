@@ -146,40 +146,28 @@ internal unsafe class NativeRuntime
 	}
 
 	// ATL CAtlArray helpers: relocate moves count 4-byte slots, construct value-initializes them.
-	private static void Relocate(void* destination, void* source, uint count)
+	// Every array holds 4-byte slots, so one pair serves them all; the int overloads take the
+	// addresses as the bridge stores them.
+	internal static void RelocateElements(void* destination, void* source, uint count)
 	{
 		memmove(destination, source, count * 4);
 	}
 
-	private static void Construct(void* elements, uint count)
+	internal static void RelocateElements(void* destination, int source, uint count)
+	{
+		RelocateElements(destination, (void*)(uint)source, count);
+	}
+
+	internal static void ConstructElements(void* elements, uint count)
 	{
 		for (uint i = 0; i < count; i++)
 			((int*)elements)[i] = 0;
 	}
 
-	internal static void RelocateGraphSeriesDefinitionInterfaces(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateGraphArchiveDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateGraphSeriesDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateSeriesDataItems(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateFilterConditions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateGraphDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateColumnDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateProjectionArchiveDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateGraphHierarchyDefinitions(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateKeyValueStringPairs(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void RelocateLocalizedStrings(void* d, void* s, uint n) { Relocate(d, s, n); }
-	internal static void RelocateStrings(void* d, int s, uint n) { Relocate(d, (void*)(uint)s, n); }
-	internal static void ConstructLocalizedStrings(void* p, uint n) { Construct(p, n); }
-	internal static void ConstructKeyValueStringPairs(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructGraphHierarchyDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructProjectionArchiveDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructColumnDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructGraphDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructFilterConditions(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructSeriesDataItems(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructGraphSeriesDefinitions(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructGraphSeriesDefinitionInterfaces(int p, uint n) { Construct((void*)(uint)p, n); }
-	internal static void ConstructGraphArchiveDefinitionInterfaces(int p, uint n) { Construct((void*)(uint)p, n); }
+	internal static void ConstructElements(int elements, uint count)
+	{
+		ConstructElements((void*)(uint)elements, count);
+	}
 
 	// Win32 handles (registry keys) name an entry of this table, made on first use.
 	private static Dictionary<string, KeyValuePair<uint, byte[]>> KeyValues(int key)
